@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// A component with no members; attaching it adds nothing.
+/// </summary>
+public class IngamePurchaseGUI :MonoBehaviour{
+}

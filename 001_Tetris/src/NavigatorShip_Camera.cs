@@ -1,0 +1,13 @@
+#region Using Statements
+
+using UnityEngine;
+
+#endregion
+
+/// <summary>
+/// Holds no members and is referenced nowhere in these files.
+/// </summary>
+public class NavigatorShip_Camera
+{
+	
+}

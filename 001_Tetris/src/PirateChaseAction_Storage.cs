@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// No members; this class has no storage role in the code shown.
+/// </summary>
+public class PirateChaseAction_Storage 
+{
+    public PirateChaseAction_Storage()
+    {}
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Has no members, so nothing relies on it.
+/// </summary>
+public class TetrisGUI_Game
+{
+}

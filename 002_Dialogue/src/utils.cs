@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+public delegate void TableCallback(Dictionary<string, string> value);
+public delegate void StringCallback(string value);
+/// <summary>
+/// Receives the old and new value, so a handler can react to the direction or size of the change.
+/// </summary>
+public delegate void VariableChanged(float before, float after);
+
+public delegate void SignalHandler(string message);
