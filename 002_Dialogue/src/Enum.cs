@@ -33,6 +33,7 @@ public enum SettingsValue
 /// </summary>
 public enum TemplateID
 {
+    Invalid = -2,
     UserDefinedAvatar = -1,
     None,
     MaleAvatar, FemaleAvatar,

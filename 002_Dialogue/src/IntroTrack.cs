@@ -108,5 +108,13 @@ public class IntroTrack : Timeline, System.IComparable {
   protected override void ChangeState(string state) {
   }
 
+  private void OnGUI() {
+    if (image != null) {
+      GUI.BeginGroup(CameraController.get.screenRect);
+      GUI.DrawTexture(GetTextureScreenRect(image, imageFullscreen, imageScale), image);
+      GUI.EndGroup();
+    }
+  }
+
   #endregion // Monobehaviour
 }

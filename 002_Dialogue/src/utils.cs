@@ -8,3 +8,9 @@ public delegate void StringCallback(string value);
 public delegate void VariableChanged(float before, float after);
 
 public delegate void SignalHandler(string message);
+
+public delegate void Callback();
+
+public delegate void ProcessInput();
+
+public delegate void PartialVariableChanged(string variable, float before, float after);

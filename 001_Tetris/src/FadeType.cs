@@ -1,0 +1,4 @@
+public enum FadeType {
+	FADE_IN,
+	FADE_OUT
+}

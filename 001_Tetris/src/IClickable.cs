@@ -1,0 +1,5 @@
+public interface IClickable {
+	bool enabled { get; set; }
+	MouseCursor cursor { get; }
+	bool Click();
+}

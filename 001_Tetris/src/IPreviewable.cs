@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IPreviewable {
+	Texture2D previewImage { get; }
+	string description { get; }
+	string id { get; }
+}
