@@ -281,16 +281,8 @@ public class GUIController : MonoBehaviour
 
 		UpdateFades(deltaTime);
 
-		// The topmost notification answers its OK (Return) and Cancel (Escape) keys; one opened by
-		// a processInput handler this frame does not take this frame's keys.
-		GUIBlock top = TopWaitingBlock();
-
-		if(top == null && processInput != null) {
+		if(!waitingForUser && processInput != null) {
 			processInput();
-		}
-
-		if(top != null && top.notification != null) {
-			top.notification.ProcessKeys(top);
 		}
 	}
 
@@ -335,17 +327,6 @@ public class GUIController : MonoBehaviour
 				screenFadeSpeed = 0.0f;
 			}
 		}
-	}
-
-	private GUIBlock TopWaitingBlock()
-	{
-		List<GUIBlock> sorted = SortedBlocks();
-		for(int i = sorted.Count - 1; i >= 0; i--) {
-			if(sorted[i].waiting && !sorted[i].closing) {
-				return sorted[i];
-			}
-		}
-		return null;
 	}
 
 	private List<GUIBlock> SortedBlocks()

@@ -511,7 +511,7 @@ public class GameGUI : IngameGUI
 			InventoryController.get.itemsCopy,
 			item => !item.unlocked || item.image == null);
 		// Include templates
-		empty |= System.Array.TrueForAll(
+		empty &= System.Array.TrueForAll(
 			TemplateInventoryController.get.itemsCopy,
 			item => !item.unlocked || item.image == null);
 

@@ -8,12 +8,6 @@ public class InventorySceneItem : MonoBehaviour, IClickable {
 		get { return _cursor; }
 	}
 	
-	void Awake() {
-		if(InfoController.get.IsVariableSet(codeName)) {
-			Destroy(gameObject);
-		}
-	}
-	
 	public virtual bool Click() {
 		InfoController.get.SetVariable(codeName);
 		Destroy(gameObject);

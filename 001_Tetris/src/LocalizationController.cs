@@ -19,7 +19,6 @@ public class LocalizationController
 	private static LocalizationController instance = null;
 
 	private static string textLanguage = null;
-	private static string voiceLanguage = null;
 
 	public List<string> languages = new List<string>();
 
@@ -44,18 +43,6 @@ public class LocalizationController
 		}
 	}
 
-	/// <summary>
-	/// The language of spoken lines: the stored choice, or the first language.
-	/// </summary>
-	public static string currentVoiceLanguage {
-		get {
-			if(voiceLanguage == null) {
-				voiceLanguage = StoredLanguage(voiceLanguageKey);
-			}
-			return voiceLanguage;
-		}
-	}
-
 	private LocalizationController()
 	{
 		foreach(string language in knownLanguages) {
@@ -71,7 +58,6 @@ public class LocalizationController
 	public void ChangeLanguage(string textLanguage, string voiceLanguage)
 	{
 		LocalizationController.textLanguage = textLanguage;
-		LocalizationController.voiceLanguage = voiceLanguage;
 		PlayerPrefs.SetString(textLanguageKey, textLanguage);
 		PlayerPrefs.SetString(voiceLanguageKey, voiceLanguage);
 		PlayerPrefs.Save();

@@ -151,6 +151,7 @@ public class NavigatorGUI : IngameGUI
 
         windScript = GameObject.Find("GlobalWind").GetComponent(typeof(GlobalWind)) as GlobalWind;
         windScript.ActivateWind();
+        GameController.@get.SendSignal("StartPatrol");
 
         // minimapScript must be set before ShowNavigatorGUI, because DrawNavigatorGUI uses it on
         // every draw.

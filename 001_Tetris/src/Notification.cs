@@ -11,7 +11,6 @@ public class Notification
 	{
 		internal string label;
 		internal Callback onClick;
-		internal KeyCode key = KeyCode.None;
 		internal bool pause;
 	}
 
@@ -26,38 +25,35 @@ public class Notification
 	private bool pause;
 	private float previousTimeScale = 1.0f;
 
-	/// <summary>
-	/// Button that Return also presses.
-	/// </summary>
 	public static Option OKButton(string label, Callback onClick)
 	{
-		return MakeButton(label, onClick, KeyCode.Return);
+		return Button(label, onClick);
 	}
 
 	/// <summary>
-	/// Button that only closes the notification; Escape also presses it.
+	/// Button that only closes the notification.
 	/// </summary>
 	public static Option CancelButton(string label)
 	{
-		return MakeButton(label, null, KeyCode.Escape);
+		return Button(label, null);
 	}
 
-	/// <summary>
-	/// Button that Escape also presses.
-	/// </summary>
 	public static Option CancelButton(string label, Callback onClick)
 	{
-		return MakeButton(label, onClick, KeyCode.Escape);
+		return Button(label, onClick);
 	}
 
 	public static Option Button(string label)
 	{
-		return MakeButton(label, null, KeyCode.None);
+		return Button(label, null);
 	}
 
 	public static Option Button(string label, Callback onClick)
 	{
-		return MakeButton(label, onClick, KeyCode.None);
+		Option option = new Option();
+		option.label = label;
+		option.onClick = onClick;
+		return option;
 	}
 
 	/// <summary>
@@ -67,15 +63,6 @@ public class Notification
 	{
 		Option option = new Option();
 		option.pause = pause;
-		return option;
-	}
-
-	private static Option MakeButton(string label, Callback onClick, KeyCode key)
-	{
-		Option option = new Option();
-		option.label = label;
-		option.onClick = onClick;
-		option.key = key;
 		return option;
 	}
 
@@ -125,16 +112,6 @@ public class Notification
 			}
 		}
 		return false;
-	}
-
-	internal void ProcessKeys(GUIController.GUIBlock block)
-	{
-		foreach(Option button in buttons) {
-			if(button.key != KeyCode.None && Input.GetKeyDown(button.key)) {
-				Choose(block, button);
-				return;
-			}
-		}
 	}
 
 	internal void Draw(GUIController.GUIBlock block)

@@ -151,6 +151,9 @@ public class PirateShip : Agent {
 		if(IsBehindPlayerShip()) {
 			MoveTowardsShip();
 		}
+		if(WithinFiringRange() && ReadyToFire()) {
+			state = PirateState.SHOOTING;
+		}
 		
 		//player has moved too much.  give up
 		if(Vector3.Distance(startPosition, puppet.transform.position) >= territoryRadius || Vector3.Distance(targetShip.transform.position, puppet.transform.position) >= chaseRadius) {

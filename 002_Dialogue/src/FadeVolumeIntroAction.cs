@@ -25,6 +25,7 @@ public class FadeVolumeIntroAction : IntroAction {
 
   public override void Stop() {
     base.Stop();
+    AudioListener.volume = 1;
   }
 
   public override string GetLabel(bool adv) {

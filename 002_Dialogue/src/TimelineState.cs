@@ -20,11 +20,15 @@ public class TimelineState
 	public void AddAction(TimelineComponent action, TimelineComponent insertAfter)
 	{		
 		Array.Resize<TimelineComponent>(ref this.actions, actions.Length+1);
+		if(insertAfter != null && Array.IndexOf(actions, insertAfter) < 0)
+		{
+			Debug.LogError(string.Format("Couldn't find action ({0}) in state {1}. Inserting at end instead",action,name));
+			insertAfter = null;
+		}
 		if(insertAfter != null)
 		{
 			// Walks backwards, shifting entries right by one until the slot just after insertAfter
-			// is reached. If insertAfter is never found, everything has shifted and slot 0 is left
-			// without the new action.
+			// is reached.
 			for (int i = actions.Length-1; i > 0; i--)
 			{
 				if(actions[i-1] == insertAfter)
@@ -37,7 +41,6 @@ public class TimelineState
 				}
 				this.actions[i] = this.actions[i-1];
 			}
-			Debug.LogError(string.Format("Couldn't find action ({0}) in state {1}. Inserting at end instead",action,name));
 		}
 		else
 		{

@@ -32,9 +32,11 @@ namespace UnityEngine
 		/// <summary>Destroys every object, kept ones and prefabs too, and starts time, input and randomness afresh.</summary>
 		public static void Reset(int seed)
 		{
-			foreach(GameObject go in objects.ToArray())
-				if(!go.destroyed && go.transform.parent == null)
-					DestroyNow(go);
+			// OnDestroy may make new objects (a singleton's get); they go too.
+			while(objects.Any(g => !g.destroyed && g.transform.parent == null))
+				foreach(GameObject go in objects.ToArray())
+					if(!go.destroyed && go.transform.parent == null)
+						DestroyNow(go);
 			objects.Clear();
 			pendingAwake.Clear();
 			destroyQueue.Clear();
@@ -44,6 +46,9 @@ namespace UnityEngine
 			Resources.Clear();
 			Time.Reset();
 			Input.Reset();
+			AudioListener.volume = 1;
+			AudioListener.pause = false;
+			Screen.showCursor = true;
 			Random.seed = seed;
 			Application.loadedLevel = -1;
 			Application.loadedLevelName = string.Empty;

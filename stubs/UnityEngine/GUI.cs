@@ -148,6 +148,8 @@ namespace UnityEngine
 		internal static bool ToScreen(Rect position, out Rect screen, out Rect visiblePart, out float rotation)
 		{
 			Rect abs = new Rect(position.x + clip.offset.x, position.y + clip.offset.y, position.width, position.height);
+			// A negative width or height draws mirrored over the same area, as in Unity.
+			abs = new Rect(Mathf.Min(abs.x, abs.x + abs.width), Mathf.Min(abs.y, abs.y + abs.height), Mathf.Abs(abs.width), Mathf.Abs(abs.height));
 			Rect vis = Intersect(abs, clip.rect);
 			bool visible = vis.width > 0 && vis.height > 0 || (position.width == 0 || position.height == 0) && clip.rect.Contains(new Vector2(abs.x, abs.y));
 			float unused;

@@ -72,6 +72,9 @@ namespace UnityEngine
 			if(kind == GUIItemKind.Slider)
 				b.Append(' ').Append(F(value)).Append(" (").Append(F(min)).Append("..").Append(F(max)).Append(')');
 			b.Append(" [").Append(N(rect.x)).Append(',').Append(N(rect.y)).Append(' ').Append(N(rect.width)).Append('x').Append(N(rect.height)).Append(']');
+			// A control cut by its group or area shows only its visible part, e.g. a bar clipped to its fill.
+			if(visible && (visibleRect.width < rect.width - 0.5f || visibleRect.height < rect.height - 0.5f))
+				b.Append(" clipped to ").Append(N(visibleRect.width)).Append('x').Append(N(visibleRect.height));
 			if(!enabled)
 				b.Append(" disabled");
 			if(!visible)

@@ -28,7 +28,8 @@ namespace UnityEngine
 		{
 			hit = new RaycastHit();
 			float d;
-			if(!bounds.IntersectRay(ray, out d) || d > distance)
+			// As in Unity, a ray does not detect a collider its origin is inside of.
+			if(bounds.Contains(ray.origin) || !bounds.IntersectRay(ray, out d) || d > distance)
 				return false;
 			hit = new RaycastHit(this, ray.GetPoint(d), d, -ray.direction);
 			return true;
@@ -69,8 +70,6 @@ namespace UnityEngine
 			if(disc < 0)
 				return false;
 			float d = -b - Mathf.Sqrt(disc);
-			if(d < 0)
-				d = q <= 0 ? 0 : -1;
 			if(d < 0 || d > distance)
 				return false;
 			Vector3 p = ray.GetPoint(d);

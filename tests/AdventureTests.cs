@@ -1,0 +1,361 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Dialogue;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The adventure levels (Docks and the scenes built like it): HUD, menu, saving, talks, goggles, mission.</summary>
+public class AdventureTests
+{
+	static string Start(string level = "Docks")
+	{
+		string output = Play.Start(level);
+		LocalizationController.get.ChangeLanguage("English", "English");
+		return output;
+	}
+
+	static float Var(string name) { return InfoController.get.GetVariable<float>(name); }
+
+	static int Count(string text, string part) { return text.Split(new[] { part }, StringSplitOptions.None).Length - 1; }
+
+	/// <summary>Picks up the goggles, closes their popup and the guide's answer to it.</summary>
+	static void TakeGoggles()
+	{
+		Play.Do("clickon Goggles", "click OK", "frames 1", "click I will try them.", "wait 1");
+	}
+
+	[Fact]
+	public void Hud_ShowsBarsQuestIconsHintsAndEscape()
+	{
+		Start();
+		string screen = Play.Screen();
+		Assert.Contains("DrawTexture tex=HealthBar [13,80 27x120] tint=0,1,0", screen);
+		Assert.Contains("Button \"0\" [0,0 93x71]", screen);
+		Assert.Contains("Label \"Find the guide\"", screen);
+		Assert.Contains("Button tip=\"Open the inventory\" bg=Inventory_Empty_Closed", screen);
+		// The talk icon stands over the mouse and the sailor, never over the stranger.
+		Assert.Equal(2, Count(screen, "tex=Icon_Talk"));
+
+		string hints = Play.Do("hold Space", "screen");
+		Assert.Contains("tex=Cursor_Exit_Web", hints);
+		Assert.Contains("tex=Cursor_Exit [", hints);
+		Assert.DoesNotContain("Cursor_Rift", hints);
+		Assert.DoesNotContain("Cursor_Exit", Play.Do("up Space", "frames 1", "screen"));
+
+		string menu = Play.Do("key Escape", "frames 1", "screen");
+		Assert.Contains("Button \"Options\" bg=Tab_Selected", menu);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.DoesNotContain("Tab_Selected", Play.Do("key Escape", "screen"));
+		Assert.Equal(1f, Time.timeScale);
+
+		// Below deck the scene's escape signal is "_endDemo".
+		Play.Do("load Ship_BelowDeck", "frames 1");
+		Assert.Contains("This is the end of the demo.", Play.Do("key Escape", "frames 1", "screen"));
+	}
+
+	[Fact]
+	public void Inventory_NewItemPopsUpOnce_UsesShown_ItemsUsedTogether()
+	{
+		Start();
+		string popup = Play.Do("clickon Goggles", "frames 2", "screen");
+		Assert.Contains("Goggles that show what does not belong in this time.", popup);
+		Assert.Contains("DrawTexture tex=Goggles", popup);
+		// OK sends "s_Inventory_Goggles", which the guide's conversation answers.
+		Assert.Contains("Click them twice in your inventory", Play.Do("click OK", "frames 1", "screen"));
+		Play.Do("click I will try them.", "wait 1");
+		Assert.DoesNotContain("Window", Play.Screen());
+		Assert.True(InfoController.get.IsVariableSet("Inventory_Goggles_Popup"));
+
+		Play.Do("clickon Notice", "click OK", "frames 1", "click OK", "frames 1");
+		string open = Play.Do("click Open the inventory", "frames 1", "screen");
+		Assert.Contains("Button tip=\"Goggles\" img=Goggles", open);
+		Assert.Contains("Button tip=\"Plan of the Brooks\" img=PlanBrooks", open);
+		Assert.Contains("bg=Inventory_Open [", open);
+		int uses = open.IndexOf("Label \"3\"");
+		Assert.True(uses > open.IndexOf("img=Goggles"));
+
+		string used = Play.Do("click PlanBrooks", "click Goggles", "frames 1", "screen");
+		Assert.Contains("The goggles find nothing strange on the plan.", used);
+		Assert.Null(InventoryController.get.selectedItem);
+	}
+
+	[Fact]
+	public void IngameMenu_ScoreAchievementsSaveLoadAndQuit()
+	{
+		Start();
+		TakeGoggles();
+		string score = Play.Do("click 10", "frames 1", "screen");
+		Assert.Contains("DrawTexture tex=Medal_Bronze_Large", score);
+		Assert.Contains("Box \"10/100\"", score);
+		Assert.Contains("Label \"Bronze medal\"", score);
+		Assert.Contains("Label \"Deckhand\"", score);
+		Assert.Contains("Put the goggles on", score);
+		Assert.Equal(0f, Time.timeScale);
+
+		Assert.Contains("Label \"Welcome to the docks\"", Play.Do("click Achievements", "frames 1", "screen"));
+		// The arrows skip the locked guide achievement.
+		string next = Play.Do("click Arrow_Right", "frames 1", "screen");
+		Assert.Contains("Label \"Through time\"", next);
+		Assert.Contains("tex=Achievement_Guide_Shadow", next);
+		Assert.Contains("Label \"Welcome to the docks\"", Play.Do("click Arrow_Left", "frames 1", "screen"));
+
+		string options = Play.Do("click Options", "frames 1", "screen");
+		Assert.Contains("Slider 1 (0..1)", options);
+		Assert.Contains("Please type a name for the save.", Play.Do("click Save", "click New save", "frames 1", "screen"));
+		Play.Do("click OK", "type Quay", "frames 1", "click New save", "frames 2");
+		Assert.True(SaveController.get.DoesExist("Quay"));
+		Assert.Contains("Button \"Name: Quay\\nTime: ", Play.Screen());
+		Assert.Contains("A save with this name exists.", Play.Do("click New save", "frames 1", "screen"));
+		Play.Do("click No", "click Button_Close", "frames 1");
+		Assert.Equal(1f, Time.timeScale);
+
+		Play.Do("clickon Sailor_Sick", "click OK", "click I will leave you alone.", "wait 1");
+		Assert.Equal(75f, Var("Stat_Health"));
+		Play.Do("key Escape", "click Load", "click Name: Quay");
+		Assert.Equal(75f, Var("Stat_Health"));
+		Assert.Contains("Loaded level 8: Docks", Play.Do("click Yes", "frames 2"));
+		Assert.Equal(100f, Var("Stat_Health"));
+		Assert.True(InfoController.get.IsVariableSet("Inventory_Goggles"));
+
+		Assert.Contains("Quit to the main menu?", Play.Do("key Escape", "click Quit", "frames 1", "screen"));
+		Assert.Contains("Loaded level 3: Menu", Play.Do("click Yes", "frames 1"));
+		Assert.Null(MissionController.get.currentMission);
+	}
+
+	[Fact]
+	public void Walking_AndConversations()
+	{
+		Start();
+		Ray ray = Camera.main.ScreenPointToRay(new Vector3(300, 540 - 400, 0));
+		Vector3 ground = ray.origin + ray.direction * (-ray.origin.y / ray.direction.y);
+		Play.Do("clickat 300 400", "wait 4");
+		Assert.True(Vector3.Distance(ground, Player.get.position) < 0.01f);
+		Play.Do("clickat 480 20", "wait 1");
+		Assert.True(Vector3.Distance(ground, Player.get.position) < 0.01f);
+
+		string card = Play.Do("clickon Mouse_Docks", "frames 1", "screen");
+		Assert.Contains("Label \"Hello! I am the mouse of the docks.", card);
+		Assert.Contains("Button \"What is this place?\"", card);
+		Assert.Contains("Label \"Mouse\"", card);
+		Assert.Contains("Stay close and click", Play.Do("click Can you help me find my way?", "frames 1", "screen"));
+		Assert.True(InfoController.get.IsVariableSet("Guide_Helping"));
+		Assert.Equal(1f, Var("Stat_Quest"));
+		Assert.Equal(10f, Var("Stat_Score"));
+		Assert.Contains("Button \"[Close]\"", Play.Do("click Thank you.", "frames 1", "screen"));
+		Play.Do("click [Close]", "wait 1");
+		Assert.False(ConversationAgent.isAnyTalking);
+		Assert.Equal(2, Count(Play.Screen(), "tex=Icon_Talk"));
+
+		// The sick sailor shows "Infected FX": talking to him costs health.
+		Assert.Contains("You lost health.", Play.Do("clickon Sailor_Sick", "frames 1", "screen"));
+		Assert.Equal(75f, Var("Stat_Health"));
+		Play.Do("click OK", "click I will leave you alone.", "wait 1");
+
+		// Without the goggles the stranger says nothing.
+		Play.Do("clickon Stranger", "frames 1");
+		Assert.False(ConversationAgent.isAnyTalking);
+		Assert.DoesNotContain("You can see me?", Play.Screen());
+
+		// The gate with the purchase check lets nobody through: the demo ends there.
+		Assert.Contains("This is the end of the demo.", Play.Do("clickon FortGate", "frames 1", "screen"));
+	}
+
+	[Fact]
+	public void InterestPointAndGoggles()
+	{
+		Start();
+		Assert.Null(GameObject.Find("Poster"));
+		Assert.Null(GameObject.Find("Humanrights"));
+		string preview = Play.Do("clickon Notice", "frames 1", "screen");
+		Assert.Contains("A notice: the Brooks sails", preview);
+		Assert.Contains("tex=Notice_Preview", preview);
+		Assert.False(InfoController.get.IsVariableSet("Inventory_PlanBrooks"));
+		Play.Do("click OK", "frames 1", "click OK");
+		Assert.True(InfoController.get.IsVariableSet("Inventory_PlanBrooks"));
+		Assert.Equal(10f, Var("Stat_Score"));
+
+		TakeGoggles();
+		Assert.True(InfoController.get.IsVariableSet("Inventory_Goggles"));
+		Assert.Null(GameObject.Find("Goggles"));
+		// Anachronistic things are there in a scene entered with the goggles.
+		Play.Do("load Fort_Ext", "frames 1");
+		Assert.NotNull(GameObject.Find("Poster"));
+		Assert.False(Play.Do("clickon Poster", "frames 1", "screen").Contains("A poster from a later time"));
+
+		Color background = Camera.main.backgroundColor;
+		string on = Play.Do("click Open the inventory", "click Goggles", "click Goggles", "wait 1", "screen");
+		Assert.Equal(2f, Var("_AnachronisticUses"));
+		Assert.True(InfoController.get.IsVariableSet("_AnachronisticGogglesEnabled"));
+		Assert.Contains("DrawTexture tex=Goggles_Stencil [0,0 960x540] tint=0,1,0", on);
+		Assert.Equal(GameInfo.get.anachronisticGlowTint, Camera.main.backgroundColor);
+
+		Assert.Contains("A poster from a later time", Play.Do("clickon Poster", "frames 1", "screen"));
+		Play.Do("click OK", "clickon Humanrights", "click OK", "frames 1");
+		Assert.True(InfoController.get.IsVariableSet("Inventory_Humanrights"));
+		Assert.Contains("You can see me?", Play.Do("clickon Stranger", "frames 1", "screen"));
+		Play.Do("click Goodbye.", "wait 1");
+		Assert.Contains("This rift leads to my time.", Play.Do("clickon Rift", "frames 1", "screen"));
+		Play.Do("click [Close]");
+
+		Play.Do("wait 10");
+		Assert.False(InfoController.get.IsVariableSet("_AnachronisticGogglesEnabled"));
+		Assert.Equal(background, Camera.main.backgroundColor);
+		Assert.DoesNotContain("Goggles_Stencil", Play.Screen());
+		Play.Do("clickon Rift", "clickon Stranger", "frames 1");
+		Assert.False(ConversationAgent.isAnyTalking);
+	}
+
+	[Fact]
+	public void Mission_SpawnSoundsQuestTrackingAndEndDemo()
+	{
+		string start = Start();
+		Assert.Equal("SlaveTrade", MissionController.get.currentMission.name);
+		Assert.Equal(100f, Var("Stat_Health"));
+		Assert.Equal(3f, Var("_AnachronisticUses"));
+		Assert.Contains("GA design event: Docks:Find_the_guide:start", start);
+
+		string quest = Play.Do("clickon Mouse_Docks", "click Can you help me find my way?", "frames 1");
+		Assert.Contains("GA design event: Docks:Find_the_guide:end value=", quest);
+		Assert.Contains("GA design event: Docks:Find_the_goggles:start", quest);
+		Assert.Contains("Label \"Find the goggles\"", Play.Screen());
+		Play.Do("click Thank you.", "click [Close]", "wait 1");
+
+		Play.Do("clickon Sailor_Sick", "click OK");
+		Assert.True(AudioController.get.IsPlaying("SoundEvent_Health_Decrease"));
+		Play.Do("click I will leave you alone.", "wait 1");
+		Assert.False(AudioController.get.IsPlaying("SoundEvent_Health_Decrease"));
+
+		string end = Play.Do("clickon Gangway", "frames 1", "screen");
+		Assert.Contains("This is the end of the demo. Thank you for playing!", end);
+		Assert.Contains("Button \"Visit the website\"", end);
+		Assert.Contains("Loaded level 3: Menu", Play.Do("click Play again", "frames 1"));
+		Assert.Null(MissionController.get.currentMission);
+	}
+
+	[Fact]
+	public void Player_AtZeroHealth_GoesToEndScene()
+	{
+		Start();
+		Play.Do("clickon Sailor_Sick", "click OK", "click I will leave you alone.", "wait 1");
+		for(int i = 0; i < 3; i++)
+			Play.Do("clickon Sailor_Sick", "click I will leave you alone.", "wait 1");
+		Assert.Equal(0f, Var("Stat_Health"));
+		Assert.Contains("You have no health left.", Play.Screen());
+		Assert.Equal(2f, Var("_Ending"));
+		Assert.Contains("Loaded level 5: EndScene", Play.Do("click To the end", "frames 1"));
+	}
+
+	[Fact]
+	public void Variables_ConvertAndNotifySubscribers()
+	{
+		Start();
+		InfoController info = InfoController.get;
+		List<string> heard = new List<string>();
+		info.SubscribeToVariable("Test_A", (before, after) => heard.Add(before + ">" + after));
+		info.SubscribeToPartialVariable("Test_", (name, before, after) => heard.Add(name));
+		info.SetVariable("Test_A", 2.5f);
+		info.SetVariable("Test_A", 2.5f);
+		info.ModifyVariable("Test_A", -2.5f);
+		info.SetVariable("Test_S", "12");
+		info.ClearVariable("Test_S");
+		Assert.Equal(new[] { "0>2.5", "Test_A", "2.5>0", "Test_A", "Test_S", "Test_S" }, heard);
+
+		info.SetVariable("Test_S", "12");
+		info.SetVariable("Test_Name", "Anna");
+		Assert.Equal(12, info.GetVariable<int>("Test_S"));
+		Assert.Equal("0", info.GetVariable<string>("Test_A"));
+		Assert.False(info.IsVariableSet("Test_A"));
+		Assert.True(info.HasVariable("Test_A"));
+		Assert.True(info.GetVariable<bool>("Test_Name"));
+		Assert.Equal(0f, info.GetVariable<float>("Test_Name"));
+		Assert.Equal(string.Empty, info.GetVariable<string>("Test_Unset"));
+		Assert.False(info.HasVariable("Test_Unset"));
+	}
+
+	[Fact]
+	public void Achievements_NextPrevious_AndMedalIndex()
+	{
+		Start();
+		GameInfo game = GameInfo.get;
+		GameInfo.Achievement[] a = game.achievements;
+		Assert.Same(a[0], game.GetNextAchievement(null));
+		Assert.Same(a[0], game.GetNextAchievement(a[0]));
+		InfoController.get.SetVariable("Inventory_Goggles");
+		Assert.Same(a[2], game.GetNextAchievement(a[0]));
+		Assert.Same(a[2], game.GetNextAchievement(a[2]));
+		Assert.Same(a[0], game.GetPreviousAchievement(a[2]));
+		Assert.Same(a[2], game.GetPreviousAchievement(a[3]));
+		Assert.Equal("Through time", a[2].title);
+		Assert.Equal("You found the goggles that show what does not belong in this time.", a[2].text);
+
+		foreach(float[] pair in new[] { new[] { 0f, 0 }, new[] { 24.9f, 0 }, new[] { 25f, 1 }, new[] { 60f, 2 }, new[] { 100f, 3 }, new[] { 150f, 3 } })
+		{
+			game.score = pair[0];
+			Assert.Equal((int)pair[1], game.highestUnlockedMedalIndex);
+		}
+		Assert.Equal(100f, game.score);
+		Assert.Equal("Platinum", game.highestUnlockedMedal.name);
+	}
+
+	[Fact]
+	public void SaveController_SavesListsAndLoads()
+	{
+		Start();
+		InfoController.get.SetVariable("Inventory_Goggles");
+		SaveController.get.Save("First");
+		InfoController.get.SetVariable("Stat_Score", 40);
+		SaveController.get.Save("Second");
+		Play.Do("load Fort_Int", "frames 1");
+		Hashtable list = SaveController.get.GetSavegameList();
+		Assert.Equal(new[] { "First", "Second" }, list.Keys.Cast<string>().OrderBy(k => k));
+		Assert.IsType<DateTime>(list["First"]);
+		Assert.False(SaveController.get.DoesExist("Third"));
+
+		SaveController.get.Load("First");
+		Assert.Contains("Loaded level 8: Docks", Play.Do("frames 1"));
+		Assert.True(InfoController.get.IsVariableSet("Inventory_Goggles"));
+		Assert.Equal(0f, Var("Stat_Score"));
+		Assert.Equal("SlaveTrade", MissionController.get.currentMission.name);
+		SaveController.get.Delete("Second");
+		Assert.Equal(1, SaveController.get.GetSavegameList().Count);
+	}
+
+	[Fact]
+	public void Notification_BlocksTheInputUnderIt()
+	{
+		Start();
+		Play.Do("key Escape", "click Quit", "frames 1");
+		string blocked = Play.Do("click Achievements", "key Escape", "clickat 300 400", "frames 2", "screen");
+		Assert.Contains("no button: Achievements (disabled)", blocked);
+		Assert.Contains("Label \"Quit to the main menu?", blocked);
+		Assert.Contains("Button \"Save\"", blocked);
+		Play.Do("click No", "key Escape", "wait 1");
+		Assert.DoesNotContain("Button \"Save\"", Play.Screen());
+		Assert.Equal(new Vector3(0, 0, -2), Player.get.position);
+	}
+
+	[Fact]
+	public void ConversationConditions_OfferReplies()
+	{
+		Start();
+		Assert.DoesNotContain("Tell me about the ships again.", Play.Do("clickon Mouse_Docks", "frames 1", "screen"));
+		Play.Do("click What is this place?", "click Tell me about the ships.", "click I will remember that.", "frames 1");
+		Assert.Contains("Button \"Tell me about the ships again.\"", Play.Screen());
+		Play.Do("click Goodbye.", "wait 1");
+		TakeGoggles();
+		string help = Play.Do("clickon Mouse_Docks", "click Can you help me find my way?", "frames 1", "screen");
+		Assert.Contains("Stay close and click", help);
+		Assert.DoesNotContain("Thank you.", help);
+		Assert.Contains("Button \"[Close]\"", help);
+
+		InfoController.get.SetVariable("Test_N", 3);
+		Assert.True(new ConditionParser("GREATER_THEN Test_N 2", "t").Run(null));
+		Assert.False(new ConditionParser("LESS_THEN Test_N 3", "t").Run(null));
+		Assert.True(new ConditionParser("less_then_equal Test_N 3", "t").Run(null));
+		Assert.True(new ConditionParser("EQUAL Test_Unset 0", "t").Run(null));
+		Assert.True(new ConditionParser("NONE", "t").Run(null));
+		Assert.False(new ConditionParser("IF Test_N extra", "t").Run(null));
+	}
+}
