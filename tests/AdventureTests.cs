@@ -182,7 +182,7 @@ public class AdventureTests
 		// Anachronistic things are there in a scene entered with the goggles.
 		Play.Do("load Fort_Ext", "frames 1");
 		Assert.NotNull(GameObject.Find("Poster"));
-		Assert.False(Play.Do("clickon Poster", "frames 1", "screen").Contains("A poster from a later time"));
+		Assert.DoesNotContain("A poster from a later time", Play.Do("clickon Poster", "frames 1", "screen"));
 
 		Color background = Camera.main.backgroundColor;
 		string on = Play.Do("click Open the inventory", "click Goggles", "click Goggles", "wait 1", "screen");
@@ -319,7 +319,7 @@ public class AdventureTests
 		Assert.Equal(0f, Var("Stat_Score"));
 		Assert.Equal("SlaveTrade", MissionController.get.currentMission.name);
 		SaveController.get.Delete("Second");
-		Assert.Equal(1, SaveController.get.GetSavegameList().Count);
+		Assert.Single(SaveController.get.GetSavegameList());
 	}
 
 	[Fact]
