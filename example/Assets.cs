@@ -37,6 +37,12 @@ public static partial class Assets
 		styles.languageButton.normal.background = Make.Texture("LanguageButton");
 		styles.languageButton.active.background = Make.Texture("LanguageButton_Active");
 		styles.languageButton.hover.background = Make.Texture("LanguageButton_Hover");
+		// The game's skin holds the styles the talks and the menu arrows draw with.
+		styles.skin = new GUISkin();
+		Make.Fixed(styles.skin.GetStyle("ConversationArea"), 800, 180);
+		Make.Fixed(styles.skin.GetStyle("ConversationNameTag"), 200, 32);
+		Make.Fixed(styles.skin.GetStyle("ArrowLeft"), 32, 32).normal.background = Make.Texture("Arrow_Left");
+		Make.Fixed(styles.skin.GetStyle("ArrowRight"), 32, 32).normal.background = Make.Texture("Arrow_Right");
 		Prefab<Options>("PlayingHistory/EditMode/Options");
 		Prefab<SaveController>("Standard/Instantiated/SaveController");
 		Prefab<Tracker>("Standard/InScene/SGITracker", "SGITracker");

@@ -6,21 +6,6 @@ using UnityEngine;
 /// </summary>
 public static partial class Assets
 {
-	/// <summary>A blank placeholder picture of a given size (menu backgrounds, bars, medals).</summary>
-	public static Texture2D Art(string name, int width, int height)
-	{
-		return new Texture2D(width, height) { name = name };
-	}
-
-	/// <summary>A mouse cursor with a placeholder icon; the offset is the icon's hot spot.</summary>
-	public static MouseCursor Cursor(string icon)
-	{
-		MouseCursor cursor = new MouseCursor();
-		cursor.icon = Make.Texture(icon);
-		cursor.offset = new Vector2(8, 8);
-		return cursor;
-	}
-
 	static TextAsset Text(string path)
 	{
 		return (TextAsset)Resources.Load(path, typeof(TextAsset));
@@ -89,7 +74,7 @@ public static partial class Assets
 		medal.rank = rank;
 		medal.small = Make.Texture("Medal_" + name + "_Small");
 		medal.smallShadow = Make.Texture("Medal_" + name + "_Shadow");
-		medal.large = Art("Medal_" + name + "_Large", 128, 128);
+		medal.large = Make.Art("Medal_" + name + "_Large", 128, 128);
 		return medal;
 	}
 

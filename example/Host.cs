@@ -28,7 +28,10 @@ public static class Host
 		Time.timeScale = 1;
 		running = true;
 		Engine.Build(Assets.Register);
-		Engine.LoadNow(string.IsNullOrEmpty(level) ? Levels.names[0] : level);
+		level = string.IsNullOrEmpty(level) ? Levels.names[0] : level;
+		if(Levels.MissionOf(level) != null)
+			GameController.get.spawnMissionName = Levels.MissionOf(level);
+		Engine.LoadNow(level);
 		Engine.Focus(true);
 		Frames(1);
 	}

@@ -32,6 +32,48 @@ public static class Make
 		return t;
 	}
 
+	/// <summary>A blank placeholder texture of a given size.</summary>
+	public static Texture2D Art(string name, int width, int height)
+	{
+		return new Texture2D(width, height) { name = name };
+	}
+
+	/// <summary>A mouse cursor with a placeholder icon; the offset is the icon's hot spot.</summary>
+	public static MouseCursor Cursor(string icon)
+	{
+		MouseCursor cursor = new MouseCursor();
+		cursor.icon = Texture(icon);
+		cursor.offset = new Vector2(8, 8);
+		return cursor;
+	}
+
+	/// <summary>An object with a renderer (and its own material), shown or hidden.</summary>
+	public static GameObject Shown(string name, Vector3 position, bool shown = true)
+	{
+		GameObject go = Object(name, position);
+		MeshRenderer renderer = go.AddComponent<MeshRenderer>();
+		renderer.sharedMaterial = new Material(Shader.Find("Transparent/Diffuse")) { name = name };
+		renderer.enabled = shown;
+		return go;
+	}
+
+	/// <summary>Gives an object a trigger box of the given size.</summary>
+	public static BoxCollider Trigger(GameObject go, Vector3 size)
+	{
+		BoxCollider box = go.AddComponent<BoxCollider>();
+		box.size = size;
+		box.isTrigger = true;
+		return box;
+	}
+
+	/// <summary>A style of a fixed size.</summary>
+	public static GUIStyle Fixed(GUIStyle style, float width, float height)
+	{
+		style.fixedWidth = width;
+		style.fixedHeight = height;
+		return style;
+	}
+
 	/// <summary>A silent clip of the given length.</summary>
 	public static AudioClip Clip(string name, float seconds = 1)
 	{

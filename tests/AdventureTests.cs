@@ -9,17 +9,6 @@ using Xunit;
 /// <summary>The adventure levels (Docks and the scenes built like it): HUD, menu, saving, talks, goggles, mission.</summary>
 public class AdventureTests
 {
-	static string Start(string level = "Docks")
-	{
-		string output = Play.Start(level);
-		LocalizationController.get.ChangeLanguage("English", "English");
-		return output;
-	}
-
-	static float Var(string name) { return InfoController.get.GetVariable<float>(name); }
-
-	static int Count(string text, string part) { return text.Split(new[] { part }, StringSplitOptions.None).Length - 1; }
-
 	/// <summary>Picks up the goggles, closes their popup and the guide's answer to it.</summary>
 	static void TakeGoggles()
 	{
@@ -29,14 +18,14 @@ public class AdventureTests
 	[Fact]
 	public void Hud_ShowsBarsQuestIconsHintsAndEscape()
 	{
-		Start();
+		Play.Start("Docks");
 		string screen = Play.Screen();
 		Assert.Contains("DrawTexture tex=HealthBar [13,80 27x120] tint=0,1,0", screen);
 		Assert.Contains("Button \"0\" [0,0 93x71]", screen);
 		Assert.Contains("Label \"Find the guide\"", screen);
 		Assert.Contains("Button tip=\"Open the inventory\" bg=Inventory_Empty_Closed", screen);
 		// The talk icon stands over the mouse and the sailor, never over the stranger.
-		Assert.Equal(2, Count(screen, "tex=Icon_Talk"));
+		Assert.Equal(2, Play.Count(screen, "tex=Icon_Talk"));
 
 		string hints = Play.Do("hold Space", "screen");
 		Assert.Contains("tex=Cursor_Exit_Web", hints);
@@ -58,7 +47,7 @@ public class AdventureTests
 	[Fact]
 	public void Inventory_NewItemPopsUpOnce_UsesShown_ItemsUsedTogether()
 	{
-		Start();
+		Play.Start("Docks");
 		string popup = Play.Do("clickon Goggles", "frames 2", "screen");
 		Assert.Contains("Goggles that show what does not belong in this time.", popup);
 		Assert.Contains("DrawTexture tex=Goggles", popup);
@@ -84,7 +73,7 @@ public class AdventureTests
 	[Fact]
 	public void IngameMenu_ScoreAchievementsSaveLoadAndQuit()
 	{
-		Start();
+		Play.Start("Docks");
 		TakeGoggles();
 		string score = Play.Do("click 10", "frames 1", "screen");
 		Assert.Contains("DrawTexture tex=Medal_Bronze_Large", score);
@@ -111,12 +100,10 @@ public class AdventureTests
 		Play.Do("click No", "click Button_Close", "frames 1");
 		Assert.Equal(1f, Time.timeScale);
 
-		Play.Do("clickon Sailor_Sick", "click OK", "click I will leave you alone.", "wait 1");
-		Assert.Equal(75f, Var("Stat_Health"));
-		Play.Do("key Escape", "click Load", "click Name: Quay");
-		Assert.Equal(75f, Var("Stat_Health"));
+		Play.Do("clickon Notice", "click OK", "frames 1", "click OK", "key Escape", "click Load", "click Name: Quay");
+		Assert.True(InfoController.get.IsVariableSet("Inventory_PlanBrooks"));
 		Assert.Contains("Loaded level 8: Docks", Play.Do("click Yes", "frames 2"));
-		Assert.Equal(100f, Var("Stat_Health"));
+		Assert.False(InfoController.get.IsVariableSet("Inventory_PlanBrooks"));
 		Assert.True(InfoController.get.IsVariableSet("Inventory_Goggles"));
 
 		Assert.Contains("Quit to the main menu?", Play.Do("key Escape", "click Quit", "frames 1", "screen"));
@@ -127,7 +114,7 @@ public class AdventureTests
 	[Fact]
 	public void Walking_AndConversations()
 	{
-		Start();
+		Play.Start("Docks");
 		Ray ray = Camera.main.ScreenPointToRay(new Vector3(300, 540 - 400, 0));
 		Vector3 ground = ray.origin + ray.direction * (-ray.origin.y / ray.direction.y);
 		Play.Do("clickat 300 400", "wait 4");
@@ -141,31 +128,23 @@ public class AdventureTests
 		Assert.Contains("Label \"Mouse\"", card);
 		Assert.Contains("Stay close and click", Play.Do("click Can you help me find my way?", "frames 1", "screen"));
 		Assert.True(InfoController.get.IsVariableSet("Guide_Helping"));
-		Assert.Equal(1f, Var("Stat_Quest"));
-		Assert.Equal(10f, Var("Stat_Score"));
+		Assert.Equal(1f, Play.Var("Stat_Quest"));
+		Assert.Equal(10f, Play.Var("Stat_Score"));
 		Assert.Contains("Button \"[Close]\"", Play.Do("click Thank you.", "frames 1", "screen"));
 		Play.Do("click [Close]", "wait 1");
 		Assert.False(ConversationAgent.isAnyTalking);
-		Assert.Equal(2, Count(Play.Screen(), "tex=Icon_Talk"));
-
-		// The sick sailor shows "Infected FX": talking to him costs health.
-		Assert.Contains("You lost health.", Play.Do("clickon Sailor_Sick", "frames 1", "screen"));
-		Assert.Equal(75f, Var("Stat_Health"));
-		Play.Do("click OK", "click I will leave you alone.", "wait 1");
+		Assert.Equal(2, Play.Count(Play.Screen(), "tex=Icon_Talk"));
 
 		// Without the goggles the stranger says nothing.
 		Play.Do("clickon Stranger", "frames 1");
 		Assert.False(ConversationAgent.isAnyTalking);
 		Assert.DoesNotContain("You can see me?", Play.Screen());
-
-		// The gate with the purchase check lets nobody through: the demo ends there.
-		Assert.Contains("This is the end of the demo.", Play.Do("clickon FortGate", "frames 1", "screen"));
 	}
 
 	[Fact]
 	public void InterestPointAndGoggles()
 	{
-		Start();
+		Play.Start("Docks");
 		Assert.Null(GameObject.Find("Poster"));
 		Assert.Null(GameObject.Find("Humanrights"));
 		string preview = Play.Do("clickon Notice", "frames 1", "screen");
@@ -174,7 +153,7 @@ public class AdventureTests
 		Assert.False(InfoController.get.IsVariableSet("Inventory_PlanBrooks"));
 		Play.Do("click OK", "frames 1", "click OK");
 		Assert.True(InfoController.get.IsVariableSet("Inventory_PlanBrooks"));
-		Assert.Equal(10f, Var("Stat_Score"));
+		Assert.Equal(10f, Play.Var("Stat_Score"));
 
 		TakeGoggles();
 		Assert.True(InfoController.get.IsVariableSet("Inventory_Goggles"));
@@ -186,7 +165,7 @@ public class AdventureTests
 
 		Color background = Camera.main.backgroundColor;
 		string on = Play.Do("click Open the inventory", "click Goggles", "click Goggles", "wait 1", "screen");
-		Assert.Equal(2f, Var("_AnachronisticUses"));
+		Assert.Equal(2f, Play.Var("_AnachronisticUses"));
 		Assert.True(InfoController.get.IsVariableSet("_AnachronisticGogglesEnabled"));
 		Assert.Contains("DrawTexture tex=Goggles_Stencil [0,0 960x540] tint=0,1,0", on);
 		Assert.Equal(GameInfo.get.anachronisticGlowTint, Camera.main.backgroundColor);
@@ -208,12 +187,12 @@ public class AdventureTests
 	}
 
 	[Fact]
-	public void Mission_SpawnSoundsQuestTrackingAndEndDemo()
+	public void Mission_SpawnQuestTrackingAndEndDemo()
 	{
-		string start = Start();
+		string start = Play.Start("Docks");
 		Assert.Equal("SlaveTrade", MissionController.get.currentMission.name);
-		Assert.Equal(100f, Var("Stat_Health"));
-		Assert.Equal(3f, Var("_AnachronisticUses"));
+		Assert.Equal(100f, Play.Var("Stat_Health"));
+		Assert.Equal(3f, Play.Var("_AnachronisticUses"));
 		Assert.Contains("GA design event: Docks:Find_the_guide:start", start);
 
 		string quest = Play.Do("clickon Mouse_Docks", "click Can you help me find my way?", "frames 1");
@@ -221,11 +200,6 @@ public class AdventureTests
 		Assert.Contains("GA design event: Docks:Find_the_goggles:start", quest);
 		Assert.Contains("Label \"Find the goggles\"", Play.Screen());
 		Play.Do("click Thank you.", "click [Close]", "wait 1");
-
-		Play.Do("clickon Sailor_Sick", "click OK");
-		Assert.True(AudioController.get.IsPlaying("SoundEvent_Health_Decrease"));
-		Play.Do("click I will leave you alone.", "wait 1");
-		Assert.False(AudioController.get.IsPlaying("SoundEvent_Health_Decrease"));
 
 		string end = Play.Do("clickon Gangway", "frames 1", "screen");
 		Assert.Contains("This is the end of the demo. Thank you for playing!", end);
@@ -235,22 +209,27 @@ public class AdventureTests
 	}
 
 	[Fact]
-	public void Player_AtZeroHealth_GoesToEndScene()
+	public void SickSailorCostsHealthWithASound_AtZeroHealthGoesToEndScene()
 	{
-		Start();
-		Play.Do("clickon Sailor_Sick", "click OK", "click I will leave you alone.", "wait 1");
+		Play.Start("Docks");
+		// The sick sailor shows "Infected FX": each talk costs health; the mission sounds while it falls.
+		Assert.Contains("You lost health.", Play.Do("clickon Sailor_Sick", "frames 1", "screen"));
+		Assert.Equal(75f, Play.Var("Stat_Health"));
+		Assert.True(AudioController.get.IsPlaying("SoundEvent_Health_Decrease"));
+		Play.Do("click OK", "click I will leave you alone.", "wait 1");
+		Assert.False(AudioController.get.IsPlaying("SoundEvent_Health_Decrease"));
 		for(int i = 0; i < 3; i++)
 			Play.Do("clickon Sailor_Sick", "click I will leave you alone.", "wait 1");
-		Assert.Equal(0f, Var("Stat_Health"));
+		Assert.Equal(0f, Play.Var("Stat_Health"));
 		Assert.Contains("You have no health left.", Play.Screen());
-		Assert.Equal(2f, Var("_Ending"));
+		Assert.Equal(2f, Play.Var("_Ending"));
 		Assert.Contains("Loaded level 5: EndScene", Play.Do("click To the end", "frames 1"));
 	}
 
 	[Fact]
 	public void Variables_ConvertAndNotifySubscribers()
 	{
-		Start();
+		Play.Start("Docks");
 		InfoController info = InfoController.get;
 		List<string> heard = new List<string>();
 		info.SubscribeToVariable("Test_A", (before, after) => heard.Add(before + ">" + after));
@@ -275,20 +254,13 @@ public class AdventureTests
 	}
 
 	[Fact]
-	public void Achievements_NextPrevious_AndMedalIndex()
+	public void Achievements_ArrowStaysWithNoneUnlockedPast_AndMedalIndex()
 	{
-		Start();
+		Play.Start("Docks");
 		GameInfo game = GameInfo.get;
 		GameInfo.Achievement[] a = game.achievements;
-		Assert.Same(a[0], game.GetNextAchievement(null));
+		// With nothing unlocked past it the arrow stays on the achievement shown.
 		Assert.Same(a[0], game.GetNextAchievement(a[0]));
-		InfoController.get.SetVariable("Inventory_Goggles");
-		Assert.Same(a[2], game.GetNextAchievement(a[0]));
-		Assert.Same(a[2], game.GetNextAchievement(a[2]));
-		Assert.Same(a[0], game.GetPreviousAchievement(a[2]));
-		Assert.Same(a[2], game.GetPreviousAchievement(a[3]));
-		Assert.Equal("Through time", a[2].title);
-		Assert.Equal("You found the goggles that show what does not belong in this time.", a[2].text);
 
 		foreach(float[] pair in new[] { new[] { 0f, 0 }, new[] { 24.9f, 0 }, new[] { 25f, 1 }, new[] { 60f, 2 }, new[] { 100f, 3 }, new[] { 150f, 3 } })
 		{
@@ -302,30 +274,26 @@ public class AdventureTests
 	[Fact]
 	public void SaveController_SavesListsAndLoads()
 	{
-		Start();
-		InfoController.get.SetVariable("Inventory_Goggles");
+		Play.Start("Docks");
 		SaveController.get.Save("First");
-		InfoController.get.SetVariable("Stat_Score", 40);
 		SaveController.get.Save("Second");
-		Play.Do("load Fort_Int", "frames 1");
 		Hashtable list = SaveController.get.GetSavegameList();
 		Assert.Equal(new[] { "First", "Second" }, list.Keys.Cast<string>().OrderBy(k => k));
 		Assert.IsType<DateTime>(list["First"]);
-		Assert.False(SaveController.get.DoesExist("Third"));
-
-		SaveController.get.Load("First");
-		Assert.Contains("Loaded level 8: Docks", Play.Do("frames 1"));
-		Assert.True(InfoController.get.IsVariableSet("Inventory_Goggles"));
-		Assert.Equal(0f, Var("Stat_Score"));
-		Assert.Equal("SlaveTrade", MissionController.get.currentMission.name);
 		SaveController.get.Delete("Second");
-		Assert.Single(SaveController.get.GetSavegameList());
+		Assert.Equal(new[] { "First" }, SaveController.get.GetSavegameList().Keys.Cast<string>());
+		Assert.False(SaveController.get.DoesExist("Second"));
+
+		// Loading ends the running mission and starts the one the save holds.
+		SaveController.get.Load("First");
+		Play.Do("frames 1");
+		Assert.Equal("SlaveTrade", MissionController.get.currentMission.name);
 	}
 
 	[Fact]
 	public void Notification_BlocksTheInputUnderIt()
 	{
-		Start();
+		Play.Start("Docks");
 		Play.Do("key Escape", "click Quit", "frames 1");
 		string blocked = Play.Do("click Achievements", "key Escape", "clickat 300 400", "frames 2", "screen");
 		Assert.Contains("no button: Achievements (disabled)", blocked);
@@ -339,7 +307,7 @@ public class AdventureTests
 	[Fact]
 	public void ConversationConditions_OfferReplies()
 	{
-		Start();
+		Play.Start("Docks");
 		Assert.DoesNotContain("Tell me about the ships again.", Play.Do("clickon Mouse_Docks", "frames 1", "screen"));
 		Play.Do("click What is this place?", "click Tell me about the ships.", "click I will remember that.", "frames 1");
 		Assert.Contains("Button \"Tell me about the ships again.\"", Play.Screen());

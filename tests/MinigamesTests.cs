@@ -12,8 +12,6 @@ public class MinigamesTests
 		return (T)target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
 	}
 
-	static float Variable(string name) { return InfoController.get.GetVariable<float>(name); }
-
 	/// <summary>A key pressed n times; each press needs a frame with the key up before it.</summary>
 	static string[] Keys(string key, int n)
 	{
@@ -25,6 +23,12 @@ public class MinigamesTests
 	static TetrisGUI Tetris { get { return GameObject.Find("TetrisGUI").GetComponent<TetrisGUI>(); } }
 	static Map2D<Tetris.Block> Grid { get { return Field<Map2D<Tetris.Block>>(Tetris, "blocks"); } }
 	static Tetris.Piece Falling { get { return Field<List<Tetris.Piece>>(Tetris, "pieces").FirstOrDefault(); } }
+
+	/// <summary>The top (y) of each block the screen draws in the field, left of the next piece; row r is at 65 + 30r.</summary>
+	static int[] FieldBlocks()
+	{
+		return Regex.Matches(Play.Screen(), @"tex=Block_\w+ \[(\d+),(\d+)").Where(m => int.Parse(m.Groups[1].Value) < 748).Select(m => int.Parse(m.Groups[2].Value)).ToArray();
+	}
 
 	static Map2D<bool> Shape(Tetris.Piece piece)
 	{
@@ -104,7 +108,7 @@ public class MinigamesTests
 		Play.Do("click Start game");
 		Tetris.Piece current = null;
 		KeyValuePair<Map2D<bool>, int> target = default(KeyValuePair<Map2D<bool>, int>);
-		for(int frame = 0; Field<bool>(Tetris, "isPlaying") && frame < 9000; frame++)
+		for(int frame = 0; !Play.Screen().Contains("You stacked") && frame < 9000; frame++)
 		{
 			Tetris.Piece piece = Falling;
 			if(piece == null)
@@ -126,19 +130,19 @@ public class MinigamesTests
 		}
 		int stacked = int.Parse(Regex.Match(Play.Screen(), @"You stacked (\d+) blocks\.").Groups[1].Value);
 		Assert.True(stacked >= 18, "stacked " + stacked);
-		Assert.Equal(stacked, Variable("stackingGameHighScore"));
-		Assert.Equal(stacked, Variable("Stat_Score"));
+		Assert.Equal(stacked, Play.Var("stackingGameHighScore"));
+		Assert.Equal(stacked, Play.Var("Stat_Score"));
 		Assert.True(InfoController.get.IsVariableSet("ach_stackem"));
 		Assert.True(InfoController.get.IsVariableSet("Inventory_PlanBrooks"));
 
 		// Try again starts afresh; a worse round leaves the high score and the game score alone.
 		Play.Do("click Try again", "frames 1");
-		Assert.Equal(4, Grid.cells.Count(b => b != null && b.texture != null));
+		Assert.Equal(4, FieldBlocks().Length);
 		Assert.Contains("Label \"0\"", Play.Screen());
 		Play.Do("wait 60");
 		Assert.Matches(@"You stacked [0-9] blocks\.", Play.Screen());
-		Assert.Equal(stacked, Variable("stackingGameHighScore"));
-		Assert.Equal(stacked, Variable("Stat_Score"));
+		Assert.Equal(stacked, Play.Var("stackingGameHighScore"));
+		Assert.Equal(stacked, Play.Var("Stat_Score"));
 		Play.Do("click Continue");
 		Assert.Equal("Navigator2", Application.loadedLevelName);
 	}
@@ -173,15 +177,14 @@ public class MinigamesTests
 		Play.Do("wait 1");
 		Assert.NotSame(piece, Falling);
 		Assert.Equal(landedRow, piece.row);
-		Assert.Equal(4, Grid.cells.Count(b => b != null && b.texture != null && piece.blocks.Contains(b)));
+		Assert.Equal(8, FieldBlocks().Length);
 		Assert.Contains("Label \"1\"", Play.Screen());
 
 		Play.Do("wait 60");
-		Assert.False(Field<bool>(Tetris, "isPlaying"));
-		Tetris.Block[] placed = Grid.cells.Where(b => b != null && b.texture != null).ToArray();
+		int[] placed = FieldBlocks();
 		int stacked = int.Parse(Regex.Match(Play.Screen(), @"You stacked (\d+) blocks\.").Groups[1].Value);
 		Assert.Equal(placed.Length / 4 - 1, stacked);
-		Assert.Contains(Enumerable.Range(0, 3 * 13), i => Grid.cells[i] != null && Grid.cells[i].texture != null);
+		Assert.Contains(placed, y => y < 65 + 3 * 30);
 	}
 
 	// ---- Mayhem ----------------------------------------------------------------------------
@@ -308,7 +311,7 @@ public class MinigamesTests
 		InfoController.get.SetVariable("Minigame_Mayhem_Complete");
 		Play.Do("click Continue");
 		Assert.Equal("Fort_Ext", Application.loadedLevelName);
-		Assert.Equal(25, Variable("Stat_Score"));
+		Assert.Equal(25, Play.Var("Stat_Score"));
 		Assert.True(InfoController.get.IsVariableSet("Minigame_Memory_HighScore"));
 		Assert.True(InfoController.get.IsVariableSet("Inventory_Humanrights"));
 	}
@@ -316,31 +319,31 @@ public class MinigamesTests
 	[Fact]
 	public void MemoryCountsDownThenAsksFiveDifferentZonesWithFourDifferentAnswersAndScoresOnlyRightOnes()
 	{
-		for(int seed = 1; seed <= 4; seed++)
+		// Seed 10 asks Curacao and Sint Eustatius and offers each as an early wrong answer: the other never shows with it.
+		Play.Start("Memory", 10);
+		Play.Do("click Start game", "wait 3.6");
+		Assert.Contains("Time left: 6", Play.Screen());
+		Assert.True(GameObject.Find("MemoryController").GetComponent<MemoryController>().zones.All(z => z.zoneObject.renderer.enabled));
+		Play.Do("wait 6.5");
+		List<string> asked = new List<string>();
+		for(int question = 0; question < 5; question++)
 		{
-			Play.Start("Memory", seed);
-			Play.Do("click Start game", "wait 3.6");
-			Assert.Contains("Time left: 6", Play.Screen());
-			Assert.True(GameObject.Find("MemoryController").GetComponent<MemoryController>().zones.All(z => z.zoneObject.renderer.enabled));
-			Play.Do("wait 6.5");
-			List<string> asked = new List<string>();
-			for(int question = 0; question < 5; question++)
-			{
-				string place = ShownPlace();
-				string[] answers = Answers();
-				asked.Add(place);
-				Assert.Equal(4, answers.Distinct().Count());
-				Assert.Contains(place, answers);
-				Assert.False(answers.Contains("Curacao") && answers.Contains("Sint Eustatius"));
-				string wrong = answers.First(a => a != place);
-				Play.Do("click " + (question % 2 == 0 ? place : wrong), "frames 1");
-				string screen = Play.Screen();
-				Assert.Contains(question % 2 == 0 ? "Correct!" : "Wrong!", screen);
-				Assert.Contains("The right answer was: " + place, screen);
-				Play.Do("click Next question", "frames 2");
-			}
-			Assert.Equal(5, asked.Distinct().Count());
-			Assert.Contains("You answered 3 questions right and scored 15 points.", Play.Screen());
+			string place = ShownPlace();
+			string[] answers = Answers();
+			asked.Add(place);
+			Assert.Equal(4, answers.Distinct().Count());
+			Assert.Contains(place, answers);
+			Assert.False(answers.Contains("Curacao") && answers.Contains("Sint Eustatius"));
+			string wrong = answers.First(a => a != place);
+			Play.Do("click " + (question % 2 == 0 ? place : wrong), "frames 1");
+			string screen = Play.Screen();
+			Assert.Contains(question % 2 == 0 ? "Correct!" : "Wrong!", screen);
+			Assert.Contains("The right answer was: " + place, screen);
+			Play.Do("click Next question", "frames 2");
 		}
+		Assert.Equal(5, asked.Distinct().Count());
+		Assert.Contains("Curacao", asked);
+		Assert.Contains("Sint Eustatius", asked);
+		Assert.Contains("You answered 3 questions right and scored 15 points.", Play.Screen());
 	}
 }

@@ -33,7 +33,7 @@ public class NavigatorTests
 		List<string> signals = new List<string>();
 		GameController.get.signalEvent += signals.Add;
 		Play.Do("click Continue", "frames 1");
-		Assert.Equal(5, InfoController.get.GetVariable<float>("Stat_Score"));
+		Assert.Equal(5, Play.Var("Stat_Score"));
 		Assert.Equal(new[] { "s_Load_Beach" }, signals);
 	}
 
@@ -74,7 +74,7 @@ public class NavigatorTests
 		Play.Do("click Continue", "frames 1");
 		Assert.Equal("Fort_Ext", Application.loadedLevelName);
 		Assert.Equal(45, InfoController.get.GetVariable<int>("Stat_Quest"));
-		Assert.Equal(0, InfoController.get.GetVariable<float>("Stat_Score"));
+		Assert.Equal(0, Play.Var("Stat_Score"));
 	}
 
 	[Fact]

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -7,11 +8,12 @@ using Xunit;
 /// <summary>Drives the example host the way a player types commands.</summary>
 public static class Play
 {
-	/// <summary>Starts a level afresh (new objects, new preferences file) and returns what it printed.</summary>
+	/// <summary>Starts a level afresh (new objects, new preferences file, English texts) and returns what it printed.</summary>
 	public static string Start(string level, int seed = 1)
 	{
-		PlayerPrefs.file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-prefs.txt");
+		PlayerPrefs.file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-prefs-" + Environment.ProcessId + ".txt");
 		PlayerPrefs.DeleteAll();
+		LocalizationController.get.ChangeLanguage("English", "English");
 		Host.Start(level, seed);
 		return Host.TakeOutput();
 	}
@@ -23,4 +25,10 @@ public static class Play
 	}
 
 	public static string Screen() { return Host.Run("screen"); }
+
+	/// <summary>How often part occurs in text.</summary>
+	public static int Count(string text, string part) { return text.Split(new[] { part }, StringSplitOptions.None).Length - 1; }
+
+	/// <summary>A game variable as a number.</summary>
+	public static float Var(string name) { return InfoController.get.GetVariable<float>(name); }
 }

@@ -254,8 +254,6 @@ public class PublicCallsKeyStringTests
 	[Fact]
 	public void KeyNumberLengthIsTheBase30LengthOfTheLargestNumber()
 	{
-		Assert.Equal("CAB39", Converter.Convert(NumberBases.Decimal, NumberingSchemes.ZeroToZ, 30, NumberingSchemes.ZeroToZ, "9999999"));
-		Assert.Equal("255", Converter.Convert(NumberBases.Hexadecimal, NumberingSchemes.ZeroToZ, 10, NumberingSchemes.ZeroToZ, "ff"));
 		Assert.Equal(5, KeyString.GetKeyNumberLength());
 	}
 

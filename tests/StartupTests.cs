@@ -7,48 +7,32 @@ using Xunit;
 /// <summary>The start-up and menu levels played through the example, and the rules they rest on.</summary>
 public class StartupTests
 {
-	static int Count(string text, string part) { return Regex.Matches(text, Regex.Escape(part)).Count; }
-
 	[Fact]
 	public void LanguageSelectOffersEveryTextLanguageAndOnlyVoicedOnesAndContinueSwitchesTheTable()
 	{
 		Play.Start("LanguageSelect");
-		try
-		{
-			string screen = Play.Do("frames 1", "screen");
-			Assert.Equal(2, Count(screen, "bg=English/LanguageButton"));
-			Assert.Equal(1, Count(screen, "bg=Dutch/LanguageButton"));
-			Assert.Contains("Dutch/LanguageButton [522,164 64x64] tint=0.5,0.5,0.5", screen);
+		string screen = Play.Do("frames 1", "screen");
+		Assert.Equal(2, Play.Count(screen, "bg=English/LanguageButton"));
+		Assert.Equal(1, Play.Count(screen, "bg=Dutch/LanguageButton"));
+		Assert.Contains("Dutch/LanguageButton [522,164 64x64] tint=0.5,0.5,0.5", screen);
 
-			string output = Play.Do("click Dutch/LanguageButton", "click ContinueButton", "frames 1");
-			Assert.Contains("Loaded level 1: Splash", output);
-			Assert.Equal("Dutch", LocalizationController.currentLanguage);
-			Assert.Equal("Dutch", PlayerPrefs.GetString("Localization_TextLanguage"));
-			Assert.Equal("English", PlayerPrefs.GetString("Localization_VoiceLanguage"));
-			Assert.Equal("Makers", Local.STR["Credits"]);
-		}
-		finally
-		{
-			LocalizationController.get.ChangeLanguage("English", "English");
-		}
+		string output = Play.Do("click Dutch/LanguageButton", "click ContinueButton", "frames 1");
+		Assert.Contains("Loaded level 1: Splash", output);
+		Assert.Equal("Dutch", LocalizationController.currentLanguage);
+		Assert.Equal("Dutch", PlayerPrefs.GetString("Localization_TextLanguage"));
+		Assert.Equal("English", PlayerPrefs.GetString("Localization_VoiceLanguage"));
+		Assert.Equal("Makers", Local.STR["Credits"]);
 	}
 
 	[Fact]
 	public void PresetLanguageGoesOnAtOnce()
 	{
 		Play.Start("LanguageSelect");
-		try
-		{
-			SelectLanguage preset = new GameObject("Preset").AddComponent<SelectLanguage>();
-			preset.usePreset = true;
-			preset.presetLanguage = "Dutch";
-			Assert.Contains("Loaded level 1: Splash", Play.Do("frames 1"));
-			Assert.Equal("Makers", Local.STR["Credits"]);
-		}
-		finally
-		{
-			LocalizationController.get.ChangeLanguage("English", "English");
-		}
+		SelectLanguage preset = new GameObject("Preset").AddComponent<SelectLanguage>();
+		preset.usePreset = true;
+		preset.presetLanguage = "Dutch";
+		Assert.Contains("Loaded level 1: Splash", Play.Do("frames 1"));
+		Assert.Equal("Makers", Local.STR["Credits"]);
 	}
 
 	[Fact]
@@ -65,11 +49,11 @@ public class StartupTests
 	{
 		Play.Start("Splash");
 		Assert.Contains("DrawTexture tex=SplashMovie [0,0 960x540]", Play.Do("wait 3.5", "screen"));
-		Assert.Equal(1, Count(Play.Do("wait 1", "frames 5"), "Loaded level 2: Intro"));
+		Assert.Equal(1, Play.Count(Play.Do("wait 1", "frames 5"), "Loaded level 2: Intro"));
 
 		Play.Start("Splash");
 		Assert.True(AudioController.get.IsPlaying("_intro"));
-		Assert.Equal(1, Count(Play.Do("wait 1", "key Escape", "frames 5"), "Loaded level 2: Intro"));
+		Assert.Equal(1, Play.Count(Play.Do("wait 1", "key Escape", "frames 5"), "Loaded level 2: Intro"));
 		Assert.False(AudioController.get.IsPlaying("_intro"));
 	}
 
@@ -98,7 +82,7 @@ public class StartupTests
 			Play.Start("Intro");
 			Assert.False(Screen.showCursor);
 			string output = Play.Do("wait 0.5", skip, "frames 1");
-			Assert.Equal(1, Count(output, "Loaded level 3: Menu"));
+			Assert.Equal(1, Play.Count(output, "Loaded level 3: Menu"));
 			Assert.True(Screen.showCursor);
 			Assert.Equal(1f, AudioListener.volume);
 			string menu = Play.Screen();

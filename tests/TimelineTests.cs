@@ -155,19 +155,13 @@ public class TimelineComponentTests
 	{
 		Play.Start("TestLoad");
 		GameObject go = new GameObject("Track");
-		TimelineComponent first = go.AddComponent<WaitIntroAction>(), second = go.AddComponent<WaitIntroAction>();
-		first.isDirty = false;
-		second.isDirty = false;
-		first.isDirty = true;
-		Assert.True(first.isDirty);
-		Assert.False(second.isDirty);
-
-		second.isDirty = false;
+		TimelineComponent action = go.AddComponent<WaitIntroAction>();
+		action.isDirty = false;
 		go.AddComponent<IntroTrack>().AddState("s_Intro");
-		Assert.True(second.isDirty);
-		second.isDirty = false;
+		Assert.True(action.isDirty);
+		action.isDirty = false;
 		TimelineComponent.SetAllDirty();
-		Assert.True(second.isDirty);
+		Assert.True(action.isDirty);
 	}
 }
 

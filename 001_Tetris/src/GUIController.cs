@@ -218,18 +218,7 @@ public class GUIController : MonoBehaviour
 	/// </summary>
 	public void Fade(FadeType fading, float duration)
 	{
-		float target;
-		switch(fading) {
-			case FadeType.FADE_IN:
-				target = 1.0f;
-				break;
-			case FadeType.FADE_OUT:
-				target = 0.0f;
-				break;
-			default:
-				Debug.LogWarning(string.Format("FadeType not handled: {0}", fading));
-				return;
-		}
+		float target = fading == FadeType.FADE_IN ? 1.0f : 0.0f;
 
 		if(duration > 0.0f) {
 			screenFadeSpeed = (target - screenAlpha) / duration;

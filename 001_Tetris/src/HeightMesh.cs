@@ -6,12 +6,8 @@ using UnityEngine;
 /// triangle), used to turn a screen ray into a point on the ground.
 /// </summary>
 [Serializable]
-public class HeightMesh
+public class HeightMesh : LevelMesh
 {
-	/// <summary>
-	/// Name of the level this mesh belongs to (Application.loadedLevelName, or the Scene name).
-	/// </summary>
-	public string level = string.Empty;
 	public Vector3[] vertices = new Vector3[0];
 	public int[] triangles = new int[0];
 

@@ -8,6 +8,15 @@ public class InventorySceneItem : MonoBehaviour, IClickable {
 		get { return _cursor; }
 	}
 	
+	/// <summary>
+	/// An item already picked up has left the scene, also when the scene is built again.
+	/// </summary>
+	void Awake() {
+		if(InfoController.get.IsVariableSet(codeName)) {
+			Destroy(gameObject);
+		}
+	}
+	
 	public virtual bool Click() {
 		InfoController.get.SetVariable(codeName);
 		Destroy(gameObject);

@@ -137,9 +137,6 @@ public class Options : MonoBehaviour
 		PlayerPrefs.Save();
 
 		applied = settings.Copy();
-		if(settings != pending) {
-			pending = settings.Copy();
-		}
 	}
 
 	/// <summary>

@@ -7,12 +7,8 @@ using UnityEngine;
 /// and smoothed by NavPath.
 /// </summary>
 [Serializable]
-public class PathMesh
+public class PathMesh : LevelMesh
 {
-	/// <summary>
-	/// Name of the level this mesh belongs to (Application.loadedLevelName, or the Scene name).
-	/// </summary>
-	public string level = string.Empty;
 	public NavNode[] nodes = new NavNode[0];
 
 	[NonSerialized]

@@ -6,7 +6,7 @@ using System.Text;
 
 /// <summary>
 /// Plain text form of a Hashtable. Values: "text", true/false, null, 12 (int), 1.5f (float),
-/// Vector3(x,y,z), DateTime("round-trip date"), {key:value,...} (Hashtable), [value,...] (ArrayList).
+/// Vector3(x,y,z), DateTime("round-trip date"), {key:value,...} (Hashtable).
 /// Enums are written as their int and read back as int.
 /// </summary>
 public static class Store {
@@ -65,18 +65,6 @@ public static class Store {
 			}
 			text.Append('}');
 		}
-		else if(value is ArrayList) {
-			text.Append('[');
-			bool first = true;
-			foreach(object item in (ArrayList)value) {
-				if(!first) {
-					text.Append(',');
-				}
-				first = false;
-				Write(text, item);
-			}
-			text.Append(']');
-		}
 		else {
 			throw new ArgumentException("Store cannot freeze a " + value.GetType());
 		}
@@ -129,16 +117,6 @@ public static class Store {
 				} while(!Next(text, ref position, '}') && Expect(text, ref position, ','));
 			}
 			return table;
-		}
-		if(c == '[') {
-			position++;
-			ArrayList list = new ArrayList();
-			if(!Next(text, ref position, ']')) {
-				do {
-					list.Add(Read(text, ref position));
-				} while(!Next(text, ref position, ']') && Expect(text, ref position, ','));
-			}
-			return list;
 		}
 		
 		string word = ReadWord(text, ref position);

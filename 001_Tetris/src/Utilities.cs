@@ -23,17 +23,14 @@ public static class Utilities {
 	}
 
 	/// <summary>
-	/// A missing string trims to empty.
-	/// </summary>
-	public static string Trim(string s) {
-		return s == null ? string.Empty : s.Trim();
-	}
-
-	/// <summary>
 	/// Removes the whitespace and line breaks around a text.
 	/// </summary>
+	public static string Trim(string s) {
+		return s.Trim();
+	}
+
 	public static string Prune(string s) {
-		return s.Trim(' ', '\t', '\r', '\n');
+		return Trim(s);
 	}
 
 	/// <summary>

@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 
 public enum NumberBases {
-	Binary = 2,
-	Octal = 8,
-	Decimal = 10,
-	Hexadecimal = 16
+	Decimal = 10
 }
 
 public enum NumberingSchemes {

@@ -13,8 +13,8 @@ public class MeshCombineUtility {
 	}
 
 	/// <summary>
-	/// The result is an indexed triangle list; generateStrips is accepted for the caller's sake,
-	/// the geometry is the same either way.
+	/// The result is an indexed triangle list whatever generateStrips asks: a strip holds the same
+	/// geometry.
 	/// </summary>
 	public static Mesh Combine(MeshInstance[] instances, bool generateStrips) {
 		List<Vector3> vertices = new List<Vector3>();

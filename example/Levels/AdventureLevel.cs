@@ -6,7 +6,7 @@ using UnityEngine;
 /// to, things to look at and pick up, the goggles' anachronistic things and the exits. Every
 /// adventure scene the code loads holds this layout; its meshes are named after the scene.
 /// </summary>
-[LevelBuilder("Docks", "Fort_Ext", "Fort_Int", "Barracoon", "Beach", "ChiefsHut_Int", "Ship_BelowDeck")]
+[LevelBuilder("Docks", "Fort_Ext", "Fort_Int", "Barracoon", "Beach", "ChiefsHut_Int", "Ship_BelowDeck", mission = "SlaveTrade")]
 public static class AdventureLevel
 {
 	static Dictionary<string, Material> materials;
@@ -15,15 +15,11 @@ public static class AdventureLevel
 	{
 		materials = new Dictionary<string, Material>();
 
-		// A scene started directly runs its mission, as after the menu's Start.
-		if(MissionController.get.currentMission == null)
-			GameController.get.spawnMissionName = "SlaveTrade";
-
 		Make.Camera("Main Camera", new Vector3(0, 8, -10), new Vector3(35, 0, 0), false, 60);
 
 		PHMouseController mouse = Make.Object<PHMouseController>("MouseController", Vector3.zero);
-		mouse.normalCursor = Assets.Cursor("Cursor_Normal");
-		mouse.walkCursor = Assets.Cursor("Cursor_Walk");
+		mouse.normalCursor = Make.Cursor("Cursor_Normal");
+		mouse.walkCursor = Make.Cursor("Cursor_Walk");
 
 		HeightMesh ground = new HeightMesh();
 		ground.level = level;
@@ -65,10 +61,10 @@ public static class AdventureLevel
 
 		TriggerBox gangway = Exit<TriggerBox>("Gangway", new Vector3(8, 1, 8), "_endDemo");
 		ChangeTriggerBox web = gangway.gameObject.AddComponent<ChangeTriggerBox>();
-		web.iOSCursor = Assets.Cursor("Cursor_Exit_Touch");
-		web.webCursor = Assets.Cursor("Cursor_Exit_Web");
+		web.iOSCursor = Make.Cursor("Cursor_Exit_Touch");
+		web.webCursor = Make.Cursor("Cursor_Exit_Web");
 		Exit<TriggerBoxWithPurchaseCheck>("FortGate", new Vector3(-8, 1, 8), "_endDemo");
-		Exit<AnachronisticTriggerBox>("Rift", new Vector3(1, 1, 9), "Rift")._cursor = Assets.Cursor("Cursor_Rift");
+		Exit<AnachronisticTriggerBox>("Rift", new Vector3(1, 1, 9), "Rift")._cursor = Make.Cursor("Cursor_Rift");
 
 		GameObject lantern = Make.Object("QuayLantern", new Vector3(-3, 2.5f, 9));
 		ColorAnimator flicker = lantern.AddComponent<ColorAnimator>();
@@ -93,35 +89,24 @@ public static class AdventureLevel
 
 		GameGUI gui = Make.Object<GameGUI>("GameGUI", Vector3.zero);
 		gui.gameObject.AddComponent<IngamePurchaseGUI>();
-		gui.healthBarOverlay = Assets.Art("HealthBar_Overlay", 93, 220);
-		gui.healthBar = Assets.Art("HealthBar", 27, 120);
+		gui.healthBarOverlay = Make.Art("HealthBar_Overlay", 93, 220);
+		gui.healthBar = Make.Art("HealthBar", 27, 120);
 		gui.agentIcon = Make.Texture("Icon_Talk");
 		gui.inventoryEmptyOpen = Make.Texture("Inventory_Empty_Open");
 		gui.inventoryEmptyClosed = Make.Texture("Inventory_Empty_Closed");
 		gui.inventoryNonemptyOpen = Make.Texture("Inventory_Open");
 		gui.inventoryNonemptyClosed = Make.Texture("Inventory_Closed");
-		gui.inventoryButton = Fixed(new GUIStyle(), 64, 64);
-		gui.menuBackground = Assets.Art("IngameMenu_Background", 900, 440);
+		gui.inventoryButton = Make.Fixed(new GUIStyle(), 64, 64);
+		gui.menuBackground = Make.Art("IngameMenu_Background", 900, 440);
 		gui.menuTab = new GUIStyle();
-		gui.menuTab.normal.background = Assets.Art("Tab", 200, 40);
+		gui.menuTab.normal.background = Make.Art("Tab", 200, 40);
 		gui.menuTabSelected = new GUIStyle();
-		gui.menuTabSelected.normal.background = Assets.Art("Tab_Selected", 200, 40);
-		gui.closeButton = Fixed(Make.Style("Button_Close"), 32, 32);
+		gui.menuTabSelected.normal.background = Make.Art("Tab_Selected", 200, 40);
+		gui.closeButton = Make.Fixed(Make.Style("Button_Close"), 32, 32);
 		gui.soundLow = Make.Texture("Sound_Low");
 		gui.soundHigh = Make.Texture("Sound_High");
-		gui.navigationHelpButton = Fixed(Make.Style("Button_Help"), 48, 48);
+		gui.navigationHelpButton = Make.Fixed(Make.Style("Button_Help"), 48, 48);
 		gui.navigationHelpDelay = 5;
-
-		// The game's skin (on the Styles prefab) holds the styles the HUD and the talks draw with.
-		if(Styles.get.skin == null)
-			Styles.get.skin = new GUISkin();
-		GUISkin skin = Styles.get.skin;
-		Fixed(skin.GetStyle("ConversationArea"), 800, 180);
-		Fixed(skin.GetStyle("ConversationNameTag"), 200, 32);
-		skin.GetStyle("ArrowLeft").normal.background = Make.Texture("Arrow_Left");
-		Fixed(skin.GetStyle("ArrowLeft"), 32, 32);
-		skin.GetStyle("ArrowRight").normal.background = Make.Texture("Arrow_Right");
-		Fixed(skin.GetStyle("ArrowRight"), 32, 32);
 	}
 
 	static NavNode Node(float left, float right)
@@ -146,14 +131,14 @@ public static class AdventureLevel
 	{
 		T agent = Make.Box(name, position, new Vector3(1.4f, 2.4f, 1.4f)).gameObject.AddComponent<T>();
 		agent.conversationFile = (TextAsset)Resources.Load("Conversations/" + conversation, typeof(TextAsset));
-		agent._cursor = Assets.Cursor("Cursor_Talk");
+		agent._cursor = Make.Cursor("Cursor_Talk");
 		agent.puppet = Puppet(name + "Puppet", agent.transform, 9);
 		return agent;
 	}
 
 	static void Look(InterestPoint point, string description, params string[] effects)
 	{
-		point._cursor = Assets.Cursor("Cursor_Look");
+		point._cursor = Make.Cursor("Cursor_Look");
 		point._image = Make.Texture(point.name + "_Preview");
 		point.descriptionID = description;
 		point.effects = effects;
@@ -162,14 +147,14 @@ public static class AdventureLevel
 	static void Pickup<T>(string name, Vector3 position, string codeName) where T : InventorySceneItem
 	{
 		T item = Make.Box(name, position, new Vector3(0.8f, 0.4f, 0.8f)).gameObject.AddComponent<T>();
-		item._cursor = Assets.Cursor("Cursor_Take");
+		item._cursor = Make.Cursor("Cursor_Take");
 		item.codeName = codeName;
 	}
 
 	static T Exit<T>(string name, Vector3 position, string signal) where T : TriggerBox
 	{
 		T box = Make.Box(name, position, new Vector3(2, 2, 1)).gameObject.AddComponent<T>();
-		box._cursor = Assets.Cursor("Cursor_Exit");
+		box._cursor = Make.Cursor("Cursor_Exit");
 		box.signal = signal;
 		return box;
 	}
@@ -194,12 +179,5 @@ public static class AdventureLevel
 		mesh.vertices = new[] { new Vector3(-0.5f, -0.5f, 0), new Vector3(0.5f, -0.5f, 0), new Vector3(0.5f, 0.5f, 0), new Vector3(-0.5f, 0.5f, 0) };
 		mesh.triangles = new[] { 0, 2, 1, 0, 3, 2 };
 		return mesh;
-	}
-
-	static GUIStyle Fixed(GUIStyle style, float width, float height)
-	{
-		style.fixedWidth = width;
-		style.fixedHeight = height;
-		return style;
 	}
 }

@@ -8,23 +8,23 @@ using UnityEngine;
 /// hangs at x 400 down to y 250, the dead zone rises at x 590..650 up to y 300 and the finish zone
 /// is x 820..880: the way through is along y 270.
 /// </summary>
-[LevelBuilder("Flower")]
+[LevelBuilder("Flower", mission = "SlaveTrade")]
 public static class FlowerLevel
 {
 	public static void Build(string level)
 	{
 		Make.Camera("Main Camera", new Vector3(4.8f, 2.7f, 0), Vector3.zero, true, 2.7f);
 
-		GameObject flower = Shown("Flower", new Vector3(1.2f, 3.1f, 1), false);
+		GameObject flower = Make.Shown("Flower", new Vector3(1.2f, 3.1f, 1), false);
 		Rigidbody body = flower.AddComponent<Rigidbody>();
 		body.useGravity = false;
 		GameObject flowerBase = Make.Box("FlowerBase", new Vector3(1.2f, 2.7f, 1), new Vector3(0.8f, 0.4f, 0.2f)).gameObject;
 		flowerBase.AddComponent<FlowerBase>();
-		Shown("FlowerBase2", new Vector3(1.2f, 2.6f, 1.1f), true);
-		GameObject branch = Shown("PickingBranch", new Vector3(1.7f, 2.9f, 1), true);
-		Shown("bedofleaves", new Vector3(1.2f, 2.5f, 1.1f), false);
-		Shown("Particles_BranchHint", new Vector3(1.7f, 3.1f, 1), true);
-		GameObject poof = Make.Prefab(Shown("Particles_FlowerPoof", Vector3.zero, true));
+		Make.Shown("FlowerBase2", new Vector3(1.2f, 2.6f, 1.1f), true);
+		GameObject branch = Make.Shown("PickingBranch", new Vector3(1.7f, 2.9f, 1), true);
+		Make.Shown("bedofleaves", new Vector3(1.2f, 2.5f, 1.1f), false);
+		Make.Shown("Particles_BranchHint", new Vector3(1.7f, 3.1f, 1), true);
+		GameObject poof = Make.Prefab(Make.Shown("Particles_FlowerPoof", Vector3.zero, true));
 
 		Flower script = flower.AddComponent<Flower>();
 		script.branchObj = branch;
@@ -46,10 +46,8 @@ public static class FlowerLevel
 		Zone("DeadZone", 6.2f, 1.95f, 0.6f, 0.9f);
 		Zone("FinishZone", 8.5f, 2.7f, 0.6f, 2.2f);
 
-		GameObject plane = Shown("ObstaclePlane", Vector3.zero, true);
-		BoxCollider planeBox = plane.AddComponent<BoxCollider>();
-		planeBox.size = new Vector3(0.4f, 0.01f, 0.4f);
-		planeBox.isTrigger = true;
+		GameObject plane = Make.Shown("ObstaclePlane", Vector3.zero, true);
+		Make.Trigger(plane, new Vector3(0.4f, 0.01f, 0.4f));
 		ObstacleSpawner spawner = Make.Object<ObstacleSpawner>("ObstacleSpawner", Vector3.zero);
 		spawner.obstaclePlane = Make.Prefab(plane);
 		spawner.spawnOffset = 40;
@@ -62,10 +60,10 @@ public static class FlowerLevel
 		spawner.flingers = new[] { Flinger("Monkey", "Coconut", 15), Flinger("Crab", "Shell", 20) };
 
 		FlowerMouseController mouse = Make.Object("FlowerMouseController", Vector3.zero).AddComponent<FlowerMouseController>();
-		mouse.normalCursor = Cursor("Cursor_Normal");
-		mouse.walkCursor = Cursor("Cursor_Walk");
-		mouse.branchCursor = Cursor("Cursor_Branch");
-		mouse.handCursor = Cursor("Cursor_Hand");
+		mouse.normalCursor = Make.Cursor("Cursor_Normal");
+		mouse.walkCursor = Make.Cursor("Cursor_Walk");
+		mouse.branchCursor = Make.Cursor("Cursor_Branch");
+		mouse.handCursor = Make.Cursor("Cursor_Hand");
 		mouse.flowerObj = flower;
 
 		FlowerGUI gui = Make.Object<FlowerGUI>("FlowerGUI", Vector3.zero);
@@ -87,16 +85,6 @@ public static class FlowerLevel
 			gui.flowerStickImages[i] = Make.Texture("Flower_Stick" + i);
 	}
 
-	/// <summary>A flat object with a renderer, shown or hidden.</summary>
-	static GameObject Shown(string name, Vector3 position, bool shown)
-	{
-		GameObject go = Make.Object(name, position);
-		MeshRenderer renderer = go.AddComponent<MeshRenderer>();
-		renderer.sharedMaterial = new Material(Shader.Find("Transparent/Diffuse")) { name = name };
-		renderer.enabled = shown;
-		return go;
-	}
-
 	/// <summary>A trigger box on the course at the flower's depth, by centre and size in world units.</summary>
 	static void Zone(string name, float x, float y, float width, float height)
 	{
@@ -112,12 +100,5 @@ public static class FlowerLevel
 		set.flingObjImage = Make.Texture(thrown);
 		set.sounds = new[] { Make.Clip(thrower + "_throw") };
 		return set;
-	}
-
-	static MouseCursor Cursor(string icon)
-	{
-		MouseCursor cursor = new MouseCursor();
-		cursor.icon = Make.Texture(icon);
-		return cursor;
 	}
 }

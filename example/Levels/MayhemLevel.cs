@@ -7,22 +7,20 @@ using UnityEngine;
 /// the four Border triggers just outside those points. Colliders are deep in z, since hats turn about
 /// the vertical axis and drift in depth as they move.
 /// </summary>
-[LevelBuilder("Mayhem")]
+[LevelBuilder("Mayhem", mission = "SlaveTrade")]
 public static class MayhemLevel
 {
 	public static void Build(string level)
 	{
 		Make.Camera("Main Camera", new Vector3(0, 0, -3), Vector3.zero, true, 2.5f);
-		Shown("Mayhem_Background", new Vector3(0, 0, 5), true);
+		Make.Shown("Mayhem_Background", new Vector3(0, 0, 5), true);
 
-		GameObject player = Shown("Player", Vector3.zero, false);
-		BoxCollider playerBox = player.AddComponent<BoxCollider>();
-		playerBox.size = new Vector3(0.4f, 0.4f, 20);
-		playerBox.isTrigger = true;
+		GameObject player = Make.Shown("Player", Vector3.zero, false);
+		Make.Trigger(player, new Vector3(0.4f, 0.4f, 20));
 		player.AddComponent<Rigidbody>().isKinematic = true;
-		GameObject shield = Shown("Shield", Vector3.zero, false);
+		GameObject shield = Make.Shown("Shield", Vector3.zero, false);
 		shield.transform.parent = player.transform;
-		GameObject particles = Shown("PlayerParticles", Vector3.zero, false);
+		GameObject particles = Make.Shown("PlayerParticles", Vector3.zero, false);
 		particles.transform.parent = player.transform;
 
 		Make.Object("PlayerScreenDummy_Left", new Vector3(-3.8f, 0, 0));
@@ -35,20 +33,16 @@ public static class MayhemLevel
 		Make.Box("Border_Bottom", new Vector3(0, -2.3f, 0), new Vector3(8.2f, 0.2f, 20), true);
 		Make.Object("DummyParent", Vector3.zero);
 
-		GameObject hat = Shown("Mayhem_Hat", Vector3.zero, true);
-		BoxCollider hatBox = hat.AddComponent<BoxCollider>();
-		hatBox.size = new Vector3(0.5f, 0.35f, 0.5f);
-		hatBox.isTrigger = true;
+		GameObject hat = Make.Shown("Mayhem_Hat", Vector3.zero, true);
+		Make.Trigger(hat, new Vector3(0.5f, 0.35f, 0.5f));
 		Rigidbody hatBody = hat.AddComponent<Rigidbody>();
 		hatBody.isKinematic = true;
 		hatBody.useGravity = false;
-		hat.AddComponent<Mayhem_Hat>().particles_hatDestroyed = Make.Prefab(Shown("Particles_HatDestroyed", Vector3.zero, true));
+		hat.AddComponent<Mayhem_Hat>().particles_hatDestroyed = Make.Prefab(Make.Shown("Particles_HatDestroyed", Vector3.zero, true));
 		Make.Prefab(hat);
 
-		GameObject pickup = Shown("Mayhem_Pickup_Rights", Vector3.zero, true);
-		BoxCollider pickupBox = pickup.AddComponent<BoxCollider>();
-		pickupBox.size = new Vector3(0.35f, 0.35f, 0.35f);
-		pickupBox.isTrigger = true;
+		GameObject pickup = Make.Shown("Mayhem_Pickup_Rights", Vector3.zero, true);
+		Make.Trigger(pickup, new Vector3(0.35f, 0.35f, 0.35f));
 		pickup.AddComponent<Mayhem_Pickup_Rights>();
 		Make.Prefab(pickup);
 
@@ -73,13 +67,5 @@ public static class MayhemLevel
 		Make.Object<MayhemMouseController>("MayhemMouseController", Vector3.zero);
 		MayhemGUI gui = Make.Object<MayhemGUI>("MayhemGUI", Vector3.zero);
 		gui.scoreRect = new Rect(0.9f, 0, 0.1f, 0.1f);
-	}
-
-	/// <summary>An object with a renderer, shown or hidden.</summary>
-	static GameObject Shown(string name, Vector3 position, bool shown)
-	{
-		GameObject go = Make.Object(name, position);
-		go.AddComponent<MeshRenderer>().enabled = shown;
-		return go;
 	}
 }

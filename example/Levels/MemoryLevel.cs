@@ -5,13 +5,13 @@ using UnityEngine;
 /// legend labels (MapKeyLabel1..7) name them. Zones 2 and 4 are the two Caribbean islands, which the
 /// controller never offers as each other's wrong answer.
 /// </summary>
-[LevelBuilder("Memory")]
+[LevelBuilder("Memory", mission = "SlaveTrade")]
 public static class MemoryLevel
 {
 	public static void Build(string level)
 	{
 		Make.Camera("Main Camera", new Vector3(0, 0, -10), Vector3.zero, true, 5);
-		Shown("Memory_Map", new Vector3(3, 0, 1));
+		Make.Shown("Memory_Map", new Vector3(3, 0, 1));
 
 		MemoryController controller = Make.Object<MemoryController>("MemoryController", Vector3.zero);
 		controller.zones = new[] {
@@ -31,7 +31,7 @@ public static class MemoryLevel
 		MemoryGUI gui = Make.Object<MemoryGUI>("MemoryGUI", Vector3.zero);
 		gui.controllerObj = controller.gameObject;
 		// The key's colour column, beside the seven legend labels.
-		gui.mapLegend = new Texture2D(20, 210) { name = "Memory_MapLegend" };
+		gui.mapLegend = Make.Art("Memory_MapLegend", 20, 210);
 		gui.mapLegendPos = new Vector2(28, 205);
 		gui.memoryFontColor = Color.white;
 	}
@@ -39,15 +39,8 @@ public static class MemoryLevel
 	static MemoryZone Zone(string name, float x, float y)
 	{
 		MemoryZone zone = new MemoryZone();
-		zone.zoneObject = Shown("Zone_" + name, new Vector3(x, y, 0));
+		zone.zoneObject = Make.Shown("Zone_" + name, new Vector3(x, y, 0));
 		zone.zoneName = "MemoryZone_" + name;
 		return zone;
-	}
-
-	static GameObject Shown(string name, Vector3 position)
-	{
-		GameObject go = Make.Object(name, position);
-		go.AddComponent<MeshRenderer>();
-		return go;
 	}
 }

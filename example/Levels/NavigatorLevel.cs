@@ -5,7 +5,7 @@ using UnityEngine;
 /// raft to the finish line, over the sea with a trail and a dead-water patch, between two islands.
 /// Navigator adds a wind zone, Navigator2 a wave spawner, Navigator3 a chasing and a patrolling pirate.
 /// </summary>
-[LevelBuilder("Navigator", "Navigator2", "Navigator3")]
+[LevelBuilder("Navigator", "Navigator2", "Navigator3", mission = "SlaveTrade")]
 public static class NavigatorLevel
 {
 	static readonly float[] gameTimes = { 30, 40, 40 };
@@ -20,7 +20,7 @@ public static class NavigatorLevel
 		guide.conversationFile = Resources.Load("Conversations/NavigatorGuide", typeof(TextAsset)) as TextAsset;
 
 		NavigatorMouseController mouse = Make.Object<NavigatorMouseController>("MouseController", Vector3.zero);
-		mouse.normalCursor = new MouseCursor { icon = Make.Texture("Cursor_Normal") };
+		mouse.normalCursor = Make.Cursor("Cursor_Normal");
 
 		GameObject ship = Make.Object("Ship", Vector3.zero);
 		NavigatorShip shipScript = ship.AddComponent<NavigatorShip>();

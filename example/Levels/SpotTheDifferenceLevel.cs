@@ -5,7 +5,7 @@ using UnityEngine;
 /// of the screen, and four differences between them, one block on each picture, in front of it.
 /// One world unit is 100 screen pixels; the camera sees x 0..9.6, y 0..5.4.
 /// </summary>
-[LevelBuilder("SpotTheDifference")]
+[LevelBuilder("SpotTheDifference", mission = "SlaveTrade")]
 public static class SpotTheDifferenceLevel
 {
 	public static void Build(string level)
@@ -27,10 +27,8 @@ public static class SpotTheDifferenceLevel
 		};
 
 		SpotTheDifferenceMouseController mouse = Make.Object("MouseController (SpotTheDifference)", Vector3.zero).AddComponent<SpotTheDifferenceMouseController>();
-		mouse.normalCursor = new MouseCursor();
-		mouse.normalCursor.icon = Make.Texture("Cursor_Normal");
-		mouse.walkCursor = new MouseCursor();
-		mouse.walkCursor.icon = Make.Texture("Cursor_Walk");
+		mouse.normalCursor = Make.Cursor("Cursor_Normal");
+		mouse.walkCursor = Make.Cursor("Cursor_Walk");
 		mouse.mistakeCursor = Make.Texture("Cursor_Mistake");
 		mouse.correctCursor = Make.Texture("Cursor_Correct");
 		mouse.dualCursorImage = Make.Texture("Cursor_Dual");

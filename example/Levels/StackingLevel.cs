@@ -5,15 +5,14 @@ using UnityEngine;
 /// down to its point), the on-screen arrows left of it, the score and the next piece right of it.
 /// The piece templates are in the TetrisController prefab (AssetsMinigames).
 /// </summary>
-[LevelBuilder("Stacking")]
+[LevelBuilder("Stacking", mission = "SlaveTrade")]
 public static class StackingLevel
 {
 	public static void Build(string level)
 	{
 		Make.Camera("Main Camera", new Vector3(0, 0, -10), Vector3.zero, true, 5);
 		TetrisMouseController mouse = Make.Object<TetrisMouseController>("TetrisMouseController", Vector3.zero);
-		mouse.normalCursor = new MouseCursor();
-		mouse.normalCursor.icon = Make.Texture("Cursor_Normal");
+		mouse.normalCursor = Make.Cursor("Cursor_Normal");
 
 		TetrisGUI gui = Make.Object<TetrisGUI>("TetrisGUI", Vector3.zero);
 		gui.background = Make.Texture("Stacking_Background");
