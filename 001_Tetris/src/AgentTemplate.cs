@@ -15,15 +15,15 @@ public class AgentTemplate
 	}
 
 	/// <summary>
-	/// Units per second for NORMAL and FAST; CUSTOM speeds come with the action.
+	/// A value for NORMAL and one for FAST; CUSTOM values come with the action.
 	/// </summary>
 	[Serializable]
-	public class SpeedTable
+	public class MovementTable<T>
 	{
-		public float normal = 2f;
-		public float fast = 5f;
+		public T normal;
+		public T fast;
 
-		public float this[MovementType type]
+		public T this[MovementType type]
 		{
 			get
 			{
@@ -34,35 +34,35 @@ public class AgentTemplate
 					case MovementType.FAST:
 						return fast;
 					default:
-						throw new ArgumentOutOfRangeException("type", type, "Only NORMAL and FAST speeds are in the template");
+						throw new ArgumentOutOfRangeException("type", type, "Only NORMAL and FAST values are in the template");
 				}
 			}
 		}
 	}
 
 	/// <summary>
-	/// Animation names for NORMAL and FAST; CUSTOM animations come with the action.
+	/// Units per second.
 	/// </summary>
 	[Serializable]
-	public class AnimationTable
+	public class SpeedTable : MovementTable<float>
 	{
-		public string normal = "Walk";
-		public string fast = "Run";
-
-		public string this[MovementType type]
+		public SpeedTable()
 		{
-			get
-			{
-				switch(type)
-				{
-					case MovementType.NORMAL:
-						return normal;
-					case MovementType.FAST:
-						return fast;
-					default:
-						throw new ArgumentOutOfRangeException("type", type, "Only NORMAL and FAST animations are in the template");
-				}
-			}
+			normal = 2f;
+			fast = 5f;
+		}
+	}
+
+	/// <summary>
+	/// Animation names.
+	/// </summary>
+	[Serializable]
+	public class AnimationTable : MovementTable<string>
+	{
+		public AnimationTable()
+		{
+			normal = "Walk";
+			fast = "Run";
 		}
 	}
 
