@@ -39,6 +39,7 @@ public class FlowerAndSpotTests
 		Play.Do("wait 1.5");
 		string screen = Play.Screen();
 		Assert.Contains("Well done!", screen);
+		Assert.DoesNotContain("Score", screen);
 		Assert.Contains("Try again", screen);
 		Play.Do("click Continue", "frames 1");
 		Assert.Equal("Barracoon", Application.loadedLevelName);
@@ -67,6 +68,7 @@ public class FlowerAndSpotTests
 		Play.Do("mouse 620 340", "frames 3");
 		string screen = Play.Screen();
 		Assert.Contains("The flower is lost.", screen);
+		Assert.DoesNotContain("Score", screen);
 		Assert.DoesNotContain("Continue", screen);
 		Play.Do("click Try again", "frames 1");
 		Assert.Equal("Flower", Application.loadedLevelName);

@@ -26,15 +26,12 @@ public class NavigatorTests
 		Assert.Equal(40, Controller.totalGameTime);
 		Play.Do("wait 8");
 		string screen = Play.Screen();
-		Assert.Contains("You made it!", screen);
+		Assert.Contains("You made it! Time bonus: 5", screen);
 		Assert.Contains("Try again", screen);
 		Assert.DoesNotContain("Arrow_Left", screen);
 		Assert.Equal(23, Controller.timeLeft);
-		List<string> signals = new List<string>();
-		GameController.get.signalEvent += signals.Add;
-		Play.Do("click Continue", "frames 1");
+		Assert.Contains(": Beach", Play.Do("click Continue", "frames 1"));
 		Assert.Equal(5, Play.Var("Stat_Score"));
-		Assert.Equal(new[] { "s_Load_Beach" }, signals);
 	}
 
 	[Fact]
@@ -55,8 +52,7 @@ public class NavigatorTests
 		Assert.DoesNotContain("Continue", screen);
 		Play.Do("click Thank you.", "frames 1");
 		Assert.Contains("You made it!", Play.Screen());
-		Assert.Contains("Loaded level 16: Navigator2", Play.Do("click Try again", "frames 1"));
-		Assert.Contains("Before we sail", Play.Screen());
+		Assert.Contains(": Ship_BelowDeck", Play.Do("click Continue", "frames 1"));
 	}
 
 	[Fact]
@@ -133,6 +129,8 @@ public class NavigatorTests
 		string screen = Play.Screen();
 		Assert.Contains("Your ship is too damaged to sail on.", screen);
 		Assert.DoesNotContain("Well done, captain", screen);
+		Assert.Contains(": Navigator3", Play.Do("click Try again", "frames 1"));
+		Assert.Contains("Start game", Play.Screen());
 	}
 
 	[Fact]

@@ -94,7 +94,7 @@ public class NavigatorController : MonoBehaviour {
 			}
 		}
 	}
-	public string GetOutroText () {
+	public string GetOutroText (float bonusRecieved) {
 		string outroText = string.Empty;
 		
 		if(outOfHealth){
@@ -102,7 +102,7 @@ public class NavigatorController : MonoBehaviour {
 		}else if(outOfTime){
 			outroText = Local.STR["NavigatorOutOfTime"];
 		}else if(victory){
-			outroText = string.Format(Local.STR["NavigatorVictory"],123);//bonusRecieved
+			outroText = string.Format(Local.STR["NavigatorVictory"],bonusRecieved);
 		}
 		
 		return outroText;

@@ -300,7 +300,7 @@ public class NavigatorGUI : IngameGUI
 
     	string cont = Local.STR["Cont"];
         string retry = Local.STR["Retry"];
-    	GUIController.@get.ShowNotification(controllerScript.GetOutroText(), GetIntroTitle(),
+    	GUIController.@get.ShowNotification(controllerScript.GetOutroText(bonusFromTimeLeft), GetIntroTitle(),
     		Notification.OKButton(cont, UpdateScoreAndPerformSceneTransition), Notification.CancelButton(retry, ReloadGame));
     }
 

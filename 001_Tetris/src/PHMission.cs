@@ -65,6 +65,12 @@ public class PHMission : Mission {
 					})
 			);
 		}
+		// Continue after the first two navigator levels names the level to load next.
+		if (signal == "s_Load_Beach") {
+			LevelLoader.get.Load("Beach");
+		} else if (signal == "s_Load_BeachToShip_BelowDeck") {
+			LevelLoader.get.Load("Ship_BelowDeck");
+		}
 	}
 	
 	protected void InitSoundEvents () {
