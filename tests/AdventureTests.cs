@@ -227,6 +227,22 @@ public class AdventureTests
 	}
 
 	[Fact]
+	public void FliesStepThroughTheirTilesAndATexturePropertyTheShaderLacksIsReported()
+	{
+		Play.Start("Docks");
+		GameObject flies = GameObject.Find("Infected FX");
+		HashSet<float> tiles = new HashSet<float>();
+		for(int i = 0; i < 4; i++)
+		{
+			Play.Do("wait 0.125");
+			tiles.Add(flies.renderer.sharedMaterial.mainTextureOffset.x);
+		}
+		Assert.Equal(new HashSet<float> { 0, 0.25f, 0.5f, 0.75f }, tiles);
+		flies.AddComponent<AnimatedTexture>().textureName = "_BumpMap";
+		Assert.Contains("doesn't have a texture property named _BumpMap", Play.Do("frames 1"));
+	}
+
+	[Fact]
 	public void Variables_ConvertAndNotifySubscribers()
 	{
 		Play.Start("Docks");

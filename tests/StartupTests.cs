@@ -136,12 +136,12 @@ public class StartupTests
 		Play.Start("Menu");
 		try
 		{
-			AudioController.get.masterVolume = 0.4f;
-			string screen = Play.Do("click OPTIONS", "frames 1", "screen");
-			Assert.Contains("Slider 0.4 (0..1)", screen);
-			Assert.Contains("Slider 3 (0..5)", screen);
-			Options.shadow.qualityLevel = 1;
-			Play.Do("frames 1");
+			string screen = Play.Do("click OPTIONS", "frames 2", "screen");
+			Assert.Contains("Slider 1 (0..1) [32,46 408x12]", screen);
+			Assert.Contains("Slider 3 (0..5) [32,144 408x12]", screen);
+			// A press at a fifth of the quality slider gives level 1; one at 40 % of the sound slider, that volume.
+			Play.Do("clickat 114 150", "frames 1", "clickat 196 52", "frames 1");
+			Assert.Equal(0.4f, AudioListener.volume, 2);
 			Assert.Equal(1, QualitySettings.GetQualityLevel());
 			Assert.Equal(1, PlayerPrefs.GetInt("Options_QualityLevel"));
 			Assert.Contains("Application quit", Play.Do("click Close", "click EXIT"));

@@ -338,6 +338,9 @@ namespace UnityEngine
 			float lo = Math.Min(leftValue, rightValue), hi = Math.Max(leftValue, rightValue);
 			value = Mathf.Clamp(value, lo, hi);
 			GUIItem item = GUIRecorder.Record(GUIItemKind.Slider, position, null, Or(slider, skin.horizontalSlider));
+			float? along = GUIRecorder.Drag(item);
+			if(along.HasValue)
+				value = Mathf.Clamp(leftValue + (rightValue - leftValue) * along.Value, lo, hi);
 			item.value = value;
 			item.min = leftValue;
 			item.max = rightValue;

@@ -110,6 +110,7 @@ namespace UnityEngine
 		static string activeTyped;
 		static bool typedDone;
 		static bool mouseTaken;
+		static Rect? dragged;
 
 		/// <summary>What the GUI drew in the last finished frame, in draw order.</summary>
 		public static List<GUIItem> lastFrame { get { return last; } }
@@ -304,6 +305,27 @@ namespace UnityEngine
 			item.pressed = true;
 			lastPressed = item;
 			return true;
+		}
+
+		/// <summary>
+		/// Where the pointer lies along a slider just recorded (0 at its left end, 1 at its right)
+		/// while the left mouse, pressed down on its visible part, is held; else null.
+		/// </summary>
+		internal static float? Drag(GUIItem item)
+		{
+			if(!Input.GetMouseButton(0))
+			{
+				dragged = null;
+				return null;
+			}
+			if(Input.GetMouseButtonDown(0) && item.enabled && item.visible && !mouseTaken && item.visibleRect.Contains(GUI.MouseGUIPosition()))
+			{
+				mouseTaken = true;
+				dragged = item.rect;
+			}
+			if(dragged != item.rect || !item.enabled || item.rect.width <= 0)
+				return null;
+			return Mathf.Clamp01((GUI.MouseGUIPosition().x - item.rect.x) / item.rect.width);
 		}
 
 		/// <summary>The host's typed text for a text field just recorded, or null.</summary>

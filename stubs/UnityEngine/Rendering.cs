@@ -185,7 +185,14 @@ namespace UnityEngine
 
 	public class Shader : Object
 	{
-		public static Shader Find(string name) { return new Shader { name = name }; }
+		/// <summary>The properties of a shader: a bumped one adds a normal map to the colour and main texture that every built-in one has.</summary>
+		internal string[] properties;
+
+		public static Shader Find(string name)
+		{
+			string[] properties = name.Contains("Bumped") ? new[] { "_Color", "_MainTex", "_BumpMap" } : new[] { "_Color", "_MainTex" };
+			return new Shader { name = name, properties = properties };
+		}
 	}
 
 	public class Material : Object
@@ -213,7 +220,11 @@ namespace UnityEngine
 		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 		public void SetColor(string property, Color c) { colors[property] = c; }
 		public Color GetColor(string property) { Color c; return colors.TryGetValue(property, out c) ? c : Color.white; }
-		public bool HasProperty(string property) { return true; }
+		/// <summary>True for the shader's properties and those set on the material.</summary>
+		public bool HasProperty(string property)
+		{
+			return (shader != null && Array.IndexOf(shader.properties, property) >= 0) || colors.ContainsKey(property) || textures.ContainsKey(property);
+		}
 		public void SetTexture(string property, Texture t) { textures[property] = t; }
 		public Texture GetTexture(string property) { Texture t; return textures.TryGetValue(property, out t) ? t : null; }
 		public void SetTextureOffset(string property, Vector2 offset) { offsets[property] = offset; }
