@@ -218,12 +218,18 @@ public class AdventureTests
 		Assert.True(AudioController.get.IsPlaying("SoundEvent_Health_Decrease"));
 		Play.Do("click OK", "click I will leave you alone.", "wait 1");
 		Assert.False(AudioController.get.IsPlaying("SoundEvent_Health_Decrease"));
-		for(int i = 0; i < 3; i++)
+		for(int i = 0; i < 2; i++)
 			Play.Do("clickon Sailor_Sick", "click I will leave you alone.", "wait 1");
+		Play.Do("clickon Sailor_Sick", "wait 1");
 		Assert.Equal(0f, Play.Var("Stat_Health"));
-		Assert.Contains("You have no health left.", Play.Screen());
 		Assert.Equal(2f, Play.Var("_Ending"));
+		// The last talk, still open under the notification, ends with the level.
+		string screen = Play.Screen();
+		Assert.Contains("You have no health left.", screen);
+		Assert.Contains("I will leave you alone.", screen);
 		Assert.Contains("Loaded level 5: EndScene", Play.Do("click To the end", "frames 1"));
+		Assert.DoesNotContain("I will leave you alone.", Play.Do("frames 1", "screen"));
+		Assert.False(ConversationAgent.isAnyTalking);
 	}
 
 	[Fact]
@@ -307,7 +313,7 @@ public class AdventureTests
 	}
 
 	[Fact]
-	public void Notification_BlocksTheInputUnderIt()
+	public void NotificationAndMenu_BlockTheInputUnderThem()
 	{
 		Play.Start("Docks");
 		Play.Do("key Escape", "click Quit", "frames 1");
@@ -315,9 +321,27 @@ public class AdventureTests
 		Assert.Contains("no button: Achievements (disabled)", blocked);
 		Assert.Contains("Label \"Quit to the main menu?", blocked);
 		Assert.Contains("Button \"Save\"", blocked);
-		Play.Do("click No", "key Escape", "wait 1");
+		// The open menu alone keeps the world's clicks too; Escape still closes it.
+		Play.Do("click No", "clickon Goggles", "frames 1");
+		Assert.NotNull(GameObject.Find("Goggles"));
+		Play.Do("key Escape", "wait 1");
 		Assert.DoesNotContain("Button \"Save\"", Play.Screen());
 		Assert.Equal(new Vector3(0, 0, -2), Player.get.position);
+		Play.Do("clickon Goggles", "frames 1");
+		Assert.Null(GameObject.Find("Goggles"));
+	}
+
+	[Fact]
+	public void ThePlayersOwnBodyTakesNoClicks()
+	{
+		Play.Start("Docks");
+		TakeGoggles();
+		Play.Do("load Fort_Ext", "frames 1");
+		// With the goggles off a click on the page walks the player onto it.
+		Play.Do("clickon Humanrights", "wait 4");
+		Assert.True(Vector3.Distance(GameObject.Find("Humanrights").transform.position, Player.get.position) < 0.5f);
+		Play.Do("click Open the inventory", "click Goggles", "click Goggles", "wait 1", "clickon Humanrights", "click OK", "frames 1");
+		Assert.True(InfoController.get.IsVariableSet("Inventory_Humanrights"));
 	}
 
 	[Fact]

@@ -108,6 +108,20 @@ public class GUIController : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// True while a modal block is open: a notification, a modal window or a block shown as modal.
+	/// </summary>
+	public bool modalOpen {
+		get {
+			foreach(GUIBlock block in blocks) {
+				if(block.modal && !block.closing) {
+					return true;
+				}
+			}
+			return false;
+		}
+	}
+
 	// ------------------------------------------------------------------------------------------
 
 	public GUIBlock ShowBlock(DrawCustomBlock draw)

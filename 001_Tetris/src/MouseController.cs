@@ -45,13 +45,15 @@ public abstract class MouseController : MonoBehaviour {
 	}
 	
 	void LateUpdate() {
-		if(GUIController.exist && GUIController.get.waitingForUser) {
+		// While a modal block (a notification, the in-game menu) is open the world takes no clicks.
+		if(GUIController.exist && GUIController.get.modalOpen) {
 			return;
 		}
 		
+		// The player's own body (layer 10) and what ignores raycasts (layer 2) take no clicks.
 		Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 		RaycastHit hit;
-		bool hitSomething = Physics.Raycast(ray, out hit);
+		bool hitSomething = Physics.Raycast(ray, out hit, Mathf.Infinity, ~((1<<2) | (1<<10)));
 		
 		bool pressed = Input.GetMouseButtonDown(0);
 		if(pressed) {

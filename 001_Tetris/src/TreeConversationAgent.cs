@@ -62,6 +62,20 @@ public class TreeConversationAgent : ConversationAgent
 		currentBlock = GUIController.get.ShowBlock(Draw);
 	}
 
+	/// <summary>
+	/// A talk ends with its agent, e.g. when the level that holds it is unloaded.
+	/// </summary>
+	protected override void OnDestroy()
+	{
+		base.OnDestroy();
+		if(currentBlock != null)
+		{
+			isTalking = false;
+			GUIController.get.CloseBlock(currentBlock);
+			AudioController.get.StopSound(voiceChannel);
+		}
+	}
+
 	protected override void DoStopConversation()
 	{
 		GUIController.get.CloseBlock(currentBlock);
