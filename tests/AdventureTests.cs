@@ -206,6 +206,16 @@ public class AdventureTests
 		Assert.Contains("Button \"Visit the website\"", end);
 		Assert.Contains("Loaded level 3: Menu", Play.Do("click Play again", "frames 1"));
 		Assert.Null(MissionController.get.currentMission);
+
+		// A new game goes on tracking the quest, with one tracker of each kind however often levels load.
+		Play.Do("click START", "frames 2");
+		quest = Play.Do("clickon Mouse_Docks", "click Can you help me find my way?", "frames 1");
+		Assert.Equal(1, Play.Count(quest, "GA design event: Docks:Find_the_goggles:start"));
+		Play.Do("load Fort_Ext", "load Docks", "frames 1");
+		InfoController.get.ModifyVariable("Stat_Quest", 1);
+		string next = Play.Do("frames 1");
+		Assert.Equal(1, Play.Count(next, "GA design event: Docks:Find_the_goggles:end"));
+		Assert.Equal(1, Play.Count(next, ":start"));
 	}
 
 	[Fact]

@@ -55,12 +55,13 @@ public class GameController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Ends the running game: the mission is removed and every variable is gone.
+	/// Ends the running game: the mission is removed and every variable is gone; those who
+	/// subscribed to the variables, such as the quest tracker, stay subscribed.
 	/// </summary>
 	public void ClearScene() {
 		MissionController.get.RemoveMission();
 		if(InfoController.exist) {
-			DestroyImmediate(InfoController.get.gameObject);
+			InfoController.get.ClearVariables();
 		}
 		spawnMissionName = string.Empty;
 		restoredVariables = null;

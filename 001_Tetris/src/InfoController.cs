@@ -139,6 +139,38 @@ public class InfoController : MonoBehaviour {
 		partialSubscribers[prefix] = current + handler;
 	}
 	
+	/// <summary>
+	/// Forgets every variable without telling the subscribers, who stay subscribed.
+	/// </summary>
+	public void ClearVariables() {
+		variables.Clear();
+	}
+	
+	/// <summary>
+	/// Drops every subscription whose handler belongs to owner.
+	/// </summary>
+	public void UnsubscribeAll(object owner) {
+		Drop(subscribers, owner);
+		Drop(partialSubscribers, owner);
+	}
+	
+	private static void Drop<T>(Dictionary<string, T> handlers, object owner) where T : Delegate {
+		foreach(string name in new List<string>(handlers.Keys)) {
+			Delegate kept = null;
+			foreach(Delegate handler in handlers[name].GetInvocationList()) {
+				if(handler.Target != owner) {
+					kept = Delegate.Combine(kept, handler);
+				}
+			}
+			if(kept == null) {
+				handlers.Remove(name);
+			}
+			else {
+				handlers[name] = (T)kept;
+			}
+		}
+	}
+	
 	private void Write(string name, object value) {
 		object before;
 		variables.TryGetValue(name, out before);

@@ -42,5 +42,14 @@ public abstract class Mission : MonoBehaviour {
 		DontDestroyOnLoad(gameObject);
 	}
 	
+	/// <summary>
+	/// The mission's subscriptions to the game's variables end with it.
+	/// </summary>
+	protected virtual void OnDestroy() {
+		if(InfoController.exist) {
+			InfoController.get.UnsubscribeAll(this);
+		}
+	}
+	
 	public abstract void Signal(string signal);
 }

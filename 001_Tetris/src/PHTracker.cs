@@ -49,7 +49,9 @@ public class PHTracker : MonoBehaviour {
 	}
 
 	void OnDestroy () {
-		instance = null;
+		if (_instance == this) {
+			instance = null;
+		}
 	}
 
 	/// <summary>

@@ -82,9 +82,13 @@ public class Tracker : MonoBehaviour
     // Sets the instance of the tracker to be null when it is destroyed
     void OnDestroy()
     {
-        // Clearing the field lets the next access create a fresh tracker from the prefab, which
-        // resets both static event names and empties the timed event list.
-        _instance = null;
+        // Only the tracker in use clears the field; a copy that Awake destroys leaves the original.
+        // Once cleared, the next access creates a fresh tracker from the prefab, which resets both
+        // static event names and empties the timed event list.
+        if (_instance == this)
+        {
+            _instance = null;
+        }
     }
 
     void OnApplicationFocus(bool focus)
