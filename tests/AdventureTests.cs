@@ -105,6 +105,7 @@ public class AdventureTests
 		Assert.Contains("Loaded level 8: Docks", Play.Do("click Yes", "frames 2"));
 		Assert.False(InfoController.get.IsVariableSet("Inventory_PlanBrooks"));
 		Assert.True(InfoController.get.IsVariableSet("Inventory_Goggles"));
+		Assert.Null(GameObject.Find("Goggles"));
 
 		Assert.Contains("Quit to the main menu?", Play.Do("key Escape", "click Quit", "frames 1", "screen"));
 		Assert.Contains("Loaded level 3: Menu", Play.Do("click Yes", "frames 1"));
@@ -307,6 +308,8 @@ public class AdventureTests
 	public void SaveController_SavesListsAndLoads()
 	{
 		Play.Start("Docks");
+		Play.Do("clickat 300 400", "wait 0.5");
+		Vector3 halfway = Player.get.position;
 		SaveController.get.Save("First");
 		SaveController.get.Save("Second");
 		Hashtable list = SaveController.get.GetSavegameList();
@@ -316,10 +319,16 @@ public class AdventureTests
 		Assert.Equal(new[] { "First" }, SaveController.get.GetSavegameList().Keys.Cast<string>());
 		Assert.False(SaveController.get.DoesExist("Second"));
 
-		// Loading ends the running mission and starts the one the save holds.
+		// Loading ends the running mission and starts the one the save holds; the player, saved
+		// halfway through a walk, stands there again and walks on.
+		Play.Do("wait 4");
+		Vector3 target = Player.get.position;
 		SaveController.get.Load("First");
 		Play.Do("frames 1");
 		Assert.Equal("SlaveTrade", MissionController.get.currentMission.name);
+		Assert.True(Vector3.Distance(halfway, Player.get.position) < 0.2f);
+		Play.Do("wait 4");
+		Assert.True(Vector3.Distance(target, Player.get.position) < 0.01f);
 	}
 
 	[Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -8,7 +9,7 @@ using UnityEngine;
 /// it unless suspended.
 /// </summary>
 [AddComponentMenu("Agents/Agent")]
-public class Agent : MonoBehaviour
+public class Agent : MonoBehaviour, IStorable
 {
 	/// <summary>
 	/// The visible object (a child or a separate object) put on the agent every frame.
@@ -166,6 +167,60 @@ public class Agent : MonoBehaviour
 			action.Done(this);
 
 		queue.Clear();
+	}
+
+	public string storageID
+	{
+		get { return name; }
+	}
+
+	/// <summary>
+	/// Where the agent stands and faces, and its running queued action: its type and its own data.
+	/// An action that cannot be made from its type alone (an animation) is left out. Setting it
+	/// puts the agent there and queues the action afresh.
+	/// </summary>
+	public Hashtable storageData
+	{
+		get
+		{
+			Hashtable data = storageDataDefaults;
+			data["position"] = position;
+			data["rotation"] = transform.eulerAngles;
+			AgentAction action = current ?? (queue.Count > 0 ? queue[0] : null);
+			if(action != null && action.GetType().GetConstructor(Type.EmptyTypes) != null)
+			{
+				data["action"] = action.storageID;
+				data["actionData"] = action.storageData;
+			}
+			return data;
+		}
+		set
+		{
+			ClearQueue();
+			position = (Vector3)value["position"];
+			transform.eulerAngles = (Vector3)value["rotation"];
+			SnapPuppet();
+			string action = (string)value["action"];
+			if(action != string.Empty)
+			{
+				AgentAction restored = (AgentAction)Activator.CreateInstance(Type.GetType(action));
+				restored.storageData = (Hashtable)value["actionData"];
+				AddAction(restored);
+			}
+		}
+	}
+
+	public Hashtable storageDataDefaults
+	{
+		get
+		{
+			Hashtable data = new Hashtable();
+			data["position"] = Vector3.zero;
+			data["rotation"] = Vector3.zero;
+			data["action"] = string.Empty;
+			data["actionData"] = null;
+			return data;
+		}
 	}
 
 	void RunActions()

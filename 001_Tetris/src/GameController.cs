@@ -29,6 +29,7 @@ public class GameController : MonoBehaviour {
 	public string spawnMissionName = string.Empty;
 	
 	private Hashtable restoredVariables;
+	private Hashtable restoredAgents;
 	
 	public void SendSignal(string signal) {
 		if(signalEvent != null) {
@@ -65,13 +66,15 @@ public class GameController : MonoBehaviour {
 		}
 		spawnMissionName = string.Empty;
 		restoredVariables = null;
+		restoredAgents = null;
 		UnpauseGame();
 	}
 	
 	/// <summary>
-	/// The game state: the variables, the loaded level and the running mission. Setting it ends the
-	/// running game and loads the saved level, where the mission is spawned and the variables are
-	/// restored.
+	/// The game state: the variables, the loaded level, the running mission and each agent's state
+	/// by its storageID. Setting it ends the running game and loads the saved level, whose objects
+	/// wake with the saved variables; once it has loaded the mission is spawned, the variables are
+	/// restored over its start values and the agents are put back.
 	/// </summary>
 	public Hashtable storageData {
 		get {
@@ -80,12 +83,19 @@ public class GameController : MonoBehaviour {
 			data["variables"] = InfoController.get.storageData;
 			data["level"] = Application.loadedLevelName;
 			data["mission"] = mission != null ? mission.name : string.Empty;
+			Hashtable agentData = new Hashtable();
+			foreach(Agent agent in agents) {
+				agentData[agent.storageID] = agent.storageData;
+			}
+			data["agents"] = agentData;
 			return data;
 		}
 		set {
 			ClearScene();
 			spawnMissionName = (string)value["mission"];
 			restoredVariables = (Hashtable)value["variables"];
+			restoredAgents = (Hashtable)value["agents"];
+			InfoController.get.storageData = restoredVariables;
 			LevelLoader.get.Load((string)value["level"]);
 		}
 	}
@@ -100,6 +110,14 @@ public class GameController : MonoBehaviour {
 		if(restoredVariables != null) {
 			InfoController.get.storageData = restoredVariables;
 			restoredVariables = null;
+		}
+		if(restoredAgents != null) {
+			foreach(Agent agent in agents.ToArray()) {
+				if(restoredAgents.ContainsKey(agent.storageID)) {
+					agent.storageData = (Hashtable)restoredAgents[agent.storageID];
+				}
+			}
+			restoredAgents = null;
 		}
 	}
 	
