@@ -113,6 +113,22 @@ public class AdventureTests
 	}
 
 	[Fact]
+	public void WalkingGoesAroundTheCratesToAPointBehindThem()
+	{
+		Play.Start("Docks");
+		Vector3 behind = new Vector3(3, 0, 8);
+		Vector3 point = Camera.main.WorldToScreenPoint(behind);
+		Play.Do("clickat " + Mathf.RoundToInt(point.x) + " " + Mathf.RoundToInt(540 - point.y));
+		for(int i = 0; i < 150; i++)
+		{
+			Play.Do("frames 1");
+			Vector3 p = Player.get.position;
+			Assert.False(p.x > 1.01f && p.x < 3.99f && p.z > 3.01f && p.z < 4.99f, "walked through the crates at " + p);
+		}
+		Assert.True(Vector3.Distance(behind, Player.get.position) < 0.2f);
+	}
+
+	[Fact]
 	public void Walking_AndConversations()
 	{
 		Play.Start("Docks");

@@ -28,7 +28,11 @@ public static class AdventureLevel
 		Make.Object<HeightFinder>("HeightFinder", Vector3.zero).meshes = new[] { ground };
 		PathMesh paths = new PathMesh();
 		paths.level = level;
-		paths.nodes = new[] { Node(-8, 0), Node(0, 8) };
+		// The quay around the crates' stack (x 1..4, z 3..5), which the walks go around.
+		paths.nodes = new[] {
+			Node(-8, 1, -5, 3), Node(1, 4, -5, 3), Node(4, 8, -5, 3),
+			Node(-8, 1, 3, 5), Node(4, 8, 3, 5),
+			Node(-8, 1, 5, 10), Node(1, 4, 5, 10), Node(4, 8, 5, 10) };
 		Make.Object<PathFinder>("PathFinder", Vector3.zero).meshes = new[] { paths };
 
 		PHPlayer player = Make.Object<PHPlayer>("Player", new Vector3(0, 0, -2));
@@ -75,7 +79,7 @@ public static class AdventureLevel
 		flicker.randomSequenceTimeModifier = 1;
 		flicker.lerpTime = 0.5f;
 
-		GameObject crates = Make.Object("Crates", new Vector3(6, 0, 9));
+		GameObject crates = Make.Object("Crates", new Vector3(1.5f, 0, 4));
 		crates.AddComponent<CombineChildren>();
 		for(int i = 0; i < 3; i++)
 			Renderer(Make.Object("Crate" + i, crates.transform.position + new Vector3(i, 0.5f, 0), crates.transform), "Wood").gameObject.AddComponent<MeshFilter>().sharedMesh = Quad();
@@ -109,10 +113,10 @@ public static class AdventureLevel
 		gui.navigationHelpDelay = 5;
 	}
 
-	static NavNode Node(float left, float right)
+	static NavNode Node(float left, float right, float near, float far)
 	{
 		NavNode node = new NavNode();
-		node.corners = new[] { new Vector3(left, 0, -5), new Vector3(right, 0, -5), new Vector3(right, 0, 10), new Vector3(left, 0, 10) };
+		node.corners = new[] { new Vector3(left, 0, near), new Vector3(right, 0, near), new Vector3(right, 0, far), new Vector3(left, 0, far) };
 		return node;
 	}
 
