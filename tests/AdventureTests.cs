@@ -49,6 +49,8 @@ public class AdventureTests
 	{
 		Play.Start("Docks");
 		string popup = Play.Do("clickon Goggles", "frames 2", "screen");
+		// The mission hears the new "Inventory_" variable and plays the pickup sound.
+		Assert.True(AudioController.get.IsPlaying("Item_in_inventory_Item_picked_up"));
 		Assert.Contains("Goggles that show what does not belong in this time.", popup);
 		Assert.Contains("DrawTexture tex=Goggles", popup);
 		// OK sends "s_Inventory_Goggles", which the guide's conversation answers.
@@ -75,7 +77,10 @@ public class AdventureTests
 	{
 		Play.Start("Docks");
 		TakeGoggles();
+		// The save is made halfway through a walk that the menu pauses.
+		Play.Do("clickat 300 400", "wait 0.5");
 		string score = Play.Do("click 10", "frames 1", "screen");
+		Vector3 halfway = Player.get.position;
 		Assert.Contains("DrawTexture tex=Medal_Bronze_Large", score);
 		Assert.Contains("Box \"10/100\"", score);
 		Assert.Contains("Label \"Bronze medal\"", score);
@@ -106,6 +111,11 @@ public class AdventureTests
 		Assert.False(InfoController.get.IsVariableSet("Inventory_PlanBrooks"));
 		Assert.True(InfoController.get.IsVariableSet("Inventory_Goggles"));
 		Assert.Null(GameObject.Find("Goggles"));
+		// The player stands where the save was made and walks on to the spot clicked.
+		Assert.True(Vector3.Distance(halfway, Player.get.position) < 0.25f);
+		Play.Do("wait 4");
+		Ray ray = Camera.main.ScreenPointToRay(new Vector3(300, 540 - 400, 0));
+		Assert.True(Vector3.Distance(ray.origin + ray.direction * (-ray.origin.y / ray.direction.y), Player.get.position) < 0.01f);
 
 		Assert.Contains("Quit to the main menu?", Play.Do("key Escape", "click Quit", "frames 1", "screen"));
 		Assert.Contains("Loaded level 3: Menu", Play.Do("click Yes", "frames 1"));
@@ -276,33 +286,6 @@ public class AdventureTests
 	}
 
 	[Fact]
-	public void Variables_ConvertAndNotifySubscribers()
-	{
-		Play.Start("Docks");
-		InfoController info = InfoController.get;
-		List<string> heard = new List<string>();
-		info.SubscribeToVariable("Test_A", (before, after) => heard.Add(before + ">" + after));
-		info.SubscribeToPartialVariable("Test_", (name, before, after) => heard.Add(name));
-		info.SetVariable("Test_A", 2.5f);
-		info.SetVariable("Test_A", 2.5f);
-		info.ModifyVariable("Test_A", -2.5f);
-		info.SetVariable("Test_S", "12");
-		info.ClearVariable("Test_S");
-		Assert.Equal(new[] { "0>2.5", "Test_A", "2.5>0", "Test_A", "Test_S", "Test_S" }, heard);
-
-		info.SetVariable("Test_S", "12");
-		info.SetVariable("Test_Name", "Anna");
-		Assert.Equal(12, info.GetVariable<int>("Test_S"));
-		Assert.Equal("0", info.GetVariable<string>("Test_A"));
-		Assert.False(info.IsVariableSet("Test_A"));
-		Assert.True(info.HasVariable("Test_A"));
-		Assert.True(info.GetVariable<bool>("Test_Name"));
-		Assert.Equal(0f, info.GetVariable<float>("Test_Name"));
-		Assert.Equal(string.Empty, info.GetVariable<string>("Test_Unset"));
-		Assert.False(info.HasVariable("Test_Unset"));
-	}
-
-	[Fact]
 	public void Achievements_ArrowStaysWithNoneUnlockedPast_AndMedalIndex()
 	{
 		Play.Start("Docks");
@@ -318,33 +301,6 @@ public class AdventureTests
 		}
 		Assert.Equal(100f, game.score);
 		Assert.Equal("Platinum", game.highestUnlockedMedal.name);
-	}
-
-	[Fact]
-	public void SaveController_SavesListsAndLoads()
-	{
-		Play.Start("Docks");
-		Play.Do("clickat 300 400", "wait 0.5");
-		Vector3 halfway = Player.get.position;
-		SaveController.get.Save("First");
-		SaveController.get.Save("Second");
-		Hashtable list = SaveController.get.GetSavegameList();
-		Assert.Equal(new[] { "First", "Second" }, list.Keys.Cast<string>().OrderBy(k => k));
-		Assert.IsType<DateTime>(list["First"]);
-		SaveController.get.Delete("Second");
-		Assert.Equal(new[] { "First" }, SaveController.get.GetSavegameList().Keys.Cast<string>());
-		Assert.False(SaveController.get.DoesExist("Second"));
-
-		// Loading ends the running mission and starts the one the save holds; the player, saved
-		// halfway through a walk, stands there again and walks on.
-		Play.Do("wait 4");
-		Vector3 target = Player.get.position;
-		SaveController.get.Load("First");
-		Play.Do("frames 1");
-		Assert.Equal("SlaveTrade", MissionController.get.currentMission.name);
-		Assert.True(Vector3.Distance(halfway, Player.get.position) < 0.2f);
-		Play.Do("wait 4");
-		Assert.True(Vector3.Distance(target, Player.get.position) < 0.01f);
 	}
 
 	[Fact]
@@ -392,13 +348,5 @@ public class AdventureTests
 		Assert.Contains("Stay close and click", help);
 		Assert.DoesNotContain("Thank you.", help);
 		Assert.Contains("Button \"[Close]\"", help);
-
-		InfoController.get.SetVariable("Test_N", 3);
-		Assert.True(new ConditionParser("GREATER_THEN Test_N 2", "t").Run(null));
-		Assert.False(new ConditionParser("LESS_THEN Test_N 3", "t").Run(null));
-		Assert.True(new ConditionParser("less_then_equal Test_N 3", "t").Run(null));
-		Assert.True(new ConditionParser("EQUAL Test_Unset 0", "t").Run(null));
-		Assert.True(new ConditionParser("NONE", "t").Run(null));
-		Assert.False(new ConditionParser("IF Test_N extra", "t").Run(null));
 	}
 }

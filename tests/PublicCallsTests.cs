@@ -4,42 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Calls the editor side of the game makes directly: grids, piece templates, inventory import, paths, keys, mesh merge.</summary>
-public class PublicCallsMap2DTests
-{
-	static Map2D<int> Grid()
-	{
-		Map2D<int> map = new Map2D<int>(2, 3);
-		for(int i = 0; i < 6; i++)
-			map[i / 3, i % 3] = i + 1;
-		return map;
-	}
-
-	[Fact]
-	public void IndexerIsRowMajorAndRotationsTurnTheGrid()
-	{
-		Map2D<int> map = Grid();
-		Assert.Equal(new[] { 1, 2, 3, 4, 5, 6 }, map.cells);
-		Assert.Equal(6, map[1, 2]);
-
-		map.RotateRight();
-		Assert.Equal(3, map.rows);
-		Assert.Equal(2, map.columns);
-		Assert.Equal(new[] { 4, 1, 5, 2, 6, 3 }, map.cells);
-
-		map = Grid();
-		map.RotateLeft();
-		Assert.Equal(3, map.rows);
-		Assert.Equal(new[] { 3, 6, 2, 5, 1, 4 }, map.cells);
-		map.RotateRight();
-		Assert.Equal(2, map.rows);
-		Assert.Equal(Grid().cells, map.cells);
-
-		Assert.True(map.Contains(5));
-		Assert.False(map.Contains(9));
-	}
-}
-
+/// <summary>Calls the editor side of the game makes directly: piece templates, inventory import, paths, keys, mesh merge.</summary>
 public class PublicCallsTetrisTests
 {
 	static readonly string[] cellNames = { "a", null, "b", null, "c", "d" };

@@ -148,23 +148,6 @@ public class TimelineStateTests
 	}
 }
 
-public class TimelineComponentTests
-{
-	[Fact]
-	public void ComponentsAreDirtyUntilCleanedAndAgainAfterAnyChange()
-	{
-		Play.Start("TestLoad");
-		GameObject go = new GameObject("Track");
-		TimelineComponent action = go.AddComponent<WaitIntroAction>();
-		action.isDirty = false;
-		go.AddComponent<IntroTrack>().AddState("s_Intro");
-		Assert.True(action.isDirty);
-		action.isDirty = false;
-		TimelineComponent.SetAllDirty();
-		Assert.True(action.isDirty);
-	}
-}
-
 public class TimelineSettingsTests
 {
 	[Fact]

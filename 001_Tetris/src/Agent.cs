@@ -81,14 +81,11 @@ public class Agent : MonoBehaviour, IStorable
 	{
 	}
 
+	/// <summary>
+	/// Editor drawing; subclasses such as PatrolPirate draw their own.
+	/// </summary>
 	public virtual void OnDrawGizmos()
 	{
-		Gizmos.color = Color.yellow;
-		Gizmos.DrawWireSphere(position, 0.5f);
-		Gizmos.DrawLine(position, position + transform.forward);
-
-		Gizmos.color = Color.green;
-		Gizmos.DrawLine(position, position + moveVector.normalized);
 	}
 
 	public void SnapPuppet()

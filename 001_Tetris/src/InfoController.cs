@@ -104,9 +104,6 @@ public class InfoController : MonoBehaviour {
 		if(type == typeof(string)) {
 			return (T)(object)(value == null ? string.Empty : Convert.ToString(value, CultureInfo.InvariantCulture));
 		}
-		if(type == typeof(bool)) {
-			return (T)(object)IsVariableSet(name);
-		}
 		float number = ToNumber(value);
 		if(type == typeof(int)) {
 			return (T)(object)(int)number;

@@ -25,11 +25,12 @@ public class MoveAction : AgentAction
 	NavPath path;
 	int pathIndex;
 
+	/// <summary>
+	/// An action restored from a save is made from its type alone (see Agent.storageData).
+	/// </summary>
 	public MoveAction() : this(Vector3.zero, 0.0f, MovementType.NORMAL) { }
 
 	public MoveAction(Vector3 target) : this(target, 0.0f, MovementType.NORMAL) { }
-
-	public MoveAction(Vector3 target, float targetAngle) : this(target, targetAngle, MovementType.NORMAL) { }
 
 	public MoveAction(Vector3 target, float targetAngle, MovementType movementType) :
 		this(target, targetAngle, movementType, false, 0.0f, string.Empty) { }
@@ -161,12 +162,6 @@ public class MoveAction : AgentAction
 			return new NavPath(agent.position, target, true);
 
 		return PathFinder.get.GetMesh(agent.scene).FindPath(agent.position, target, agent.template.costFactors);
-	}
-
-	public override string ToString()
-	{
-		return string.Format("MoveAction: target {0}, movementType {1}, ignorePathfinding {2}, customSpeed {3}, customAnimation {4}",
-			target, movementType, ignorePathfinding, customSpeed, customAnimation);
 	}
 
 	public override Hashtable storageData

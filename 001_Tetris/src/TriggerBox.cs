@@ -6,7 +6,7 @@ public class TriggerBox : MonoBehaviour, IClickable {
 	public bool showHint = true;
 	public string signal = string.Empty;
 	
-	public new BoxCollider collider {
+	public BoxCollider collider {
 		get { return GetComponent(typeof(BoxCollider)) as BoxCollider; }
 	}
 	

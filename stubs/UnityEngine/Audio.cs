@@ -31,9 +31,6 @@ namespace UnityEngine
 		public float volume = 1;
 		public float pitch = 1;
 		public bool loop;
-		public bool mute;
-		public bool playOnAwake = true;
-		public bool ignoreListenerPause;
 		[NonSerialized] float startedAt = -1;
 		[NonSerialized] float pausedAt = -1;
 
@@ -55,16 +52,12 @@ namespace UnityEngine
 				startedAt = now;
 			pausedAt = -1;
 		}
-		public void Play(ulong delay) { Play(); }
 		public void Pause() { if(isPlaying) pausedAt = now; }
 		public void Stop()
 		{
 			startedAt = -1;
 			pausedAt = -1;
 		}
-		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1); }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { Debug.Log("Sound: " + (clip == null ? "none" : clip.name)); }
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { Debug.Log("Sound: " + (clip == null ? "none" : clip.name)); }
 	}
 
 	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
@@ -72,9 +65,7 @@ namespace UnityEngine
 
 	public class AnimationClip : Object
 	{
-		public float frameRate = 30;
 		public WrapMode wrapMode;
-		public AnimationClip() { }
 		public AnimationClip(string name, float length)
 		{
 			this.name = name;
@@ -107,7 +98,6 @@ namespace UnityEngine
 			get { return enabled ? (Time.time - startTime) * speed : 0; }
 			set { startTime = Time.time - value / (speed == 0 ? 1 : speed); }
 		}
-		public float normalizedTime { get { return length == 0 ? 0 : time / length; } set { time = value * length; } }
 		internal bool playing
 		{
 			get { return enabled && (wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong || wrapMode == WrapMode.ClampForever || time < length); }
@@ -118,7 +108,6 @@ namespace UnityEngine
 	{
 		public AnimationClip clip;
 		public AnimationClip[] clips = new AnimationClip[0];
-		public bool playAutomatically = true;
 		public WrapMode wrapMode;
 		[NonSerialized] List<AnimationState> stateList;
 
@@ -138,20 +127,10 @@ namespace UnityEngine
 
 		public AnimationState this[string name] { get { return states.FirstOrDefault(s => s.name == name); } }
 		public IEnumerator GetEnumerator() { return states.ToArray().GetEnumerator(); }
-		public int GetClipCount() { return states.Count; }
 		public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s == null ? null : s.clip; }
-		public void AddClip(AnimationClip clip, string newName)
-		{
-			RemoveClip(newName);
-			states.Add(new AnimationState(clip, newName, clip.wrapMode == WrapMode.Default ? wrapMode : clip.wrapMode));
-		}
-		public void RemoveClip(string name) { states.RemoveAll(s => s.name == name); }
 
-		public bool isPlaying { get { return states.Any(s => s.playing); } }
-		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.playing; }
 
 		public bool Play() { return clip != null && Play(clip.name); }
-		public bool Play(PlayMode mode) { return Play(); }
 		public bool Play(string name) { return Play(name, PlayMode.StopSameLayer); }
 		public bool Play(string name, PlayMode mode)
 		{
@@ -184,21 +163,5 @@ namespace UnityEngine
 			}
 			Play(name, mode);
 		}
-		public void Blend(string name) { Blend(name, 1, 0.3f); }
-		public void Blend(string name, float targetWeight, float fadeLength)
-		{
-			AnimationState state = this[name];
-			if(state == null)
-				return;
-			if(!state.enabled)
-			{
-				state.enabled = true;
-				state.time = 0;
-			}
-			state.weight = targetWeight;
-		}
-		public void Stop() { foreach(AnimationState s in states) s.enabled = false; }
-		public void Stop(string name) { AnimationState s = this[name]; if(s != null) s.enabled = false; }
-		public void Rewind(string name) { AnimationState s = this[name]; if(s != null) s.time = 0; }
 	}
 }

@@ -171,14 +171,14 @@ namespace UnityEngine
 			return found;
 		}
 
-		internal static bool Send(Component c, string name, params object[] args)
+		internal static void Send(Component c, string name, params object[] args)
 		{
 			MethodInfo m = FindMessage(c.GetType(), name);
 			if(m == null)
-				return false;
+				return;
 			int n = m.GetParameters().Length;
 			if(n > args.Length)
-				return false;
+				return;
 			try
 			{
 				object result = m.Invoke(c, args.Take(n).ToArray());
@@ -189,7 +189,6 @@ namespace UnityEngine
 			{
 				Debug.LogException(e.InnerException);
 			}
-			return true;
 		}
 
 		/// <summary>Sends a message to every running behaviour of the scene.</summary>
@@ -291,7 +290,6 @@ namespace UnityEngine
 			destroyQueue.RemoveAll(d => d.Key.destroyed);
 			Application.loadedLevel = load.index;
 			Application.loadedLevelName = levelNames[load.index];
-			Time.levelLoadTime = Time.time;
 			Debug.Log("Loaded level " + load.index + ": " + levelNames[load.index]);
 			Build(() => { if(levelBuilder != null) levelBuilder(levelNames[load.index]); });
 			if(load.operation != null)
@@ -313,11 +311,7 @@ namespace UnityEngine
 					Send(b, "Start");
 				}
 			if(Time.timeScale > 0)
-			{
-				foreach(MonoBehaviour b in Running())
-					Send(b, "FixedUpdate");
 				Physics.Simulate(Time.fixedDeltaTime * Time.timeScale);
-			}
 			foreach(MonoBehaviour b in Running())
 				if(b.started && !b.destroyed && b.enabled && b.gameObject.activeInHierarchy)
 					Send(b, "Update");

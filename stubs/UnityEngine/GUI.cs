@@ -189,11 +189,8 @@ namespace UnityEngine
 
 		// Label
 
-		public static void Label(Rect position, string text) { Label(position, new GUIContent(text), skin.label); }
-		public static void Label(Rect position, Texture image) { Label(position, new GUIContent(image), skin.label); }
 		public static void Label(Rect position, GUIContent content) { Label(position, content, skin.label); }
 		public static void Label(Rect position, string text, GUIStyle style) { Label(position, new GUIContent(text), style); }
-		public static void Label(Rect position, Texture image, GUIStyle style) { Label(position, new GUIContent(image), style); }
 		public static void Label(Rect position, GUIContent content, GUIStyle style)
 		{
 			GUIRecorder.Record(GUIItemKind.Label, position, content, Or(style, skin.label));
@@ -201,11 +198,8 @@ namespace UnityEngine
 
 		// Box
 
-		public static void Box(Rect position, string text) { Box(position, new GUIContent(text), skin.box); }
-		public static void Box(Rect position, Texture image) { Box(position, new GUIContent(image), skin.box); }
 		public static void Box(Rect position, GUIContent content) { Box(position, content, skin.box); }
 		public static void Box(Rect position, string text, GUIStyle style) { Box(position, new GUIContent(text), style); }
-		public static void Box(Rect position, Texture image, GUIStyle style) { Box(position, new GUIContent(image), style); }
 		public static void Box(Rect position, GUIContent content, GUIStyle style)
 		{
 			GUIRecorder.Record(GUIItemKind.Box, position, content, Or(style, skin.box));
@@ -214,10 +208,7 @@ namespace UnityEngine
 		// Button: true in the frame the host presses it.
 
 		public static bool Button(Rect position, string text) { return Button(position, new GUIContent(text), skin.button); }
-		public static bool Button(Rect position, Texture image) { return Button(position, new GUIContent(image), skin.button); }
-		public static bool Button(Rect position, GUIContent content) { return Button(position, content, skin.button); }
 		public static bool Button(Rect position, string text, GUIStyle style) { return Button(position, new GUIContent(text), style); }
-		public static bool Button(Rect position, Texture image, GUIStyle style) { return Button(position, new GUIContent(image), style); }
 		public static bool Button(Rect position, GUIContent content, GUIStyle style)
 		{
 			GUIItem item = GUIRecorder.Record(GUIItemKind.Button, position, content, Or(style, skin.button));
@@ -226,11 +217,7 @@ namespace UnityEngine
 
 		// RepeatButton: true in every frame the left mouse is held on it, and in a frame the host presses it.
 
-		public static bool RepeatButton(Rect position, string text) { return RepeatButton(position, new GUIContent(text), skin.button); }
-		public static bool RepeatButton(Rect position, Texture image) { return RepeatButton(position, new GUIContent(image), skin.button); }
-		public static bool RepeatButton(Rect position, GUIContent content) { return RepeatButton(position, content, skin.button); }
 		public static bool RepeatButton(Rect position, string text, GUIStyle style) { return RepeatButton(position, new GUIContent(text), style); }
-		public static bool RepeatButton(Rect position, Texture image, GUIStyle style) { return RepeatButton(position, new GUIContent(image), style); }
 		public static bool RepeatButton(Rect position, GUIContent content, GUIStyle style)
 		{
 			GUIItem item = GUIRecorder.Record(GUIItemKind.RepeatButton, position, content, Or(style, skin.button));
@@ -270,24 +257,14 @@ namespace UnityEngine
 			item.texture = image;
 		}
 
-		// Window: drawn at once, in screen space; the function runs inside it with its own layout.
-
-		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text) { return Window(id, clientRect, func, new GUIContent(text), skin.window); }
-		public static Rect Window(int id, Rect clientRect, WindowFunction func, Texture image) { return Window(id, clientRect, func, new GUIContent(image), skin.window); }
-		public static Rect Window(int id, Rect clientRect, WindowFunction func, GUIContent content) { return Window(id, clientRect, func, content, skin.window); }
-		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text, GUIStyle style) { return Window(id, clientRect, func, new GUIContent(text), style); }
-		public static Rect Window(int id, Rect clientRect, WindowFunction func, Texture image, GUIStyle style) { return Window(id, clientRect, func, new GUIContent(image), style); }
-		public static Rect Window(int id, Rect clientRect, WindowFunction func, GUIContent content, GUIStyle style)
-		{
-			return DoWindow(id, clientRect, func, content, style, false, null);
-		}
+		// Window (for GUILayout.Window): drawn at once, in screen space; the function runs inside it with its own layout.
 
 		/// <summary>
 		/// Records the window and runs its function at once, inside the window's rect in screen space
 		/// (groups around the call do not move it), with a layout of its own inside the style's padding.
-		/// With sizeToLayout the window grows to what its function laid out (GUILayout.Window).
+		/// The window grows to what its function laid out.
 		/// </summary>
-		internal static Rect DoWindow(int id, Rect clientRect, WindowFunction func, GUIContent content, GUIStyle style, bool sizeToLayout, GUILayoutOption[] options)
+		internal static Rect DoWindow(int id, Rect clientRect, WindowFunction func, GUIContent content, GUIStyle style, GUILayoutOption[] options)
 		{
 			style = Or(style, skin.window);
 			object savedClip = SaveClip();
@@ -297,18 +274,15 @@ namespace UnityEngine
 				GUIItem item = GUIRecorder.Record(GUIItemKind.Window, clientRect, content, style);
 				item.value = id;
 				PushClip(clientRect, Vector2.zero);
-				GUILayoutUtility.BeginWindowRoot(clientRect, style, sizeToLayout, options);
+				GUILayoutUtility.BeginWindowRoot(clientRect, style, options);
 				if(func != null)
 					func(id);
 				Vector2 size = GUILayoutUtility.EndWindowRoot();
-				if(sizeToLayout)
-				{
-					clientRect = new Rect(clientRect.x, clientRect.y, Math.Max(clientRect.width, size.x), Math.Max(clientRect.height, size.y));
-					ResetClip();
-					Rect visiblePart;
-					item.visible = ToScreen(clientRect, out item.rect, out visiblePart, out item.rotation);
-					item.visibleRect = visiblePart;
-				}
+				clientRect = new Rect(clientRect.x, clientRect.y, Math.Max(clientRect.width, size.x), Math.Max(clientRect.height, size.y));
+				ResetClip();
+				Rect visiblePart;
+				item.visible = ToScreen(clientRect, out item.rect, out visiblePart, out item.rotation);
+				item.visibleRect = visiblePart;
 			}
 			finally
 			{

@@ -39,10 +39,7 @@ namespace UnityEngine
 
 		// Label
 
-		public static void Label(Texture image, params GUILayoutOption[] options) { Label(new GUIContent(image), GUI.skin.label, options); }
 		public static void Label(string text, params GUILayoutOption[] options) { Label(new GUIContent(text), GUI.skin.label, options); }
-		public static void Label(GUIContent content, params GUILayoutOption[] options) { Label(content, GUI.skin.label, options); }
-		public static void Label(Texture image, GUIStyle style, params GUILayoutOption[] options) { Label(new GUIContent(image), style, options); }
 		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { Label(new GUIContent(text), style, options); }
 		public static void Label(GUIContent content, GUIStyle style, params GUILayoutOption[] options)
 		{
@@ -52,9 +49,7 @@ namespace UnityEngine
 
 		// Box
 
-		public static void Box(Texture image, params GUILayoutOption[] options) { Box(new GUIContent(image), GUI.skin.box, options); }
 		public static void Box(string text, params GUILayoutOption[] options) { Box(new GUIContent(text), GUI.skin.box, options); }
-		public static void Box(GUIContent content, params GUILayoutOption[] options) { Box(content, GUI.skin.box, options); }
 		public static void Box(Texture image, GUIStyle style, params GUILayoutOption[] options) { Box(new GUIContent(image), style, options); }
 		public static void Box(string text, GUIStyle style, params GUILayoutOption[] options) { Box(new GUIContent(text), style, options); }
 		public static void Box(GUIContent content, GUIStyle style, params GUILayoutOption[] options)
@@ -65,10 +60,7 @@ namespace UnityEngine
 
 		// Button
 
-		public static bool Button(Texture image, params GUILayoutOption[] options) { return Button(new GUIContent(image), GUI.skin.button, options); }
 		public static bool Button(string text, params GUILayoutOption[] options) { return Button(new GUIContent(text), GUI.skin.button, options); }
-		public static bool Button(GUIContent content, params GUILayoutOption[] options) { return Button(content, GUI.skin.button, options); }
-		public static bool Button(Texture image, GUIStyle style, params GUILayoutOption[] options) { return Button(new GUIContent(image), style, options); }
 		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return Button(new GUIContent(text), style, options); }
 		public static bool Button(GUIContent content, GUIStyle style, params GUILayoutOption[] options)
 		{
@@ -78,9 +70,7 @@ namespace UnityEngine
 
 		// TextField: returns the text the host typed for it, else text.
 
-		public static string TextField(string text, params GUILayoutOption[] options) { return TextField(text, -1, GUI.skin.textField, options); }
 		public static string TextField(string text, int maxLength, params GUILayoutOption[] options) { return TextField(text, maxLength, GUI.skin.textField, options); }
-		public static string TextField(string text, GUIStyle style, params GUILayoutOption[] options) { return TextField(text, -1, style, options); }
 		public static string TextField(string text, int maxLength, GUIStyle style, params GUILayoutOption[] options)
 		{
 			style = style ?? GUI.skin.textField;
@@ -119,12 +109,8 @@ namespace UnityEngine
 		// Areas: a fixed rect in the current group, with its own layout.
 
 		public static void BeginArea(Rect screenRect) { BeginArea(screenRect, GUIContent.none, GUIStyle.none); }
-		public static void BeginArea(Rect screenRect, string text) { BeginArea(screenRect, new GUIContent(text), GUIStyle.none); }
 		public static void BeginArea(Rect screenRect, Texture image) { BeginArea(screenRect, new GUIContent(image), GUIStyle.none); }
-		public static void BeginArea(Rect screenRect, GUIContent content) { BeginArea(screenRect, content, GUIStyle.none); }
 		public static void BeginArea(Rect screenRect, GUIStyle style) { BeginArea(screenRect, GUIContent.none, style); }
-		public static void BeginArea(Rect screenRect, string text, GUIStyle style) { BeginArea(screenRect, new GUIContent(text), style); }
-		public static void BeginArea(Rect screenRect, Texture image, GUIStyle style) { BeginArea(screenRect, new GUIContent(image), style); }
 		public static void BeginArea(Rect screenRect, GUIContent content, GUIStyle style) { GUILayoutUtility.BeginArea(screenRect, content, style ?? GUIStyle.none); }
 		public static void EndArea() { GUILayoutUtility.EndArea(); }
 
@@ -134,21 +120,9 @@ namespace UnityEngine
 		{
 			return BeginScrollView(scrollPosition, false, false, GUI.skin.horizontalScrollbar, GUI.skin.verticalScrollbar, GUI.skin.scrollView, options);
 		}
-		public static Vector2 BeginScrollView(Vector2 scrollPosition, bool alwaysShowHorizontal, bool alwaysShowVertical, params GUILayoutOption[] options)
-		{
-			return BeginScrollView(scrollPosition, alwaysShowHorizontal, alwaysShowVertical, GUI.skin.horizontalScrollbar, GUI.skin.verticalScrollbar, GUI.skin.scrollView, options);
-		}
 		public static Vector2 BeginScrollView(Vector2 scrollPosition, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar, params GUILayoutOption[] options)
 		{
 			return BeginScrollView(scrollPosition, false, false, horizontalScrollbar, verticalScrollbar, GUI.skin.scrollView, options);
-		}
-		public static Vector2 BeginScrollView(Vector2 scrollPosition, GUIStyle style)
-		{
-			return BeginScrollView(scrollPosition, false, false, GUI.skin.horizontalScrollbar, GUI.skin.verticalScrollbar, style);
-		}
-		public static Vector2 BeginScrollView(Vector2 scrollPosition, bool alwaysShowHorizontal, bool alwaysShowVertical, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar, params GUILayoutOption[] options)
-		{
-			return BeginScrollView(scrollPosition, alwaysShowHorizontal, alwaysShowVertical, horizontalScrollbar, verticalScrollbar, GUI.skin.scrollView, options);
 		}
 		public static Vector2 BeginScrollView(Vector2 scrollPosition, bool alwaysShowHorizontal, bool alwaysShowVertical, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar, GUIStyle background, params GUILayoutOption[] options)
 		{
@@ -156,16 +130,12 @@ namespace UnityEngine
 		}
 		public static void EndScrollView() { GUILayoutUtility.EndScrollView(); }
 
-		// Windows: as GUI.Window, but the window grows to hold what its function lays out.
+		// Windows: drawn at once in screen space; the window grows to hold what its function lays out.
 
 		public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, string text, params GUILayoutOption[] options) { return Window(id, screenRect, func, new GUIContent(text), GUI.skin.window, options); }
-		public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, Texture image, params GUILayoutOption[] options) { return Window(id, screenRect, func, new GUIContent(image), GUI.skin.window, options); }
-		public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, GUIContent content, params GUILayoutOption[] options) { return Window(id, screenRect, func, content, GUI.skin.window, options); }
-		public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, string text, GUIStyle style, params GUILayoutOption[] options) { return Window(id, screenRect, func, new GUIContent(text), style, options); }
-		public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, Texture image, GUIStyle style, params GUILayoutOption[] options) { return Window(id, screenRect, func, new GUIContent(image), style, options); }
 		public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, GUIContent content, GUIStyle style, params GUILayoutOption[] options)
 		{
-			return GUI.DoWindow(id, screenRect, func, content, style, true, options);
+			return GUI.DoWindow(id, screenRect, func, content, style, options);
 		}
 	}
 
@@ -426,11 +396,9 @@ namespace UnityEngine
 
 		// Public rect reservations
 
-		public static Rect GetRect(GUIContent content, GUIStyle style) { return DoGetRect(content, style, null, 0); }
 		public static Rect GetRect(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { return DoGetRect(content, style, options, 0); }
 		public static Rect GetRect(float width, float height) { return GetRect(width, height, GUIStyle.none, null); }
 		public static Rect GetRect(float width, float height, GUIStyle style) { return GetRect(width, height, style, null); }
-		public static Rect GetRect(float width, float height, params GUILayoutOption[] options) { return GetRect(width, height, GUIStyle.none, options); }
 		/// <summary>A rect of that size (unless options say otherwise) in the current group.</summary>
 		public static Rect GetRect(float width, float height, GUIStyle style, params GUILayoutOption[] options)
 		{
@@ -562,24 +530,21 @@ namespace UnityEngine
 			GUI.PopClip();
 		}
 
-		internal static void BeginWindowRoot(Rect clientRect, GUIStyle style, bool sizeToLayout, GUILayoutOption[] options)
+		internal static void BeginWindowRoot(Rect clientRect, GUIStyle style, GUILayoutOption[] options)
 		{
 			stack.Clear();
 			Group root = NewRoot(Kind.Window, 0, 0, clientRect.width, clientRect.height, style.padding.Copy());
-			if(sizeToLayout)
-			{
-				// Sized by its content: only a Width or Height option fixes a side.
-				Options o = Parse(options);
-				root.width = Known(o.width) ? Math.Max(0, o.width - root.padding.horizontal) : float.NaN;
-				root.height = Known(o.height) ? Math.Max(0, o.height - root.padding.vertical) : float.NaN;
-				root.limit = Known(root.width) ? root.width : Math.Max(0, Screen.width - root.padding.horizontal);
-				root.flexShare = float.NaN;
-				StartFlex(root);
-			}
+			// Sized by its content: only a Width or Height option fixes a side.
+			Options o = Parse(options);
+			root.width = Known(o.width) ? Math.Max(0, o.width - root.padding.horizontal) : float.NaN;
+			root.height = Known(o.height) ? Math.Max(0, o.height - root.padding.vertical) : float.NaN;
+			root.limit = Known(root.width) ? root.width : Math.Max(0, Screen.width - root.padding.horizontal);
+			root.flexShare = float.NaN;
+			StartFlex(root);
 			stack.Add(root);
 		}
 
-		/// <summary>The outer size of what a layout-sized window laid out.</summary>
+		/// <summary>The outer size of what the window laid out.</summary>
 		internal static Vector2 EndWindowRoot()
 		{
 			if(stack.Count == 0)

@@ -37,7 +37,6 @@ namespace UnityEngine
 		/// <summary>True when this button or repeat button reported a press.</summary>
 		public bool pressed;
 
-		public float alpha { get { return color.a; } }
 		public string image { get { return TextureName(texture); } }
 		public bool isButton { get { return kind == GUIItemKind.Button || kind == GUIItemKind.RepeatButton; } }
 
@@ -114,8 +113,6 @@ namespace UnityEngine
 
 		/// <summary>What the GUI drew in the last finished frame, in draw order.</summary>
 		public static List<GUIItem> lastFrame { get { return last; } }
-		/// <summary>What the GUI has drawn so far in the running frame.</summary>
-		public static List<GUIItem> currentFrame { get { return current; } }
 		/// <summary>Number of frames recorded.</summary>
 		public static int frameCount { get; private set; }
 		/// <summary>The press of the last frame that found no enabled button, else null.</summary>
@@ -126,8 +123,6 @@ namespace UnityEngine
 		public static string missedType { get; private set; }
 		/// <summary>The button that the last frame's press or mouse click went to, else null.</summary>
 		public static GUIItem lastPressed { get; private set; }
-		/// <summary>Presses not yet tried.</summary>
-		public static int pendingPresses { get { return presses.Count; } }
 
 		/// <summary>
 		/// Presses a button in the next frame: the first enabled one whose text is label (ignoring case
@@ -145,13 +140,6 @@ namespace UnityEngine
 		public static void Type(string text)
 		{
 			typed.Enqueue(text ?? string.Empty);
-		}
-
-		/// <summary>Drops presses and typed text not yet used.</summary>
-		public static void ClearInput()
-		{
-			presses.Clear();
-			typed.Clear();
 		}
 
 		public static void BeginFrame()

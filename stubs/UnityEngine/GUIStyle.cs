@@ -14,11 +14,7 @@ namespace UnityEngine
 	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
 
 	/// <summary>A font asset; it only has a name here, text is measured at a fixed size per character.</summary>
-	public class Font : Object
-	{
-		public Font() { }
-		public Font(string name) { this.name = name; }
-	}
+	public class Font : Object { }
 
 	/// <summary>The text, image and tooltip of a control.</summary>
 	public class GUIContent
@@ -32,7 +28,6 @@ namespace UnityEngine
 		public GUIContent() { }
 		public GUIContent(string text) : this(text, null, string.Empty) { }
 		public GUIContent(Texture image) : this(string.Empty, image, string.Empty) { }
-		public GUIContent(string text, Texture image) : this(text, image, string.Empty) { }
 		public GUIContent(string text, string tooltip) : this(text, null, tooltip) { }
 		public GUIContent(Texture image, string tooltip) : this(string.Empty, image, tooltip) { }
 		public GUIContent(string text, Texture image, string tooltip)

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: Input as fed by the host each frame (keys, mouse, no touches), for running the game's scripts without Unity.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -16,15 +15,9 @@ namespace UnityEngine
 		Mouse0 = 323, Mouse1, Mouse2
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
-		public Vector2 deltaPosition;
-		public TouchPhase phase;
-		public int tapCount;
 	}
 
 	public static class Input
@@ -70,20 +63,14 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return held.Contains(key) && !before.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return !held.Contains(key) && before.Contains(key); }
-		public static bool GetKey(string name) { return GetKey(KeyFromName(name)); }
 		public static bool GetKeyDown(string name) { return GetKeyDown(KeyFromName(name)); }
-		public static bool GetKeyUp(string name) { return GetKeyUp(KeyFromName(name)); }
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
-		public static bool anyKeyDown { get { return held.Except(before).Any(); } }
-		public static bool anyKey { get { return held.Count > 0; } }
 
 		public static Vector3 mousePosition { get { return pointer; } }
-		public static float GetAxis(string axis) { return 0; }
 		public static int touchCount { get { return 0; } }
 		public static Touch[] touches { get { return new Touch[0]; } }
-		public static Touch GetTouch(int index) { throw new IndexOutOfRangeException("There is no touch here."); }
 
 		/// <summary>Unity's key names: "escape", "space", "return", "left", "a", "1", "f1", "left shift", ...</summary>
 		public static KeyCode KeyFromName(string name)

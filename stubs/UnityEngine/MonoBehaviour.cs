@@ -13,8 +13,6 @@ namespace UnityEngine
 		internal readonly float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
 	/// <summary>A running coroutine: a stack of enumerators and what the top one waits for.</summary>
 	public sealed class Coroutine : YieldInstruction
@@ -90,7 +88,6 @@ namespace UnityEngine
 	{
 		internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal readonly List<Invocation> invocations = new List<Invocation>();
-		public bool useGUILayout = true;
 
 		internal sealed class Invocation
 		{
@@ -112,7 +109,6 @@ namespace UnityEngine
 			IEnumerator routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? new object[0] : new[] { value });
 			return Begin(routine, methodName);
 		}
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return Begin(routine, null); }
 
 		Coroutine Begin(IEnumerator routine, string name)
 		{
@@ -139,11 +135,5 @@ namespace UnityEngine
 		{
 			invocations.Add(new Invocation { method = methodName, time = Time.time + time, repeatRate = repeatRate });
 		}
-		public void CancelInvoke() { invocations.Clear(); }
-		public void CancelInvoke(string methodName) { invocations.RemoveAll(i => i.method == methodName); }
-		public bool IsInvoking(string methodName) { return invocations.Exists(i => i.method == methodName); }
-		public bool IsInvoking() { return invocations.Count > 0; }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 }

@@ -78,24 +78,6 @@ namespace UnityEngine
 		}
 	}
 
-	public class MeshCollider : Collider
-	{
-		public Mesh sharedMesh;
-		public override Bounds bounds
-		{
-			get
-			{
-				if(sharedMesh == null || sharedMesh.vertices.Length == 0)
-					return base.bounds;
-				Matrix4x4 m = transform.localToWorldMatrix;
-				Bounds b = new Bounds(m.MultiplyPoint3x4(sharedMesh.vertices[0]), Vector3.zero);
-				foreach(Vector3 v in sharedMesh.vertices)
-					b.Encapsulate(m.MultiplyPoint3x4(v));
-				return b;
-			}
-		}
-	}
-
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
@@ -106,18 +88,11 @@ namespace UnityEngine
 		public bool useGravity = true;
 		public bool isKinematic;
 		public bool freezeRotation;
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 
 		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 		public void AddForce(Vector3 force, ForceMode mode) { velocity += Change(force, mode); }
-		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
-		public void AddRelativeForce(Vector3 force) { AddForce(transform.TransformDirection(force)); }
 		public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
 		public void AddTorque(Vector3 torque, ForceMode mode) { if(!freezeRotation) angularVelocity += Change(torque, mode); }
-		public void MovePosition(Vector3 p) { transform.position = p; }
-		public void MoveRotation(Quaternion r) { transform.rotation = r; }
-		public void Sleep() { velocity = Vector3.zero; angularVelocity = Vector3.zero; }
 
 		Vector3 Change(Vector3 v, ForceMode mode)
 		{
@@ -160,8 +135,6 @@ namespace UnityEngine
 			this.normal = normal;
 		}
 		public Collider collider { get { return hitCollider; } }
-		public Transform transform { get { return hitCollider == null ? null : hitCollider.transform; } }
-		public Rigidbody rigidbody { get { return hitCollider == null ? null : hitCollider.attachedRigidbody; } }
 	}
 
 	public class Collision
@@ -174,8 +147,6 @@ namespace UnityEngine
 		public Collider collider { get; private set; }
 		public Vector3 relativeVelocity { get; private set; }
 		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
-		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
 	}
 
 	public static class Physics
@@ -197,18 +168,9 @@ namespace UnityEngine
 			hit = hits.Length > 0 ? hits[0] : new RaycastHit();
 			return hits.Length > 0;
 		}
-		public static bool Raycast(Ray ray) { RaycastHit hit; return Raycast(ray, out hit); }
-		public static bool Raycast(Ray ray, float distance) { RaycastHit hit; return Raycast(ray, out hit, distance); }
-		public static bool Raycast(Ray ray, float distance, int layerMask) { RaycastHit hit; return Raycast(ray, out hit, distance, layerMask); }
-		public static bool Raycast(Vector3 origin, Vector3 direction) { return Raycast(new Ray(origin, direction)); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { return Raycast(new Ray(origin, direction), distance); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) { return Raycast(new Ray(origin, direction), out hit); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance) { return Raycast(new Ray(origin, direction), out hit, distance); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance, int layerMask) { return Raycast(new Ray(origin, direction), out hit, distance, layerMask); }
 
 		/// <summary>Every collider the ray meets, nearest first.</summary>
-		public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray, Mathf.Infinity, DefaultRaycastLayers); }
-		public static RaycastHit[] RaycastAll(Ray ray, float distance) { return RaycastAll(ray, distance, DefaultRaycastLayers); }
 		public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask)
 		{
 			List<RaycastHit> hits = new List<RaycastHit>();
@@ -219,13 +181,6 @@ namespace UnityEngine
 					hits.Add(hit);
 			}
 			return hits.OrderBy(h => h.distance).ToArray();
-		}
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance) { return RaycastAll(new Ray(origin, direction), distance); }
-
-		public static Collider[] OverlapSphere(Vector3 position, float radius)
-		{
-			Bounds probe = new Bounds(position, Vector3.one * radius * 2);
-			return Colliders().Where(c => c.bounds.Intersects(probe)).ToArray();
 		}
 
 		/// <summary>One physics step: rigidbodies move, overlapping bounds send trigger and collision messages.</summary>
@@ -258,12 +213,6 @@ namespace UnityEngine
 						Tell(a, "OnCollisionEnter", new Collision(b, relative));
 						Tell(b, "OnCollisionEnter", new Collision(a, -relative));
 					}
-				}
-			foreach(Tuple<Collider, Collider> gone in touching.Where(p => !now.Contains(p)).ToArray())
-				if(!gone.Item1.destroyed && !gone.Item2.destroyed && (gone.Item1.isTrigger || gone.Item2.isTrigger))
-				{
-					Tell(gone.Item1, "OnTriggerExit", gone.Item2);
-					Tell(gone.Item2, "OnTriggerExit", gone.Item1);
 				}
 			touching.Clear();
 			touching.UnionWith(now);

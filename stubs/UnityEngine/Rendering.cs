@@ -5,19 +5,14 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
-
 	public class Camera : Behaviour
 	{
 		public float fieldOfView = 60;
 		public bool orthographic;
 		public float orthographicSize = 5;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000;
 		public float depth;
-		public int cullingMask = -1;
 		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0);
-		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 		/// <summary>Normalized viewport rect.</summary>
 		public Rect rect = new Rect(0, 0, 1, 1);
 
@@ -25,12 +20,8 @@ namespace UnityEngine
 		{
 			get { return Engine.Live<Camera>().Where(c => c.enabled && c.gameObject.tag == "MainCamera").OrderBy(c => c.depth).FirstOrDefault(); }
 		}
-		public static Camera current { get { return main; } }
-		public static Camera[] allCameras { get { return Engine.Live<Camera>().Where(c => c.enabled).ToArray(); } }
 
 		public Rect pixelRect { get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); } }
-		public float pixelWidth { get { return pixelRect.width; } }
-		public float pixelHeight { get { return pixelRect.height; } }
 		public float aspect { get { return pixelRect.height == 0 ? 1 : pixelRect.width / pixelRect.height; } }
 
 		float HalfHeight(float depth) { return orthographic ? orthographicSize : Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2) * depth; }
@@ -68,11 +59,6 @@ namespace UnityEngine
 				return new Ray(near, transform.forward);
 			return new Ray(near, near - transform.position);
 		}
-		public Ray ViewportPointToRay(Vector3 position)
-		{
-			Rect p = pixelRect;
-			return ScreenPointToRay(new Vector3(p.x + position.x * p.width, p.y + position.y * p.height, 0));
-		}
 
 		/// <summary>Whether any part of the bounds lies inside the view.</summary>
 		internal bool Sees(Bounds b)
@@ -100,10 +86,8 @@ namespace UnityEngine
 		[NonSerialized] bool instanced;
 		[NonSerialized] bool visible;
 		[NonSerialized] bool seen;
-		public bool castShadows = true, receiveShadows = true;
 
 		public bool enabled { get { return enabledValue; } set { enabledValue = value; } }
-		public bool isVisible { get { return visible; } }
 		public Material sharedMaterial
 		{
 			get { return sharedMaterials.Length > 0 ? sharedMaterials[0] : null; }
@@ -199,7 +183,6 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
 		readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
-		readonly Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
 		readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 		public Shader shader;
 
@@ -210,14 +193,12 @@ namespace UnityEngine
 			name = source.name;
 			colors = new Dictionary<string, Color>(source.colors);
 			offsets = new Dictionary<string, Vector2>(source.offsets);
-			scales = new Dictionary<string, Vector2>(source.scales);
 			textures = new Dictionary<string, Texture>(source.textures);
 		}
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 		public void SetColor(string property, Color c) { colors[property] = c; }
 		public Color GetColor(string property) { Color c; return colors.TryGetValue(property, out c) ? c : Color.white; }
 		/// <summary>True for the shader's properties and those set on the material.</summary>
@@ -229,18 +210,14 @@ namespace UnityEngine
 		public Texture GetTexture(string property) { Texture t; return textures.TryGetValue(property, out t) ? t : null; }
 		public void SetTextureOffset(string property, Vector2 offset) { offsets[property] = offset; }
 		public Vector2 GetTextureOffset(string property) { Vector2 v; return offsets.TryGetValue(property, out v) ? v : Vector2.zero; }
-		public void SetTextureScale(string property, Vector2 scale) { scales[property] = scale; }
-		public Vector2 GetTextureScale(string property) { Vector2 v; return scales.TryGetValue(property, out v) ? v : Vector2.one; }
 	}
 
 	public enum TextureWrapMode { Repeat, Clamp }
-	public enum FilterMode { Point, Bilinear, Trilinear }
 
 	public class Texture : Object
 	{
 		public int width, height;
 		public TextureWrapMode wrapMode;
-		public FilterMode filterMode = FilterMode.Bilinear;
 	}
 
 	public class Texture2D : Texture
@@ -266,17 +243,13 @@ namespace UnityEngine
 			}
 		}
 		Color[] Pixels { get { if(pixels == null) pixels = new Color[width * height]; return pixels; } }
-		public Color GetPixel(int x, int y) { return Pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
-		public void SetPixel(int x, int y, Color c) { if(x >= 0 && y >= 0 && x < width && y < height) Pixels[y * width + x] = c; }
-		public Color[] GetPixels() { return Pixels.ToArray(); }
 		public void SetPixels(Color[] colors) { Array.Copy(colors, Pixels, Math.Min(colors.Length, Pixels.Length)); }
-		public void Apply() { }
 	}
 
 	/// <summary>A movie of a given duration: it reports playing until its time has run out (real time, as a video plays).</summary>
 	public class MovieTexture : Texture
 	{
-		float startedAt = -1, playedBefore;
+		float startedAt = -1;
 		public float duration { get; private set; }
 		public AudioClip audioClip { get; private set; }
 		public bool loop;
@@ -289,38 +262,22 @@ namespace UnityEngine
 			width = 960;
 			height = 540;
 		}
-		float played { get { return playedBefore + (startedAt < 0 ? 0 : Time.realtimeSinceStartup - startedAt); } }
+		float played { get { return startedAt < 0 ? 0 : Time.realtimeSinceStartup - startedAt; } }
 		public bool isPlaying { get { return startedAt >= 0 && (loop || played < duration); } }
 		public void Play() { if(startedAt < 0) startedAt = Time.realtimeSinceStartup; }
-		public void Pause()
-		{
-			playedBefore = played;
-			startedAt = -1;
-		}
-		public void Stop()
-		{
-			startedAt = -1;
-			playedBefore = 0;
-		}
+		public void Stop() { startedAt = -1; }
 	}
 
 	public class Mesh : Object
 	{
 		Vector3[] vertexArray = new Vector3[0], normalArray = new Vector3[0];
-		Vector2[] uvArray = new Vector2[0], uv2Array = new Vector2[0];
-		Color[] colorArray = new Color[0];
-		Vector4[] tangentArray = new Vector4[0];
+		Vector2[] uvArray = new Vector2[0];
 		List<int[]> submeshes = new List<int[]> { new int[0] };
 		public Bounds bounds;
 
 		public Vector3[] vertices { get { return vertexArray.ToArray(); } set { vertexArray = value.ToArray(); RecalculateBounds(); } }
 		public Vector3[] normals { get { return normalArray.ToArray(); } set { normalArray = value.ToArray(); } }
 		public Vector2[] uv { get { return uvArray.ToArray(); } set { uvArray = value.ToArray(); } }
-		public Vector2[] uv2 { get { return uv2Array.ToArray(); } set { uv2Array = value.ToArray(); } }
-		public Vector2[] uv1 { get { return uv2; } set { uv2 = value; } }
-		public Color[] colors { get { return colorArray.ToArray(); } set { colorArray = value.ToArray(); } }
-		public Vector4[] tangents { get { return tangentArray.ToArray(); } set { tangentArray = value.ToArray(); } }
-		public int vertexCount { get { return vertexArray.Length; } }
 		public int[] triangles
 		{
 			get { return submeshes.SelectMany(s => s).ToArray(); }
@@ -332,32 +289,12 @@ namespace UnityEngine
 			set { while(submeshes.Count < value) submeshes.Add(new int[0]); if(submeshes.Count > value) submeshes.RemoveRange(value, submeshes.Count - value); }
 		}
 		public int[] GetTriangles(int submesh) { return submeshes[submesh].ToArray(); }
-		public void SetTriangles(int[] triangles, int submesh) { submeshes[submesh] = triangles.ToArray(); }
-		public int[] GetTriangleStrip(int submesh) { return GetTriangles(submesh); }
-		public void SetTriangleStrip(int[] triangles, int submesh) { SetTriangles(triangles, submesh); }
-		public void Clear()
-		{
-			vertexArray = new Vector3[0]; normalArray = new Vector3[0]; uvArray = new Vector2[0]; uv2Array = new Vector2[0];
-			colorArray = new Color[0]; tangentArray = new Vector4[0]; submeshes = new List<int[]> { new int[0] };
-		}
 		public void RecalculateBounds()
 		{
 			bounds = new Bounds(vertexArray.Length > 0 ? vertexArray[0] : Vector3.zero, Vector3.zero);
 			foreach(Vector3 v in vertexArray)
 				bounds.Encapsulate(v);
 		}
-		public void RecalculateNormals()
-		{
-			Vector3[] n = new Vector3[vertexArray.Length];
-			int[] t = triangles;
-			for(int i = 0; i + 2 < t.Length; i += 3)
-			{
-				Vector3 face = Vector3.Cross(vertexArray[t[i + 1]] - vertexArray[t[i]], vertexArray[t[i + 2]] - vertexArray[t[i]]);
-				n[t[i]] += face; n[t[i + 1]] += face; n[t[i + 2]] += face;
-			}
-			normalArray = n.Select(v => v.normalized).ToArray();
-		}
-		public void Optimize() { }
 	}
 
 	public enum LightType { Spot, Directional, Point, Area }

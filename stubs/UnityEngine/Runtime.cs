@@ -16,8 +16,6 @@ namespace UnityEngine
 		public static float realtimeSinceStartup { get; private set; }
 		public static float timeScale = 1;
 		public static int frameCount { get; private set; }
-		internal static float levelLoadTime;
-		public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
 
 		internal static void Reset()
 		{
@@ -25,7 +23,6 @@ namespace UnityEngine
 			realtimeSinceStartup = 0;
 			timeScale = 1;
 			frameCount = 0;
-			levelLoadTime = 0;
 		}
 		internal static void BeginFrame()
 		{
@@ -46,7 +43,6 @@ namespace UnityEngine
 		public bool isDone { get; private set; }
 		public float progress { get; private set; }
 		public int priority;
-		public bool allowSceneActivation = true;
 		internal void Complete()
 		{
 			isDone = true;
@@ -59,21 +55,13 @@ namespace UnityEngine
 		public static int loadedLevel { get; internal set; }
 		public static string loadedLevelName { get; internal set; }
 		public static bool isPlaying { get { return true; } }
-		public static bool isEditor { get { return false; } }
 		public static bool isLoadingLevel { get { return Engine.isLoading; } }
-		public static int levelCount { get { return Engine.levelNames.Length; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-		public static string dataPath { get { return AppContext.BaseDirectory; } }
-		public static int targetFrameRate = -1;
-		public static bool runInBackground;
 
 		public static void LoadLevel(int index) { Engine.RequestLoad(index, false, null); }
 		public static void LoadLevel(string name) { Engine.RequestLoad(IndexOf(name), false, null); }
-		public static AsyncOperation LoadLevelAsync(int index) { return Async(index, false); }
 		public static AsyncOperation LoadLevelAsync(string name) { return Async(IndexOf(name), false); }
-		public static AsyncOperation LoadLevelAdditiveAsync(int index) { return Async(index, true); }
 		public static AsyncOperation LoadLevelAdditiveAsync(string name) { return Async(IndexOf(name), true); }
-		public static void LoadLevelAdditive(string name) { Engine.RequestLoad(IndexOf(name), true, null); }
 
 		static int IndexOf(string name) { return Array.IndexOf(Engine.levelNames, name); }
 		static AsyncOperation Async(int index, bool additive)
@@ -91,7 +79,6 @@ namespace UnityEngine
 	{
 		/// <summary>Where the game's log goes; the host and tests may point it elsewhere.</summary>
 		public static Action<string> output = Console.WriteLine;
-		public static bool isDebugBuild { get { return true; } }
 		public static void Log(object message) { output(Convert.ToString(message, CultureInfo.InvariantCulture)); }
 		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { output("Warning: " + message); }
@@ -99,8 +86,6 @@ namespace UnityEngine
 		public static void LogError(object message) { output("Error: " + message); }
 		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception e) { output("Exception: " + e); }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 	}
 
 	public class TextAsset : Object
@@ -108,7 +93,6 @@ namespace UnityEngine
 		readonly string content;
 		public TextAsset(string text) { content = text; }
 		public string text { get { return content; } }
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(content); } }
 	}
 
 	/// <summary>Assets the host registers by path; TextAssets not registered are read from Resources/&lt;path&gt;.txt.</summary>
@@ -128,7 +112,6 @@ namespace UnityEngine
 		internal static void Clear() { assets.Clear(); }
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
-		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 		public static Object Load(string path, Type type)
 		{
 			Object asset;
@@ -153,11 +136,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static Object[] LoadAll(string path, Type type)
-		{
-			return assets.Where(a => a.Key.StartsWith(path) && type.IsInstanceOfType(a.Value)).Select(a => a.Value).ToArray();
-		}
-		public static void UnloadUnusedAssets() { }
 	}
 
 	/// <summary>Preferences kept in a file in the working folder.</summary>
@@ -217,7 +195,6 @@ namespace UnityEngine
 
 		public static void SetString(string key, string value) { Set(key, value); }
 		public static void SetInt(string key, int value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
-		public static void SetFloat(string key, float value) { Set(key, value.ToString("R", CultureInfo.InvariantCulture)); }
 		public static string GetString(string key) { return GetString(key, string.Empty); }
 		public static string GetString(string key, string defaultValue) { return Get(key) ?? defaultValue; }
 		public static int GetInt(string key) { return GetInt(key, 0); }
@@ -225,12 +202,6 @@ namespace UnityEngine
 		{
 			int v;
 			return int.TryParse(Get(key), NumberStyles.Integer, CultureInfo.InvariantCulture, out v) ? v : defaultValue;
-		}
-		public static float GetFloat(string key) { return GetFloat(key, 0); }
-		public static float GetFloat(string key, float defaultValue)
-		{
-			float v;
-			return float.TryParse(Get(key), NumberStyles.Float, CultureInfo.InvariantCulture, out v) ? v : defaultValue;
 		}
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteKey(string key)
@@ -255,7 +226,6 @@ namespace UnityEngine
 		public static int width = 960;
 		public static int height = 540;
 		public static bool showCursor = true;
-		public static bool fullScreen;
 		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
 		public static Resolution[] resolutions
 		{
@@ -265,23 +235,13 @@ namespace UnityEngine
 					new Resolution { width = 1920, height = 1080, refreshRate = 60 } };
 			}
 		}
-		public static void SetResolution(int w, int h, bool full)
-		{
-			width = w;
-			height = h;
-			fullScreen = full;
-		}
 	}
 
 	public struct LayerMask
 	{
 		/// <summary>Layer names of the project's settings; the host may name the user layers.</summary>
 		public static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "" };
-		public int value;
 		public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? names[layer] : string.Empty; }
-		public static int NameToLayer(string name) { return Array.IndexOf(names, name); }
-		public static implicit operator int(LayerMask mask) { return mask.value; }
-		public static implicit operator LayerMask(int value) { return new LayerMask { value = value }; }
 	}
 
 	/// <summary>Gizmos are drawn only in the editor's scene view; the stand-in has none, so they draw nothing.</summary>
@@ -291,8 +251,6 @@ namespace UnityEngine
 		public static void DrawLine(Vector3 from, Vector3 to) { }
 		public static void DrawSphere(Vector3 center, float radius) { }
 		public static void DrawWireSphere(Vector3 center, float radius) { }
-		public static void DrawCube(Vector3 center, Vector3 size) { }
-		public static void DrawWireCube(Vector3 center, Vector3 size) { }
 	}
 
 	public static class QualitySettings
@@ -301,6 +259,5 @@ namespace UnityEngine
 		static int level = 3;
 		public static int GetQualityLevel() { return level; }
 		public static void SetQualityLevel(int index) { level = Mathf.Clamp(index, 0, names.Length - 1); }
-		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { SetQualityLevel(index); }
 	}
 }
