@@ -10,6 +10,13 @@ using Xunit;
 public class AdventureTests
 {
 	/// <summary>Picks up the goggles, closes their popup and the guide's answer to it.</summary>
+	/// <summary>The ground point under a screen point given as `clickat` takes it.</summary>
+	static Vector3 Ground(float x, float y)
+	{
+		Ray ray = Camera.main.ScreenPointToRay(new Vector3(x, 540 - y, 0));
+		return ray.origin + ray.direction * (-ray.origin.y / ray.direction.y);
+	}
+
 	static void TakeGoggles()
 	{
 		Play.Do("clickon Goggles", "click OK", "frames 1", "click I will try them.", "wait 1");
@@ -114,8 +121,7 @@ public class AdventureTests
 		// The player stands where the save was made and walks on to the spot clicked.
 		Assert.True(Vector3.Distance(halfway, Player.get.position) < 0.25f);
 		Play.Do("wait 4");
-		Ray ray = Camera.main.ScreenPointToRay(new Vector3(300, 540 - 400, 0));
-		Assert.True(Vector3.Distance(ray.origin + ray.direction * (-ray.origin.y / ray.direction.y), Player.get.position) < 0.01f);
+		Assert.True(Vector3.Distance(Ground(300, 400), Player.get.position) < 0.01f);
 
 		Assert.Contains("Quit to the main menu?", Play.Do("key Escape", "click Quit", "frames 1", "screen"));
 		Assert.Contains("Loaded level 3: Menu", Play.Do("click Yes", "frames 1"));
@@ -142,8 +148,7 @@ public class AdventureTests
 	public void Walking_AndConversations()
 	{
 		Play.Start("Docks");
-		Ray ray = Camera.main.ScreenPointToRay(new Vector3(300, 540 - 400, 0));
-		Vector3 ground = ray.origin + ray.direction * (-ray.origin.y / ray.direction.y);
+		Vector3 ground = Ground(300, 400);
 		Play.Do("clickat 300 400", "wait 4");
 		Assert.True(Vector3.Distance(ground, Player.get.position) < 0.01f);
 		Play.Do("clickat 480 20", "wait 1");

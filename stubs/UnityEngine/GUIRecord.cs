@@ -283,15 +283,22 @@ namespace UnityEngine
 				}
 				pressSawDisabled = true;
 			}
-			if(!item.enabled || !item.visible || mouseTaken)
+			if(!TakeMouse(item, repeat ? Input.GetMouseButton(0) : Input.GetMouseButtonDown(0)))
 				return false;
-			if(!(repeat ? Input.GetMouseButton(0) : Input.GetMouseButtonDown(0)))
-				return false;
-			if(!item.visibleRect.Contains(GUI.MouseGUIPosition()))
-				return false;
-			mouseTaken = true;
 			item.pressed = true;
 			lastPressed = item;
+			return true;
+		}
+
+		/// <summary>
+		/// Gives the frame's mouse click to a control just recorded when the left mouse is pressed
+		/// (pressed true) on its visible part, it is enabled and no other control took the click.
+		/// </summary>
+		static bool TakeMouse(GUIItem item, bool pressed)
+		{
+			if(!pressed || !item.enabled || !item.visible || mouseTaken || !item.visibleRect.Contains(GUI.MouseGUIPosition()))
+				return false;
+			mouseTaken = true;
 			return true;
 		}
 
@@ -306,11 +313,8 @@ namespace UnityEngine
 				dragged = null;
 				return null;
 			}
-			if(Input.GetMouseButtonDown(0) && item.enabled && item.visible && !mouseTaken && item.visibleRect.Contains(GUI.MouseGUIPosition()))
-			{
-				mouseTaken = true;
+			if(TakeMouse(item, Input.GetMouseButtonDown(0)))
 				dragged = item.rect;
-			}
 			if(dragged != item.rect || !item.enabled || item.rect.width <= 0)
 				return null;
 			return Mathf.Clamp01((GUI.MouseGUIPosition().x - item.rect.x) / item.rect.width);
