@@ -36,8 +36,10 @@ public class AnimatedTexture : MonoBehaviour
 			{
 				if(material.HasProperty(textureName))
 				{
-					// Repeat wrap is needed so offsets outside 0..1 still show the right tile.
-					material.GetTexture(textureName).wrapMode = TextureWrapMode.Repeat;
+					// Repeat wrap is needed so offsets outside 0..1 still show the right tile; a
+					// property with no texture has nothing to wrap.
+					if(material.GetTexture(textureName) != null)
+						material.GetTexture(textureName).wrapMode = TextureWrapMode.Repeat;
 				}else{
 					Debug.LogWarning(material.name + " doesn't have a texture property named " + textureName);
 				}

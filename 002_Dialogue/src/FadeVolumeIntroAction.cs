@@ -16,8 +16,9 @@ public class FadeVolumeIntroAction : IntroAction {
     do {
       elapsedTime = Time.realtimeSinceStartup - startTime;
 
-      // Lerp clamps the factor, so overshooting the last frame settles on the target volume.
-      AudioListener.volume = Mathf.Lerp(startVolume, targetVolume, elapsedTime / duration);
+      // Lerp clamps the factor, so overshooting the last frame settles on the target volume; a
+      // zero duration goes to it at once.
+      AudioListener.volume = Mathf.Lerp(startVolume, targetVolume, duration > 0 ? elapsedTime / duration : 1);
 
       yield return 0;
     } while (duration > elapsedTime);

@@ -209,7 +209,9 @@ public class NavPath : IEnumerable, IStorable {
     }
 
     text += "\nCurrent target:\n";
-    text += "\t" + processedPath[currentTarget] + "\n";
+    if (currentTarget < processedPath.Count) {
+      text += "\t" + processedPath[currentTarget] + "\n";
+    }
 
     return text;
   }
