@@ -21,17 +21,17 @@ public class NavigatorTests
 	{
 		Play.Start("Navigator");
 		Assert.Contains("Steer the ship through the checkpoints before the time runs out.", Play.Screen());
-		Play.Do("click Start game", "wait 10");
+		Play.Do("click Start game", "wait 5");
 		Assert.False(GameObject.Find("Raft").renderer.enabled);
 		Assert.Equal(40, Controller.totalGameTime);
-		Play.Do("wait 8");
+		Play.Do("wait 3");
 		string screen = Play.Screen();
-		Assert.Contains("You made it! Time bonus: 5", screen);
+		Assert.Contains("You made it! Time bonus: 7", screen);
 		Assert.Contains("Try again", screen);
 		Assert.DoesNotContain("Arrow_Left", screen);
-		Assert.Equal(23, Controller.timeLeft);
+		Assert.Equal(32, Controller.timeLeft);
 		Assert.Contains(": Beach", Play.Do("click Continue", "frames 1"));
-		Assert.Equal(5, Play.Var("Stat_Score"));
+		Assert.Equal(7, Play.Var("Stat_Score"));
 	}
 
 	[Fact]
@@ -43,10 +43,12 @@ public class NavigatorTests
 		Assert.DoesNotContain("Start game", screen);
 		Play.Do("click Were they?", "click Let us sail.", "frames 1");
 		Assert.Contains("Start game", Play.Screen());
-		Play.Do("click Start game", "wait 11");
+		// Veering left meets the first wave where the trail's west edge crosses its line.
+		Play.Do("click Start game", "hold LeftArrow", "wait 1.5", "up LeftArrow", "wait 4");
 		Assert.Equal(95, Ship.hitPoints);
-		Assert.True(Ship.transform.position.x > 10);
-		Play.Do("wait 7");
+		// The wave's push turned the ship's drift from west to east.
+		Assert.True(Ship.rigidbody.velocity.x > 0);
+		Play.Do("wait 4");
 		screen = Play.Screen();
 		Assert.Contains("Well steered!", screen);
 		Assert.DoesNotContain("Continue", screen);
@@ -77,19 +79,19 @@ public class NavigatorTests
 	public void TimerCountsDownInMinutesAndSecondsAndTheCheckpointAddsItsTimeOnce()
 	{
 		Play.Start("Navigator");
-		Play.Do("click Start game", "wait 5");
-		Assert.Equal("00:25", Controller.GetTimeLeftString());
-		Assert.Contains("tex=TimeBar [60,20 64x64] clipped to 53x64", Play.Screen());
+		Play.Do("click Start game", "wait 4");
+		Assert.Equal("00:26", Controller.GetTimeLeftString());
+		Assert.Contains("tex=TimeBar [60,20 64x64] clipped to 55x64", Play.Screen());
 		PutShip(0, 28);
 		Play.Do("wait 1");
 		Assert.Equal(40, Controller.totalGameTime);
-		Assert.Equal("00:34", Controller.GetTimeLeftString());
+		Assert.Equal("00:35", Controller.GetTimeLeftString());
 		PutShip(0, 28);
 		Play.Do("wait 1");
 		Assert.Equal(40, Controller.totalGameTime);
 		Controller.AddTime(60);
 		Play.Do("frames 1");
-		Assert.Equal("01:33", Controller.GetTimeLeftString());
+		Assert.Equal("01:34", Controller.GetTimeLeftString());
 	}
 
 	[Fact]
@@ -105,8 +107,8 @@ public class NavigatorTests
 			Play.Do("wait 1");
 			sailed[i] = Ship.transform.position.z - starts[i].y;
 		}
-		Assert.Equal(0.8f, sailed[1] / sailed[0], 2);
-		Assert.Equal(0.4f, sailed[2] / sailed[0], 2);
+		Assert.Equal(0.77f, sailed[1] / sailed[0], 2);
+		Assert.Equal(0.36f, sailed[2] / sailed[0], 2);
 	}
 
 	[Fact]
@@ -141,7 +143,7 @@ public class NavigatorTests
 		Transform patrol = GameObject.Find("PatrolPirateModel").transform;
 		Play.Do("wait 1");
 		Assert.Equal(new Vector3(-15, 0, 50), patrol.position);
-		Play.Do("click Start game", "wait 5");
+		Play.Do("click Start game", "wait 3");
 		Assert.Contains("Label \"IDLE\"", Play.Screen());
 		List<string> states = new List<string>();
 		bool fired = false;
@@ -158,6 +160,8 @@ public class NavigatorTests
 		Assert.Equal(new[] { "IDLE", "PURSUIT", "SHOOTING", "PURSUIT" }, states.GetRange(0, 4).ToArray());
 		Assert.Equal("IDLE", states[states.Count - 1]);
 		Assert.True(fired);
+		// Its last leg, aimed ahead of the ship, runs out first.
+		Play.Do("wait 8");
 		Vector3 gaveUpAt = pirate.position;
 		Play.Do("wait 1");
 		Assert.Equal(gaveUpAt, pirate.position);

@@ -122,6 +122,7 @@ public class GlobalWind : MonoBehaviour {
         if (windBlock != null && GUIController.exist)
         {
             GUIController.@get.CloseBlock(windBlock);
+            windBlock = null;
         }
     }
 

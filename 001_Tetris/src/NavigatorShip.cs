@@ -35,7 +35,7 @@ public class NavigatorShip : MonoBehaviour
 
     public float hitPoints  = 100;
     /// <summary>
-    /// Displayed health steps toward hitPoints by 1 per draw, so the label counts down or up
+    /// Displayed health steps toward hitPoints by up to 1 per draw, so the label counts down or up
     /// gradually.
     /// </summary>
     private float shownHitPoints = 100;
@@ -125,10 +125,10 @@ public class NavigatorShip : MonoBehaviour
     //-------------------------------------------------------------------------------------------
     private void SetupSpotLight()
     {
-        GameObject spotLightObj = Instantiate(new GameObject(), new Vector3(gameObject.transform.position.x + cameraOffset.x,
-                                                                            cameraDistance,
-                                                                            gameObject.transform.position.z + cameraOffset.y),
-                                                                            Quaternion.identity) as GameObject;
+        GameObject spotLightObj = new GameObject();
+        spotLightObj.transform.position = new Vector3(gameObject.transform.position.x + cameraOffset.x,
+                                                      cameraDistance,
+                                                      gameObject.transform.position.z + cameraOffset.y);
         spotLightObj.transform.LookAt(gameObject.transform);
         spotLightObj.transform.parent = gameObject.transform;
 
@@ -229,11 +229,11 @@ public class NavigatorShip : MonoBehaviour
             {
                 forwardAcc *= TRAIL_WATER_MODIFIER;
                 turnAcc *= TRAIL_WATER_MODIFIER;
-                // With the trail modifier at 1.0, drag becomes 0. The computed drag is not applied
-                // back to the rigidbody here.
+                // With the trail modifier at 1.0, drag becomes 0.
                 drag *= (1 - TRAIL_WATER_MODIFIER);
             }
         }
+        rigidBody.drag = drag;
     }
     //-------------------------------------------------------------------------------------------
 
@@ -282,9 +282,9 @@ public class NavigatorShip : MonoBehaviour
     public void DrawShipHealth()
     {
         if (shownHitPoints > hitPoints)
-            shownHitPoints--;
+            shownHitPoints = Mathf.Max(shownHitPoints - 1, hitPoints);
         else if (shownHitPoints < hitPoints)
-            shownHitPoints++;
+            shownHitPoints = Mathf.Min(shownHitPoints + 1, hitPoints);
 
         GUILayout.Label("ShipHealth: " + shownHitPoints);
     }

@@ -57,6 +57,7 @@ public class PirateChaseAction : AgentAction
     public PirateChaseAction(Vector3 target, float targetAngle, MovementType movementType, bool ignorePathfinding, float customSpeed, string customAnimation)
     {
        	this.target = target;
+       	this.targetAngle = targetAngle;
        	this.movementType = movementType;
        	this.ignorePathfinding = ignorePathfinding;
     	this.customSpeed = customSpeed;

@@ -246,8 +246,8 @@ public class PirateShip : Agent {
 		Vector3 shipPosition = GameObject.Find("Ship").transform.position;
 		
 		// Both conditions are needed: the player must be inside activateRadius and the pirate must
-		// still be allowed to attack.
-		if(activateRadius > Vector3.Distance(shipPosition, puppet.transform.position) && ready == true) {
+		// still be allowed to attack. Until the puppet exists, nothing is checked.
+		if(puppet != null && activateRadius > Vector3.Distance(shipPosition, puppet.transform.position) && ready == true) {
 			targetShip = GameObject.Find("Ship");
 			return true;
 		}
