@@ -107,6 +107,8 @@ public class FlowerAndSpotTests
 		Assert.DoesNotContain("You scored", Play.Screen());
 		Play.Do("wait 2");
 		Assert.Contains("You scored 400 points.", Play.Screen());
+		// The tree hidden on the right picture fades in.
+		Assert.Equal(1, Alpha("Tree_Right"));
 		Play.Do("click Continue", "frames 1");
 		Assert.Equal("ChiefsHut_Int", Application.loadedLevelName);
 		Assert.Equal(400, InfoController.get.GetVariable<int>("Stat_Score"));
@@ -124,7 +126,7 @@ public class FlowerAndSpotTests
 		foreach(string block in new[] { "Hat_Right", "Bird_Left", "Boat_Left", "Tree_Left" })
 			Play.Do("clickon " + block, "wait 0.6");
 		Play.Do("wait 1.5");
-		Assert.Equal(new float[] { 0, 0, 0, 0, 1, 1, 1, 1 },
+		Assert.Equal(new float[] { 0, 0, 0, 0, 1, 1, 1, 0 },
 			new[] { "Hat_Left", "Hat_Right", "Bird_Left", "Bird_Right", "Boat_Left", "Boat_Right", "Tree_Left", "Tree_Right" }.Select(Alpha));
 	}
 

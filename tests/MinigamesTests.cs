@@ -259,7 +259,11 @@ public class MinigamesTests
 		Play.Do("mouseat Mayhem_Hat(Clone)", "frames 2");
 		Assert.False(Mayhem.gameOver);
 
-		Play.Do("mouse 940 520", "wait 4", "mouseat Mayhem_Pickup_Rights(Clone)", "frames 2");
+		Play.Do("mouse 940 520", "wait 4");
+		// However they spin, the hats move on the play plane, inside the borders.
+		Assert.All(GameObject.Find("DummyParent").GetComponentsInChildren<Mayhem_Hat>(), h =>
+			Assert.True(h.transform.position.z == 0 && Mathf.Abs(h.transform.position.x) < 4.1f && Mathf.Abs(h.transform.position.y) < 2.4f));
+		Play.Do("mouseat Mayhem_Pickup_Rights(Clone)", "frames 2");
 		Assert.True(Mayhem.isBuffed);
 		Assert.True(GameObject.Find("Shield").renderer.enabled);
 		Play.Do("mouseat Mayhem_Hat(Clone)", "frames 2");

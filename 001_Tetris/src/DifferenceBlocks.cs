@@ -19,7 +19,7 @@ public class DifferenceBlocks : MonoBehaviour {
 	void Start () {
 		// The pair may be listed in either order. Whichever block is not marked invisibleSibling
 		// becomes the visible one.
-		if (type == DifferenceBlocksType.PAIR) {
+		if (type == DifferenceBlocksType.PAIR || type == DifferenceBlocksType.PAIR_SHOW) {
 			invisiblePairBlock = blocks[0].GetComponent(typeof(DifferenceBlock)) as DifferenceBlock;
 			if (!invisiblePairBlock.IsInvisibleSibling()) {
 				visiblePairBlock = invisiblePairBlock;

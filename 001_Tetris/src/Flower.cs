@@ -275,8 +275,12 @@ public class Flower : MonoBehaviour {
 		{
 			Vector3 screenPos = orthoCamera.WorldToScreenPoint(branchObj.transform.position);
 			mouseOffset = branchObj.transform.position - orthoCamera.ScreenToWorldPoint (new Vector3(Input.mousePosition.x, Input.mousePosition.y, screenPos.z));
+			previousMousePos = Input.mousePosition;
 			doneOffset = true;
 		}
+		
+		// Every pixel the branch is dragged fills the meter by dragRate.
+		dragDistance += MouseDelta() * dragRate;
 		
 		Vector3 clampPos = new Vector3(
 			Input.mousePosition.x,

@@ -213,7 +213,7 @@ public class MayhemController : MonoBehaviour {
 	
 	/// <summary>
 	/// A pickup buffs for rightsBuffTime (3 s), then fades. A hat smash during the buff has already
-	/// started the fade, so this second start replays it.
+	/// started the fade, so the timer then starts no second one.
 	/// </summary>
 	IEnumerator BuffPlayer(){
 		AudioController.get.PlaySound("Shielded_sound_1");
@@ -222,7 +222,7 @@ public class MayhemController : MonoBehaviour {
 		losingShield = false;
 		yield return new WaitForSeconds(rightsBuffTime);
 
-		if(isBuffed || losingShield)
+		if(isBuffed)
 			StartCoroutine("StartLoseShield");
 	}
 

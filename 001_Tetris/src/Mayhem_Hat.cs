@@ -69,9 +69,8 @@ public class Mayhem_Hat : MonoBehaviour {
 			}
 
 
-			// Translate uses local space by default, so the movement direction is applied relative
-			// to the hat's own rotation.
-			transform.Translate(currentMoveDirection * moveSpeed * Time.deltaTime);
+			// The movement direction is in world space, so the spin does not turn it.
+			transform.Translate(currentMoveDirection * moveSpeed * Time.deltaTime, Space.World);
 			transform.Rotate(Vector3.up * spinSpeed * Time.deltaTime, Space.World);
 		}
 	}

@@ -65,8 +65,8 @@ public class ObstacleSpawner : MonoBehaviour {
 			case 1: //from above
 				xPos = UnityEngine.Random.Range(xMin, xMax);
 				
-				// Edge positions add screenRect offsets, but the random coordinate along that edge
-				// from SetBoundaries does not.
+				// Edge positions and the random coordinate along that edge from SetBoundaries both
+				// add the screenRect offsets.
 				yPos = CameraController.get.screenHeight + spawnOffset + CameraController.get.screenRect.y;
 				break;
 			case 2: //from below
@@ -116,7 +116,7 @@ public class ObstacleSpawner : MonoBehaviour {
 		// The teaser slides inward by popOutDistance over popOutTime, then slides back, before the
 		// real throw.
 		do {
-			newObstacle.transform.position = Vector3.Slerp(newObstaclePos, destinationWorld, 1-((endMoveTime-Time.realtimeSinceStartup)/popOutTime));
+			newObstacle.transform.position = Vector3.Lerp(newObstaclePos, destinationWorld, 1-((endMoveTime-Time.realtimeSinceStartup)/popOutTime));
 		
 			yield return 0;
 		} while((endMoveTime - Time.realtimeSinceStartup)/popOutTime > 0);
@@ -125,7 +125,7 @@ public class ObstacleSpawner : MonoBehaviour {
 		endMoveTime = startMoveTime + popOutTime;
 		
 		do {
-			newObstacle.transform.position = Vector3.Slerp(destinationWorld, newObstaclePos, 1-((endMoveTime-Time.realtimeSinceStartup)/popOutTime));
+			newObstacle.transform.position = Vector3.Lerp(destinationWorld, newObstaclePos, 1-((endMoveTime-Time.realtimeSinceStartup)/popOutTime));
 			
 			yield return 0;
 		} while((endMoveTime - Time.realtimeSinceStartup)/popOutTime > 0);
@@ -181,10 +181,10 @@ public class ObstacleSpawner : MonoBehaviour {
 	}
 	
 	void SetBoundaries() {
-		xMin = appearBoundary;
-		xMax = CameraController.get.screenWidth - appearBoundary;
-		yMin = appearBoundary;
-		yMax = CameraController.get.screenHeight - appearBoundary;
+		xMin = appearBoundary + CameraController.get.screenRect.x;
+		xMax = CameraController.get.screenWidth - appearBoundary + CameraController.get.screenRect.x;
+		yMin = appearBoundary + CameraController.get.screenRect.y;
+		yMax = CameraController.get.screenHeight - appearBoundary + CameraController.get.screenRect.y;
 	}
 	
 	/// <summary>

@@ -122,15 +122,14 @@ public class SpotTheDifferenceController : MonoBehaviour {
 	}
 	
 	public string GetTimeLeftString() {
-		// Output is MM:SS. For example, 125 gives "02:05". From 10 minutes up, the minutes show
-		// "1" plus the last digit, so 15 gives "15".
+		// Output is MM:SS. For example, 125 gives "02:05" and 1500 gives "25:00".
 		float numMinutes = Mathf.Floor(gameTimeLeft / 60f);
 		float numSeconds = gameTimeLeft % 60f;
 		
 		string converterMin = string.Empty;
 		string converterSec = string.Empty;
 		if (numMinutes >= 10) {
-			converterMin = "1" + System.Convert.ToString(Mathf.RoundToInt(numMinutes%10));
+			converterMin = System.Convert.ToString(Mathf.RoundToInt(numMinutes));
 		} else {
 			converterMin = "0" + System.Convert.ToString(Mathf.RoundToInt(numMinutes%10));
 		}

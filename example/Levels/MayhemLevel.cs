@@ -4,8 +4,7 @@ using UnityEngine;
 /// The mayhem minigame, seen from the front by an orthographic camera: the play plane is z = 0
 /// (objectSpawnDepth in front of the camera), 8.9 x 5 units on screen. The player follows the mouse
 /// inside the four PlayerScreenDummy points; hats and pickups spawn under DummyParent and bounce off
-/// the four Border triggers just outside those points. Colliders are deep in z, since hats turn about
-/// the vertical axis and drift in depth as they move.
+/// the four Border triggers just outside those points. Colliders are deep in z.
 /// </summary>
 [LevelBuilder("Mayhem", mission = "SlaveTrade")]
 public static class MayhemLevel

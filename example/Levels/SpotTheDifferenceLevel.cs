@@ -23,7 +23,7 @@ public static class SpotTheDifferenceLevel
 			Difference("Hat", DifferenceBlocks.DifferenceBlocksType.DISSAPEAR, 1.2f, 4.2f, false, false),
 			Difference("Bird", DifferenceBlocks.DifferenceBlocksType.PAIR, 3.3f, 3.6f, false, true),
 			Difference("Boat", DifferenceBlocks.DifferenceBlocksType.PAIR, 2.2f, 2f, true, false),
-			Difference("Tree", DifferenceBlocks.DifferenceBlocksType.PAIR_SHOW, 3.6f, 1f, false, false)
+			Difference("Tree", DifferenceBlocks.DifferenceBlocksType.PAIR_SHOW, 3.6f, 1f, false, true)
 		};
 
 		SpotTheDifferenceMouseController mouse = Make.Object("MouseController (SpotTheDifference)", Vector3.zero).AddComponent<SpotTheDifferenceMouseController>();
