@@ -171,6 +171,12 @@ public class AdventureTests
 		Play.Do("clickon Stranger", "frames 1");
 		Assert.False(ConversationAgent.isAnyTalking);
 		Assert.DoesNotContain("You can see me?", Play.Screen());
+
+		// Loaded from the test screen, the docks run with no mission; a click still walks.
+		Play.Start("TestLoad");
+		Play.Do("click Load (Loader)", "frames 2");
+		Assert.DoesNotContain("Exception", Play.Do("clickat 300 400", "wait 4"));
+		Assert.True(Vector3.Distance(ground, Player.get.position) < 0.01f);
 	}
 
 	[Fact]

@@ -173,9 +173,9 @@ public class GameGUI : IngameGUI
 			}
 		}
 
-		// Every left click sends the current scene's trimmed escape signal, even when it is empty
-		// and regardless of whether a mission is set.
-		if(Input.GetMouseButtonDown(0)) {
+		// A left click sends the current scene's trimmed escape signal, as Escape does, when a
+		// mission is set and the signal is not empty.
+		if(Input.GetMouseButtonDown(0) && MissionController.get.currentMission != null && Utilities.Trim(MissionController.get.currentMission.GetCurrentScenePrefabCollection().escapeSignal) != string.Empty) {
 			GameController.get.SendSignal(Utilities.Trim(MissionController.get.currentMission.GetCurrentScenePrefabCollection().escapeSignal));
 		}
 		

@@ -90,8 +90,8 @@ public class PHMission : Mission {
 		}
 		if (before < after) {
 			if (!AudioController.get.IsPlaying("SoundEvent_Health_Increase")) {
-				// The increase cue plays on the decrease channel and does not loop.
-				AudioController.get.PlaySound ("SoundEvent_Health_Decrease", "Player_infection_decrease", AudioController.Loop(false));
+				// The increase cue plays on its own channel and does not loop.
+				AudioController.get.PlaySound ("SoundEvent_Health_Increase", "Player_infection_decrease", AudioController.Loop(false));
 			}
 		}
 	}

@@ -306,6 +306,9 @@ public class Tracker : MonoBehaviour
     /// </summary>
     public static void StartTimedEvent(string eventName)
     {
+        // The tracker is made first, since its Awake starts the timed event list afresh.
+        Tracker tracker = instance;
+
         // Set the most recent timed event
         lastTimedEvent = eventName;
 
@@ -333,6 +336,9 @@ public class Tracker : MonoBehaviour
     /// </summary>
     public static void EndTimedEvent(string eventName)
     {
+        // The tracker is made first, since its Awake starts the timed event list afresh.
+        Tracker tracker = instance;
+
         // Find the event with the corresponding name (if it exists)
         int index = -1;
 
@@ -366,7 +372,10 @@ public class Tracker : MonoBehaviour
             Debug.Log("Tracked time event END: " + eventName + " at time " + Time.time.ToString());
         }
 
-        // Reset the last timed event
-        lastTimedEvent = string.Empty;
+        // Reset the last timed event, if it is the one that ended
+        if (lastTimedEvent == eventName)
+        {
+            lastTimedEvent = string.Empty;
+        }
     }
 }
