@@ -844,7 +844,7 @@ public class GameGUI : IngameGUI
 					DrawScoreScreen(contentRect);
 					break;
 				case MenuPlace.ACHIEVEMENTS:
-					DrawAchievementesScreen(contentRect);
+					DrawAchievementsScreen(contentRect);
 					break;
 				case MenuPlace.OPTIONS:
 					DrawOptionsScreen(contentRect);
@@ -887,7 +887,7 @@ public class GameGUI : IngameGUI
 		}
 	}
 	
-	protected void DrawAchievementesScreen(Rect area) {
+	protected void DrawAchievementsScreen(Rect area) {
 		GUILayout.BeginHorizontal();
 			GUILayout.Space(60.0f);
 

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Savegames in PlayerPrefs, each under "Savegame_" + its key so they cannot collide with settings.
 /// </summary>
-public class IPhoneStorageAdapter : BaseStorageApdater {
+public class IPhoneStorageAdapter : BaseStorageAdapter {
 	private const string PREFIX = "Savegame_";
 	
 	public override void Save(string key, string data) {

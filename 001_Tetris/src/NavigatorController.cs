@@ -94,7 +94,7 @@ public class NavigatorController : MonoBehaviour {
 			}
 		}
 	}
-	public string GetOutroText (float bonusRecieved) {
+	public string GetOutroText (float bonusReceived) {
 		string outroText = string.Empty;
 		
 		if(outOfHealth){
@@ -102,7 +102,7 @@ public class NavigatorController : MonoBehaviour {
 		}else if(outOfTime){
 			outroText = Local.STR["NavigatorOutOfTime"];
 		}else if(victory){
-			outroText = string.Format(Local.STR["NavigatorVictory"],bonusRecieved);
+			outroText = string.Format(Local.STR["NavigatorVictory"],bonusReceived);
 		}
 		
 		return outroText;

@@ -16,13 +16,13 @@ public class NavPath : IEnumerable, IStorable {
   public NavPath(Vector3 startPoint, Vector3 endPoint) : this(startPoint, endPoint, false) {
   }
 
-  public NavPath(Vector3 startPoint, Vector3 endPoint, bool initializeWithStraitPath) {
+  public NavPath(Vector3 startPoint, Vector3 endPoint, bool initializeWithStraightPath) {
     this.startPoint = startPoint;
     this.endPoint = endPoint;
     this.rawPath = new List<NavNode>();
     this.processedPath = new List<Vector3>();
 
-    if (initializeWithStraitPath) {
+    if (initializeWithStraightPath) {
       // With a straight path the only waypoint is the end point, so walking it heads straight
       // there.
       this.processedPath.Add(this.endPoint);

@@ -35,9 +35,9 @@ public class SaveController : MonoBehaviour {
 		
 	}
 	
-	private static BaseStorageApdater _storageAdapter;
+	private static BaseStorageAdapter _storageAdapter;
 	
-	private static BaseStorageApdater storageAdapter{
+	private static BaseStorageAdapter storageAdapter{
 		get{
 			if(_storageAdapter == null)
 			{

@@ -1,7 +1,7 @@
 /// <summary>
 /// Keeps frozen savegames (strings) under names.
 /// </summary>
-public abstract class BaseStorageApdater {
+public abstract class BaseStorageAdapter {
 	public abstract void Save(string key, string data);
 	
 	/// <summary>

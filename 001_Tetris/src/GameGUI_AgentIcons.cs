@@ -3,5 +3,5 @@ using UnityEngine;
 /// <summary>
 /// Holds no members, so it has no state or behaviour of its own.
 /// </summary>
-public class GameGUI_AgaentIcons {
+public class GameGUI_AgentIcons {
 }
