@@ -113,7 +113,7 @@ public class FlowerGUI : IngameGUI {
         float factorX = CameraController.get.screenWidth / 960;
         float factorY = CameraController.get.screenHeight / 540;
 
-		Rect floweringShakingBorderRect = new Rect(flowerShakingBorderPos.x * factorX, flowerShakingBorderPos.y * factorY, flowerShakingBorder.width * factorX, flowerShakingBorder.height * factorY);
+		Rect flowerShakingBorderRect = new Rect(flowerShakingBorderPos.x * factorX, flowerShakingBorderPos.y * factorY, flowerShakingBorder.width * factorX, flowerShakingBorder.height * factorY);
 		
 		Color originalColor = GUI.color;
         if (flowerScript.damageBlink) {

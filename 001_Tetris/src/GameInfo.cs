@@ -215,14 +215,14 @@ public class GameInfo : MonoBehaviour
     {
         int indexOfCurrent = Array.IndexOf(achievements, current);
 
-        Achievement next = Array.FindLast(achievements,
+        Achievement previous = Array.FindLast(achievements,
             delegate(Achievement achievement)
             {
                 return (achievement.condition == string.Empty || InfoController.get.IsVariableSet(achievement.condition)) && Array.IndexOf(achievements, achievement) < indexOfCurrent;
             }
         );
 
-        return next != null ? next : current;
+        return previous != null ? previous : current;
     }
 
     public string GetQuestTitle()

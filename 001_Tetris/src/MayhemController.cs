@@ -351,8 +351,8 @@ public class MayhemController : MonoBehaviour {
 
 	public Vector3 randomWorldPositionSpawnPoint{
 		get{
-			Vector3 mouseScreenPosition = new Vector3(Random.Range(minScreenX,maxScreenX), Random.Range(minScreenY,maxScreenY),objectSpawnDepth);
-			return CameraController.get.orthographicCameras[0].ScreenToWorldPoint(mouseScreenPosition);
+			Vector3 randomScreenPosition = new Vector3(Random.Range(minScreenX,maxScreenX), Random.Range(minScreenY,maxScreenY),objectSpawnDepth);
+			return CameraController.get.orthographicCameras[0].ScreenToWorldPoint(randomScreenPosition);
 		}
 	}
 
@@ -360,8 +360,8 @@ public class MayhemController : MonoBehaviour {
 		get{
 			// Keeps hats 30 pixels inside the player bounds so they do not start touching a
 			// border.
-			Vector3 mouseScreenPosition = new Vector3(Random.Range(minScreenX + 30, maxScreenX - 30), Random.Range(minScreenY + 30,maxScreenY - 30),objectSpawnDepth);
-			return CameraController.get.orthographicCameras[0].ScreenToWorldPoint(mouseScreenPosition);
+			Vector3 randomScreenPosition = new Vector3(Random.Range(minScreenX + 30, maxScreenX - 30), Random.Range(minScreenY + 30,maxScreenY - 30),objectSpawnDepth);
+			return CameraController.get.orthographicCameras[0].ScreenToWorldPoint(randomScreenPosition);
 		}
 	}
 

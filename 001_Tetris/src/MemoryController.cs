@@ -271,12 +271,12 @@ public class MemoryController : MonoBehaviour {
     }
 	
 	/// <summary> Returns the localized name of the area given its area ID, or an empty string for {-99} </summary>
-	public string GetLabel(int answerPos){
+	public string GetLabel(int areaID){
 		// -99 marks an unfilled answer slot and yields an empty label instead of indexing zones.
-		if (answerPos == -99) { return string.Empty; }
+		if (areaID == -99) { return string.Empty; }
 		else{
 			// zoneName is a key into the Local.STR table, not display text.
-			return Local.STR[zones[answerPos].zoneName];
+			return Local.STR[zones[areaID].zoneName];
 		}
 	}
 	

@@ -11,7 +11,7 @@ public class PHMission : Mission {
 	/// <summary>
 	/// Autosave slot number used by autosaveName.
 	/// </summary>
-	protected int i = 1;
+	protected int autosaveSlot = 1;
 	
 	/**
 	 * This is called when the Mission is loaded into the scene. I stole this from a previous mission.
@@ -26,7 +26,7 @@ public class PHMission : Mission {
 	}
 	
 	protected string autosaveName {
-		get { return "AutoSave " + i; }
+		get { return "AutoSave " + autosaveSlot; }
 	}
 	
 	protected IEnumerator DoAutoSave () {

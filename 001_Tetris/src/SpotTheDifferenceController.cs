@@ -81,8 +81,8 @@ public class SpotTheDifferenceController : MonoBehaviour {
 	}
 	
 	private bool AllSolved() {
-		foreach (GameObject differenceBlocks in differenceBlocks) {
-			DifferenceBlocks differenceScript = differenceBlocks.GetComponent(typeof(DifferenceBlocks)) as DifferenceBlocks;
+		foreach (GameObject differenceBlock in differenceBlocks) {
+			DifferenceBlocks differenceScript = differenceBlock.GetComponent(typeof(DifferenceBlocks)) as DifferenceBlocks;
 			if (!differenceScript.IsSolved()) {
 				return false;
 			}

@@ -30,20 +30,20 @@ public class TemplateInventoryController : ItemController<TemplateInventoryItem>
         // Each imported item is assumed to be appended by CreateNewItem, so the pre-increment
         // reads the newest slot, starting at the old length.
         int itemIndex = items.Length - 1;
-        foreach (InventoryItem e in InventoryController.get.items)
+        foreach (InventoryItem inventoryItem in InventoryController.get.items)
         {
             CreateNewItem();
-            TemplateInventoryItem i = items[itemIndex = itemIndex + 1];
+            TemplateInventoryItem templateItem = items[itemIndex = itemIndex + 1];
             
 
-            i.name = e.name;
-            i.image = e.image;
-            i.interactions = new BaseItem.Interaction[e.interactions.Length];
-            for (int j = 0; j < e.interactions.Length; j++)
+            templateItem.name = inventoryItem.name;
+            templateItem.image = inventoryItem.image;
+            templateItem.interactions = new BaseItem.Interaction[inventoryItem.interactions.Length];
+            for (int j = 0; j < inventoryItem.interactions.Length; j++)
             {
                 // Interactions are cloned so the template items do not share interaction objects
                 // with the inventory items.
-                i.interactions[j] = e.interactions[j].Clone();
+                templateItem.interactions[j] = inventoryItem.interactions[j].Clone();
             }
         }
     }

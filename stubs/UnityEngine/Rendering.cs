@@ -24,7 +24,7 @@ namespace UnityEngine
 		public Rect pixelRect { get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); } }
 		public float aspect { get { return pixelRect.height == 0 ? 1 : pixelRect.width / pixelRect.height; } }
 
-		float HalfHeight(float depth) { return orthographic ? orthographicSize : Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2) * depth; }
+		float HalfHeight(float distance) { return orthographic ? orthographicSize : Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2) * distance; }
 
 		/// <summary>Screen pixels (bottom-left origin) and, in z, the distance in front of the camera.</summary>
 		public Vector3 WorldToScreenPoint(Vector3 position)
