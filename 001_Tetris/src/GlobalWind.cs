@@ -113,7 +113,7 @@ public class GlobalWind : MonoBehaviour {
     {
         if (windBlock == null)
         {
-            windBlock = GUIController.@get.ShowBlock(new GUIController.DrawCustomBlock(DrawWindGUI), 0);
+            windBlock = GUIController.get.ShowBlock(new GUIController.DrawCustomBlock(DrawWindGUI), 0);
         }
     }
 
@@ -121,7 +121,7 @@ public class GlobalWind : MonoBehaviour {
     {
         if (windBlock != null && GUIController.exist)
         {
-            GUIController.@get.CloseBlock(windBlock);
+            GUIController.get.CloseBlock(windBlock);
             windBlock = null;
         }
     }
@@ -130,7 +130,7 @@ public class GlobalWind : MonoBehaviour {
     {
 		if(!activated){return;}
 
-        GUILayout.BeginArea(CameraController.@get.screenRect);
+        GUILayout.BeginArea(CameraController.get.screenRect);
 
         DrawGlobalWind();
 
@@ -139,14 +139,14 @@ public class GlobalWind : MonoBehaviour {
 
 	private void DrawGlobalWind () {
         //Draw compass image
-        GUI.DrawTexture(new Rect(CameraController.@get.screenWidth - guiCompass.width / 2,
+        GUI.DrawTexture(new Rect(CameraController.get.screenWidth - guiCompass.width / 2,
             compassPosition.y,
             guiCompass.width / 2,
             guiCompass.height / 2),
             guiCompass);
 
         //draw direction marker
-        windArea.x = CameraController.@get.screenWidth - guiCompass.width / 2 + 30;
+        windArea.x = CameraController.get.screenWidth - guiCompass.width / 2 + 30;
         windArea.width = windArrow.width * 1.5f;
         windArea.height = windArrow.height * 1.5f;
         // Rotates the arrow around its own centre by the wind heading; GUI.matrix is reset below

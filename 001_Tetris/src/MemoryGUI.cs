@@ -23,7 +23,7 @@ public class MemoryGUI : IngameGUI {
     protected override void Init(){
 		base.Init();
 		// The game waits on this intro notification; StartMemoryGame runs only when OK is pressed.
-		GUIController.@get.ShowNotification(Local.STR["MemoryIntro"], Local.STR["MemoryTitle"],
+		GUIController.get.ShowNotification(Local.STR["MemoryIntro"], Local.STR["MemoryTitle"],
 			new Notification.Option[]{
 				Notification.OKButton(Local.STR["StartGame"], new Callback(StartMemoryGame)),
 		});
@@ -51,7 +51,7 @@ public class MemoryGUI : IngameGUI {
         // so after closing it cannot reopen.
         if (memoryBlock == null)
         {
-            memoryBlock = GUIController.@get.ShowBlock(new GUIController.DrawCustomBlock(DrawMemoryGUI), 0);
+            memoryBlock = GUIController.get.ShowBlock(new GUIController.DrawCustomBlock(DrawMemoryGUI), 0);
         }
     }
 
@@ -59,14 +59,14 @@ public class MemoryGUI : IngameGUI {
     {
         if (memoryBlock != null && GUIController.exist)
         {
-            GUIController.@get.CloseBlock(memoryBlock);
+            GUIController.get.CloseBlock(memoryBlock);
         }
     }
 	
 	#region Memory Game Draw GUI
     protected void DrawMemoryGUI(GUIController.GUIBlock block)
     {
-        Rect rctArea = Utilities.Shrink(CameraController.@get.screenRect, 15, 15);
+        Rect rctArea = Utilities.Shrink(CameraController.get.screenRect, 15, 15);
         float timeSinceStart = controllerScript.TimeSinceStart();
       
         // Set only while drawing the answer text above, then read by the Next button in the same
@@ -176,7 +176,7 @@ public class MemoryGUI : IngameGUI {
         else if (controllerScript.GameOver() && !isFinishing)
         {
             // Flag activation
-            GameController.@get.SendSignal("s_Reward_Memory");
+            GameController.get.SendSignal("s_Reward_Memory");
             
             HideMemoryGUI();
             Tracker.EndTimedEvent(Application.loadedLevelName + ":Played_Game");
@@ -184,7 +184,7 @@ public class MemoryGUI : IngameGUI {
 
             // The first format value divides points by 5; with 20 points per correct answer, 60
             // points gives 12.
-            GUIController.@get.ShowNotification(string.Format(Local.STR["MemoryOutro"], controllerScript.GetPoints()/5, controllerScript.GetPoints()), Local.STR["MemoryTitle"],
+            GUIController.get.ShowNotification(string.Format(Local.STR["MemoryOutro"], controllerScript.GetPoints()/5, controllerScript.GetPoints()), Local.STR["MemoryTitle"],
                 new Notification.Option[]{
                     Notification.OKButton(Local.STR["Cont"], new Callback(UpdateScoreAndPerformSceneTransition)),
                     Notification.CancelButton(Local.STR["Retry"], new Callback(ReloadGame))
@@ -213,27 +213,27 @@ public class MemoryGUI : IngameGUI {
 	/// <summary> Adds the player's final points to the score and transitions to the next scene </summary>
     private void UpdateScoreAndPerformSceneTransition()
     {
-        InfoController.@get.ModifyVariable("Stat_Score", (float)controllerScript.GetPoints());
-        InfoController.@get.SetVariable("ach_millions");
+        InfoController.get.ModifyVariable("Stat_Score", (float)controllerScript.GetPoints());
+        InfoController.get.SetVariable("ach_millions");
         // The 15-point threshold is met by any single correct answer at the default 20 points
         // each.
         if (controllerScript.GetPoints() >= 15)
         {
-            InfoController.@get.SetVariable("Minigame_Memory_HighScore");
+            InfoController.get.SetVariable("Minigame_Memory_HighScore");
         }
         // Requires both minigame flags; the order of completion does not matter.
-        if (InfoController.@get.IsVariableSet("Minigame_Mayhem_Complete") && InfoController.@get.IsVariableSet("Minigame_Memory_HighScore"))
+        if (InfoController.get.IsVariableSet("Minigame_Mayhem_Complete") && InfoController.get.IsVariableSet("Minigame_Memory_HighScore"))
         {
-            InfoController.@get.SetVariable("Inventory_Humanrights");
+            InfoController.get.SetVariable("Inventory_Humanrights");
         }
-        LevelLoader.@get.Load("Fort_Ext");
+        LevelLoader.get.Load("Fort_Ext");
     }
     private void ReloadGame()
     {
         Tracker.LogEvent(Application.loadedLevelName + ":Reload_Game");
         Debug.Log(Application.loadedLevelName + ":Reload_Game");
         // Reloading the scene restarts the session with new random questions.
-        LevelLoader.@get.Load("Memory");
+        LevelLoader.get.Load("Memory");
     }
 	
 	/// <summary> Draws one of 4 possible answers that can be guessed by the player </summary>
@@ -253,11 +253,11 @@ public class MemoryGUI : IngameGUI {
         // always agree.
         if (controllerScript.GetAnswerFromPosition(playerGuessPosition) == controllerScript.GetCurrentCorrectAnswer())
         {
-            AudioController.@get.PlaySound("Correct_answer");
+            AudioController.get.PlaySound("Correct_answer");
         }
         else
         {
-            AudioController.@get.PlaySound("Wrong_answer");
+            AudioController.get.PlaySound("Wrong_answer");
         }
     }
     #endregion

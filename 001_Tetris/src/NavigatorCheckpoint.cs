@@ -30,7 +30,7 @@ public class NavigatorCheckpoint : MonoBehaviour {
 			activated = true;
 			controllerScript.AddTime(timeBonus);
 			raftRenderer.enabled = false;
-            AudioController.@get.PlaySound("Open_inventory");
+            AudioController.get.PlaySound("Open_inventory");
 		}
 	}
 }

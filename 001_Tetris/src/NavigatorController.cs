@@ -42,7 +42,7 @@ public class NavigatorController : MonoBehaviour {
 		
 		// Halves the time limit before the clock starts in this level when that flag is set, e.g.
 		// 30 s becomes 15 s.
-		if(Application.loadedLevelName == "Navigator3" && InfoController.@get.IsVariableSet("Provisions_forged")){
+		if(Application.loadedLevelName == "Navigator3" && InfoController.get.IsVariableSet("Provisions_forged")){
 			totalGameTime = totalGameTime / 2f;
 		}
 		

@@ -61,14 +61,14 @@ public class NavigatorGUI : IngameGUI
 
         if (!registered)
         {
-            GameController.@get.signalEvent += Signal;
+            GameController.get.signalEvent += Signal;
             registered = true;
         }
 
         // Only Navigator2 sends this signal, so only there does StartWait block on debunkWait.
         if (Application.loadedLevelName == "Navigator2")
         {
-            GameController.@get.SendSignal("s_Mouse_Debunk_SlaveStacking");
+            GameController.get.SendSignal("s_Mouse_Debunk_SlaveStacking");
             debunkWait = true;
         }
 
@@ -94,7 +94,7 @@ public class NavigatorGUI : IngameGUI
         while (debunkWait)
             yield return 0;
 
-    	GUIController.@get.ShowNotification(GetIntroText(), GetIntroTitle(),
+    	GUIController.get.ShowNotification(GetIntroText(), GetIntroTitle(),
     		Notification.OKButton(Local.STR["StartGame"], StartNavigatorGame));
     }
 
@@ -151,7 +151,7 @@ public class NavigatorGUI : IngameGUI
 
         windScript = GameObject.Find("GlobalWind").GetComponent(typeof(GlobalWind)) as GlobalWind;
         windScript.ActivateWind();
-        GameController.@get.SendSignal("StartPatrol");
+        GameController.get.SendSignal("StartPatrol");
 
         // minimapScript must be set before ShowNavigatorGUI, because DrawNavigatorGUI uses it on
         // every draw.
@@ -169,13 +169,13 @@ public class NavigatorGUI : IngameGUI
     {
         // The null check keeps repeated calls from registering a second draw block.
         if (navigatorBlock == null)
-            navigatorBlock = GUIController.@get.ShowBlock(DrawNavigatorGUI, 0f);
+            navigatorBlock = GUIController.get.ShowBlock(DrawNavigatorGUI, 0f);
     }
 
     protected void HideNavigatorGUI()
     {
         if (navigatorBlock != null && GUIController.exist)
-            GUIController.@get.CloseBlock(navigatorBlock, 0f);
+            GUIController.get.CloseBlock(navigatorBlock, 0f);
     }
 
     public int navigatorNumber
@@ -195,9 +195,9 @@ public class NavigatorGUI : IngameGUI
 
     protected void DrawNavigatorGUI(GUIController.GUIBlock block)
     {
-        GUILayout.BeginArea(CameraController.@get.screenRect);
+        GUILayout.BeginArea(CameraController.get.screenRect);
 
-        Rect shrinkRect = CameraController.@get.screenRect.Shrink(15f, 15f);
+        Rect shrinkRect = CameraController.get.screenRect.Shrink(15f, 15f);
 
         // An unknown scene keeps the previous background, or a null one on the first draw.
         switch (Application.loadedLevelName)
@@ -208,7 +208,7 @@ public class NavigatorGUI : IngameGUI
         }
 
         //ORIGINAL MINIMAP DRAW CODE
-        Rect minimapRect = new Rect(5, CameraController.@get.screenHeight - minimapBackground.height, minimapBackground.width, minimapBackground.height);
+        Rect minimapRect = new Rect(5, CameraController.get.screenHeight - minimapBackground.height, minimapBackground.width, minimapBackground.height);
         GUILayout.BeginArea(minimapRect);
 
         GUI.DrawTexture(new Rect(0, 0, minimapRect.width, minimapRect.height), minimapBackground, ScaleMode.ScaleToFit);
@@ -243,13 +243,13 @@ public class NavigatorGUI : IngameGUI
 
         // RepeatButton returns true on every frame it is held, so the ship turns continuously
         // while pressed.
-        if (GUI.RepeatButton(new Rect(leftArrowPos.x * CameraController.@get.screenWidth, leftArrowPos.y * CameraController.@get.screenHeight, buttonWidth, buttonHeight), string.Empty, leftArrow))
+        if (GUI.RepeatButton(new Rect(leftArrowPos.x * CameraController.get.screenWidth, leftArrowPos.y * CameraController.get.screenHeight, buttonWidth, buttonHeight), string.Empty, leftArrow))
         {
             shipScript.keyPress = KeyPress.LEFT;
             buttonWasPressed = true;
         }
 
-        if (GUI.RepeatButton(new Rect(rightArrowPos.x * CameraController.@get.screenWidth, rightArrowPos.y * CameraController.@get.screenHeight, buttonWidth, buttonHeight), string.Empty, rightArrow))
+        if (GUI.RepeatButton(new Rect(rightArrowPos.x * CameraController.get.screenWidth, rightArrowPos.y * CameraController.get.screenHeight, buttonWidth, buttonHeight), string.Empty, rightArrow))
         {
             shipScript.keyPress = KeyPress.RIGHT;
             buttonWasPressed = true;
@@ -264,7 +264,7 @@ public class NavigatorGUI : IngameGUI
             // The reward is sent only on a full win, not when the game ends on health or time.
             if (controllerScript.victory && !controllerScript.outOfHealth && !controllerScript.outOfTime)
             {
-                GameController.@get.SendSignal("s_Reward_" + Application.loadedLevelName);
+                GameController.get.SendSignal("s_Reward_" + Application.loadedLevelName);
             }
             
             HideNavigatorGUI();
@@ -300,32 +300,32 @@ public class NavigatorGUI : IngameGUI
 
     	string cont = Local.STR["Cont"];
         string retry = Local.STR["Retry"];
-    	GUIController.@get.ShowNotification(controllerScript.GetOutroText(bonusFromTimeLeft), GetIntroTitle(),
+    	GUIController.get.ShowNotification(controllerScript.GetOutroText(bonusFromTimeLeft), GetIntroTitle(),
     		Notification.OKButton(cont, UpdateScoreAndPerformSceneTransition), Notification.CancelButton(retry, ReloadGame));
     }
 
     private void UpdateScoreAndPerformSceneTransition()
     {
         // The time bonus is added only on Continue. Retry reloads the scene without it.
-        InfoController.@get.ModifyVariable("Stat_Score", bonusFromTimeLeft);
+        InfoController.get.ModifyVariable("Stat_Score", bonusFromTimeLeft);
 
         switch (Application.loadedLevelName)
         {
             //Navigator Level 1 complete
             case "Navigator":
-                GameController.@get.SendSignal("s_Load_Beach");
+                GameController.get.SendSignal("s_Load_Beach");
                 break;
 
             //Navigator Level 2 complete
             case "Navigator2":
-                GameController.@get.SendSignal("s_Load_BeachToShip_BelowDeck");
+                GameController.get.SendSignal("s_Load_BeachToShip_BelowDeck");
                 break;
 
             //Navigator Level 3 complete
             case "Navigator3":
             	//Update quest
-            	InfoController.@get.SetVariable("Stat_Quest", 45);
-                LevelLoader.@get.Load("Fort_Ext");
+            	InfoController.get.SetVariable("Stat_Quest", 45);
+                LevelLoader.get.Load("Fort_Ext");
                 break;
         }
     }
@@ -336,6 +336,6 @@ public class NavigatorGUI : IngameGUI
         Tracker.LogEvent(Application.loadedLevelName + ":Reload_Game");
         Debug.Log(Application.loadedLevelName + ":Reload_Game");
 
-        LevelLoader.@get.Load(Application.loadedLevelName);
+        LevelLoader.get.Load(Application.loadedLevelName);
     }
 }

@@ -81,7 +81,7 @@ public class PirateChaseAction : AgentAction
         for (int i = 0; i < path.Count; i++)
         {
             Vector3 t = path[i];
-            ObstacleController.@get.GetSafeTargetPosition(agent, 0, ref t);
+            ObstacleController.get.GetSafeTargetPosition(agent, 0, ref t);
             pathdist += (t - pos).magnitude;
         }
 
@@ -93,7 +93,7 @@ public class PirateChaseAction : AgentAction
         }
 
         // The agent counts as a dynamic obstacle while moving; Done reverts this.
-        ObstacleController.@get.MakeObstacleDynamic(agent, true);
+        ObstacleController.get.MakeObstacleDynamic(agent, true);
 
         #region cool
         if (agent is Player)
@@ -101,8 +101,8 @@ public class PirateChaseAction : AgentAction
             Player player = agent as Player;
             string moveSound = movementType == MovementType.NORMAL ? player.moveNormalSound : player.moveFastSound;
 
-            if (AudioController.@get.HasSound(moveSound))
-                AudioController.@get.PlaySound("_PlayerMoveSound", moveSound, AudioController.Loop(true), AudioController.Pauseable(true));
+            if (AudioController.get.HasSound(moveSound))
+                AudioController.get.PlaySound("_PlayerMoveSound", moveSound, AudioController.Loop(true), AudioController.Pauseable(true));
         }
         #endregion
     }
@@ -130,10 +130,10 @@ public class PirateChaseAction : AgentAction
 
         pathIndex = 0;
         agent.moveVector = Vector2.zero;
-        ObstacleController.@get.MakeObstacleDynamic(agent, false);
+        ObstacleController.get.MakeObstacleDynamic(agent, false);
 
         if (agent is Player)
-            AudioController.@get.StopSound("_PlayerMoveSound");
+            AudioController.get.StopSound("_PlayerMoveSound");
     }
 
     void Chase(Agent agent, float distance)
@@ -141,8 +141,8 @@ public class PirateChaseAction : AgentAction
         Vector3 targetPos = path[pathIndex];
         ObstacleController.Avoidance avoidance = ObstacleController.Avoidance.NONE;
 
-        if (ObstacleController.@get != null)
-            avoidance = ObstacleController.@get.GetSafeTargetPosition(agent, distance, ref targetPos);
+        if (ObstacleController.get != null)
+            avoidance = ObstacleController.get.GetSafeTargetPosition(agent, distance, ref targetPos);
 
         Vector3 diff = (targetPos - agent.position);
         float mag = diff.magnitude;
@@ -222,11 +222,11 @@ public class PirateChaseAction : AgentAction
     	NavPath path;
 
     	//NOTE: Might not happen at time of level load
-        bool doPathFinding = !ignorePathfinding && PathFinder.@get != null;
+        bool doPathFinding = !ignorePathfinding && PathFinder.get != null;
         // Without a PathFinder, for example during level load, the path falls back to a direct
         // path from position to target.
         path = doPathFinding ? 
-            PathFinder.@get.GetMesh(agent.scene).FindPath(currentPosition, target, agent.template.costFactors) :
+            PathFinder.get.GetMesh(agent.scene).FindPath(currentPosition, target, agent.template.costFactors) :
             new NavPath(currentPosition, target, true);
 
         pathIndex = 0;

@@ -22,7 +22,7 @@ public class SpotTheDifferenceGUI : IngameGUI {
 		base.Init();
 
 		// The game does not start until the intro notification's button is pressed.
-		GUIController.@get.ShowNotification(Local.STR["SpotDifferenceIntro"], Local.STR["SpotDifferenceTitle"], Notification.OKButton(Local.STR["StartGame"], StartDifferenceGame));
+		GUIController.get.ShowNotification(Local.STR["SpotDifferenceIntro"], Local.STR["SpotDifferenceTitle"], Notification.OKButton(Local.STR["StartGame"], StartDifferenceGame));
     }
 
     private void StartDifferenceGame() {
@@ -47,22 +47,22 @@ public class SpotTheDifferenceGUI : IngameGUI {
     protected void ShowSpotTheDifferenceGUI() {
         if(spotTheDifferenceBlock == null) {
             // The null check keeps repeated calls from opening a second block.
-            spotTheDifferenceBlock = GUIController.@get.ShowBlock(new GUIController.DrawCustomBlock(DrawSpotTheDifferenceGUI),0);
+            spotTheDifferenceBlock = GUIController.get.ShowBlock(new GUIController.DrawCustomBlock(DrawSpotTheDifferenceGUI),0);
         }
     }
     
     protected void HideSpotTheDifferenceGUI() {
 	    if(spotTheDifferenceBlock != null && GUIController.exist) {
-	        GUIController.@get.CloseBlock(spotTheDifferenceBlock,0);
+	        GUIController.get.CloseBlock(spotTheDifferenceBlock,0);
 	    }
     }
     
     protected void DrawSpotTheDifferenceGUI(GUIController.GUIBlock block) {
 		//layout area
-        GUILayout.BeginArea(CameraController.@get.screenRect);
+        GUILayout.BeginArea(CameraController.get.screenRect);
         
         //area's used later
-        Rect fullRect = CameraController.@get.screenRect; 
+        Rect fullRect = CameraController.get.screenRect; 
         
         // Score
         Rect scoreRect = new Rect (scoreArea.x * fullRect.width, scoreArea.y * fullRect.height, scoreArea.width, scoreArea.height);    
@@ -81,7 +81,7 @@ public class SpotTheDifferenceGUI : IngameGUI {
         // finishedUp makes the reward signal and end sequence fire only once, even though this
         // draw callback runs every GUI pass.
         if (controllerScript.IsGameOver() && !finishedUp) {
-            GameController.@get.SendSignal("s_Reward_SpotTheDifference");
+            GameController.get.SendSignal("s_Reward_SpotTheDifference");
             HideSpotTheDifferenceGUI();
             finishedUp = true;
             StartCoroutine("EndGame");
@@ -95,20 +95,20 @@ public class SpotTheDifferenceGUI : IngameGUI {
     	yield return new WaitForSeconds(2);
 		Tracker.EndTimedEvent(Application.loadedLevelName + ":Played_Game");
 		Debug.Log("End: " + Application.loadedLevelName + ":Played_Game");
-		GUIController.@get.ShowNotification(string.Format(Local.STR["SpotDifferenceOutro"], controllerScript.GetScore()), Local.STR["SpotDifferenceTitle"],Notification.OKButton(Local.STR["Cont"], UpdateScoreAndPerformSceneTransition), Notification.CancelButton(Local.STR["Retry"], ReloadGame));
+		GUIController.get.ShowNotification(string.Format(Local.STR["SpotDifferenceOutro"], controllerScript.GetScore()), Local.STR["SpotDifferenceTitle"],Notification.OKButton(Local.STR["Cont"], UpdateScoreAndPerformSceneTransition), Notification.CancelButton(Local.STR["Retry"], ReloadGame));
     }
     
     private void UpdateScoreAndPerformSceneTransition() {
-    	InfoController.@get.SetVariable("ach_nowandthen");
+    	InfoController.get.SetVariable("ach_nowandthen");
     	// The score is saved only when the player continues. Retry reloads the scene without
     	// saving it.
-    	InfoController.@get.ModifyVariable("Stat_Score", controllerScript.GetScore());
-        LevelLoader.@get.Load("ChiefsHut_Int");
+    	InfoController.get.ModifyVariable("Stat_Score", controllerScript.GetScore());
+        LevelLoader.get.Load("ChiefsHut_Int");
     }
     
     private void ReloadGame() {
 		Tracker.LogEvent(Application.loadedLevelName + ":Reload_Game");
 		Debug.Log(Application.loadedLevelName + ":Reload_Game");
-    	LevelLoader.@get.Load("SpotTheDifference");
+    	LevelLoader.get.Load("SpotTheDifference");
     }
 }
