@@ -241,7 +241,7 @@ public class Flower : MonoBehaviour {
 	
 	void ResetBranchPosition() {
 		branchObj.transform.position = branchStartingPos;
-		(GameObject.Find("Particles_BranchHint") as GameObject).renderer.enabled = true;
+		GameObject.Find("Particles_BranchHint").renderer.enabled = true;
 	}
 	
 	/// <summary>
@@ -250,7 +250,7 @@ public class Flower : MonoBehaviour {
 	public void StartDragging() {
 		if(!unlocked)
 		{
-			(GameObject.Find("Particles_BranchHint") as GameObject).renderer.enabled = false;
+			GameObject.Find("Particles_BranchHint").renderer.enabled = false;
 			dragging = true;
 		}
 		else
@@ -291,7 +291,7 @@ public class Flower : MonoBehaviour {
 		
 		branchObj.transform.position = clamped;
 		
-		(GameObject.Find("Particles_BranchHint") as GameObject).renderer.enabled = false;
+		GameObject.Find("Particles_BranchHint").renderer.enabled = false;
 	}
 	
 	/// <summary>

@@ -197,7 +197,7 @@ public class FlowerGUI : IngameGUI {
     /// Fraction of the shake meter, capped at 1; e.g. 500 of 2000 gives 0.25.
     /// </summary>
     private float GetFraction() {
-		float value = (float)(flowerScript.GetDragDistance());
+		float value = flowerScript.GetDragDistance();
 		float max = flowerScript.GetTargetDragDistance();
 		return (value >= max) ? 1f : (value/max);
 	}

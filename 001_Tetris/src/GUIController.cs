@@ -190,7 +190,7 @@ public class GUIController : MonoBehaviour
 
 	public GUIBlock ShowNotification(string text, params Notification.Option[] options)
 	{
-		return ShowNotification(text, (string)null, options);
+		return ShowNotification(text, null, options);
 	}
 
 	/// <summary>

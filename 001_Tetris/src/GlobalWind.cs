@@ -113,7 +113,7 @@ public class GlobalWind : MonoBehaviour {
     {
         if (windBlock == null)
         {
-            windBlock = GUIController.get.ShowBlock(new GUIController.DrawCustomBlock(DrawWindGUI), 0);
+            windBlock = GUIController.get.ShowBlock(DrawWindGUI, 0);
         }
     }
 

@@ -41,7 +41,7 @@ public class InfoController : MonoBehaviour {
 			Dictionary<string, object> old = variables;
 			variables = new Dictionary<string, object>();
 			foreach(DictionaryEntry entry in value) {
-				variables[(string)entry.Key] = entry.Value is string ? entry.Value : (object)Convert.ToSingle(entry.Value, CultureInfo.InvariantCulture);
+				variables[(string)entry.Key] = entry.Value is string ? entry.Value : Convert.ToSingle(entry.Value, CultureInfo.InvariantCulture);
 			}
 			
 			List<string> names = new List<string>(old.Keys);

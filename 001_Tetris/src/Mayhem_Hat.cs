@@ -79,7 +79,7 @@ public class Mayhem_Hat : MonoBehaviour {
 		Component[] renderers = this.GetComponentsInChildren(typeof(Renderer));
 
 		foreach(Renderer currentRenderer in renderers){
-			(currentRenderer as Renderer).enabled = show;
+			currentRenderer.enabled = show;
 		}
 	}
 

@@ -43,7 +43,7 @@ public class Mayhem_Pickup_Rights : MonoBehaviour {
 		Component[] renderers = this.GetComponentsInChildren(typeof(Renderer));
 		
 		foreach(Renderer currentRenderer in renderers){
-			(currentRenderer as Renderer).enabled = show;
+			currentRenderer.enabled = show;
 		}
 	}
 	

@@ -51,7 +51,7 @@ public class MemoryGUI : IngameGUI {
         // so after closing it cannot reopen.
         if (memoryBlock == null)
         {
-            memoryBlock = GUIController.get.ShowBlock(new GUIController.DrawCustomBlock(DrawMemoryGUI), 0);
+            memoryBlock = GUIController.get.ShowBlock(DrawMemoryGUI, 0);
         }
     }
 
@@ -213,7 +213,7 @@ public class MemoryGUI : IngameGUI {
 	/// <summary> Adds the player's final points to the score and transitions to the next scene </summary>
     private void UpdateScoreAndPerformSceneTransition()
     {
-        InfoController.get.ModifyVariable("Stat_Score", (float)controllerScript.GetPoints());
+        InfoController.get.ModifyVariable("Stat_Score", controllerScript.GetPoints());
         InfoController.get.SetVariable("ach_millions");
         // The 15-point threshold is met by any single correct answer at the default 20 points
         // each.

@@ -144,7 +144,7 @@ public class ObstacleSpawner : MonoBehaviour {
 		
 		throwObject.renderer.materials[0].mainTexture = flingers[obstacleIndex].flingObjImage;
 		
-		Vector3 flowerWorldPos = (GameObject.Find("Flower") as GameObject).transform.position;
+		Vector3 flowerWorldPos = GameObject.Find("Flower").transform.position;
 		Vector3 throwObjectWorldPos = throwObject.transform.position;
 		
 		// The direction is fixed at launch, so the thrown object travels in a straight line toward

@@ -92,12 +92,12 @@ public class SpotTheDifferenceController : MonoBehaviour {
 	
 	public void AddPoints() {
 		AdjustPoints(pointsForCorrect);
-		AudioController.get.PlaySound("Correct_answer", new AudioController.Option[0]);
+		AudioController.get.PlaySound("Correct_answer");
 	}
 	
 	public void SubtractPoints() {
 		AdjustPoints(-pointsForWrong);
-		AudioController.get.PlaySound("Wrong_answer", new AudioController.Option[0]);
+		AudioController.get.PlaySound("Wrong_answer");
 	}
 	
 	private void AdjustPoints(float points) {

@@ -47,7 +47,7 @@ public class SpotTheDifferenceGUI : IngameGUI {
     protected void ShowSpotTheDifferenceGUI() {
         if(spotTheDifferenceBlock == null) {
             // The null check keeps repeated calls from opening a second block.
-            spotTheDifferenceBlock = GUIController.get.ShowBlock(new GUIController.DrawCustomBlock(DrawSpotTheDifferenceGUI),0);
+            spotTheDifferenceBlock = GUIController.get.ShowBlock(DrawSpotTheDifferenceGUI,0);
         }
     }
     

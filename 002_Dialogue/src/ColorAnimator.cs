@@ -74,7 +74,7 @@ public class ColorAnimator : MonoBehaviour {
 		{
 			yield return new WaitForSeconds(GetRandomValue(timeBetweenSequences,randomSequenceTimeModifier));
 			// The effect count is varied randomly but always at least 1.
-			int nrOfEffects = (int)Mathf.Clamp((float)(numberOfEffects + Random.Range(-randomEffectsNumberModifier,randomEffectsNumberModifier)), 1, float.PositiveInfinity);
+			int nrOfEffects = (int)Mathf.Clamp(numberOfEffects + Random.Range(-randomEffectsNumberModifier,randomEffectsNumberModifier), 1, float.PositiveInfinity);
 			int currentEffect = 1;
 			while(currentEffect <= nrOfEffects)
 			{					

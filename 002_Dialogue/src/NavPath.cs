@@ -227,7 +227,7 @@ public class NavPath : IEnumerable, IStorable {
         distance += (processedPath[i] - processedPath[i - 1]).magnitude;
       }
     } else {
-      Debug.Log(string.Format("No processed path found"));
+      Debug.Log("No processed path found");
     }
 
     return distance;
@@ -236,7 +236,7 @@ public class NavPath : IEnumerable, IStorable {
 
   #region IEnumerable implementation
   public IEnumerator GetEnumerator() {
-    return ((IEnumerable)processedPath).GetEnumerator();
+    return processedPath.GetEnumerator();
   }
   #endregion // IEnumerable implementation
 

@@ -53,7 +53,7 @@ public class PlayAudioIntroAction : IntroAction {
     if (audioClip == null) {
       error = true;
       if (verbose) {
-        Debug.LogWarning(string.Format("AudioClip is null"));
+        Debug.LogWarning("AudioClip is null");
       }
     }
   }

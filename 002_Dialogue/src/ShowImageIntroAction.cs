@@ -34,7 +34,7 @@ public class ShowImageIntroAction : IntroAction {
     if (image == null) {
       error = true;
       if (verbose) {
-        Debug.LogWarning(string.Format("Image is null"));
+        Debug.LogWarning("Image is null");
       }
     }
   }
