@@ -14,8 +14,7 @@ public class CreditsScreen : MonoBehaviour
 	{
 		if(background)
 		{   
-			Rect screen = CameraController.get.screenRect;
-			GUI.DrawTexture(screen, background, ScaleMode.ScaleToFit);
+			GUI.DrawTexture(CameraController.get.screenRect, background, ScaleMode.ScaleToFit);
 		}
 		
 		GUIStyle style = new GUIStyle(GUI.skin.label);

@@ -371,8 +371,7 @@ public class Flower : MonoBehaviour {
         float factorY = CameraController.get.screenHeight/540;
         float adjustX = tracingStartPos.x * factorX + CameraController.get.screenRect.x;
         float adjustY = tracingStartPos.y * factorY + CameraController.get.screenRect.y;
-        Vector3 targetPos = orthoCamera.ScreenToWorldPoint(new Vector3(adjustX, adjustY, flowerDepth));
-        transform.position = targetPos; 
+        transform.position = orthoCamera.ScreenToWorldPoint(new Vector3(adjustX, adjustY, flowerDepth));
 	}
 	
 	/// <summary>
@@ -394,8 +393,7 @@ public class Flower : MonoBehaviour {
 	        float factorY = CameraController.get.screenHeight/540;
 	        float adjustX = tracingStartPos.x * factorX + CameraController.get.screenRect.x;
 	        float adjustY = tracingStartPos.y * factorY + CameraController.get.screenRect.y;
-	        Vector3 targetPos = orthoCamera.ScreenToWorldPoint(new Vector3(adjustX, adjustY, flowerDepth));
-        	transform.position = targetPos;
+	        transform.position = orthoCamera.ScreenToWorldPoint(new Vector3(adjustX, adjustY, flowerDepth));
 						
 			transform.localScale = new Vector3(0.65f,0.65f,0.65f);
 			transform.eulerAngles = startingRotation;

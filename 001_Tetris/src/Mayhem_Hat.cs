@@ -120,8 +120,7 @@ public class Mayhem_Hat : MonoBehaviour {
 		// Hits between hats are recognised by the instantiated clone name; they push the hats
 		// apart along the line between their centres.
 		case "Mayhem_Hat(Clone)":
-			Vector3 newDirection = (this.gameObject.transform.position - colliderInfo.gameObject.transform.position).normalized;
-			currentMoveDirection = newDirection;
+			currentMoveDirection = (this.gameObject.transform.position - colliderInfo.gameObject.transform.position).normalized;
 			AudioController.get.PlaySound("Bounce_sound_3");
 			break;
 		default:

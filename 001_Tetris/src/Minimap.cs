@@ -75,10 +75,8 @@ public class Minimap : MonoBehaviour {
 	
 	public Vector3 OffsetPosition (Vector3 unfixed) {
 		// offsets a world position so that it is relative to the topLeft corner of the map
-		Vector3 fixedPos = Vector3.zero;
 		// Positions are relative to topLeft; multiply by the ratios to get minimap pixels.
-		fixedPos = unfixed - topLeft.transform.position;
-		return fixedPos;
+		return unfixed - topLeft.transform.position;
 	}
 	
 

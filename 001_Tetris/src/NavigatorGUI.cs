@@ -197,8 +197,6 @@ public class NavigatorGUI : IngameGUI
     {
         GUILayout.BeginArea(CameraController.get.screenRect);
 
-        Rect shrinkRect = CameraController.get.screenRect.Shrink(15f, 15f);
-
         // An unknown scene keeps the previous background, or a null one on the first draw.
         switch (Application.loadedLevelName)
         {

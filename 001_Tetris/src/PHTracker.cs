@@ -71,9 +71,7 @@ public class PHTracker : MonoBehaviour {
 	}
 
 	string ReplaceSpaceWithUnderscore (string inputString) {
-		string replacingString = inputString;
-		replacingString = replacingString.Replace (" ","_");
-		return replacingString;
+		return inputString.Replace (" ","_");
 	}
 
 	/// <summary>

@@ -141,10 +141,9 @@ public class SaveController : MonoBehaviour {
         }
         // The first result is discarded on purpose; removing this pass gives a type exception when
         // casting.
-        object dummy = Store.Thaw (frozenResult); //found it neccessary to two pass this, otherwise we get a type exception.
+        Store.Thaw (frozenResult); //found it neccessary to two pass this, otherwise we get a type exception.
 
-        Hashtable savegameList = (Hashtable) Store.Thaw (frozenResult);
-        return savegameList;
+        return (Hashtable) Store.Thaw (frozenResult);
     }
 	
 	

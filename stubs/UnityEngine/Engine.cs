@@ -356,8 +356,7 @@ namespace UnityEngine
 						i.time += i.repeatRate;
 					else
 						b.invocations.Remove(i);
-					MethodInfo m = FindMessage(b.GetType(), i.method);
-					if(m != null)
+					if(FindMessage(b.GetType(), i.method) != null)
 						Send(b, i.method);
 					else
 						Debug.LogError("Trying to Invoke method: " + b.GetType().Name + "." + i.method + " couldn't be called.");

@@ -280,9 +280,7 @@ namespace UnityEngine
 				Vector2 size = GUILayoutUtility.EndWindowRoot();
 				clientRect = new Rect(clientRect.x, clientRect.y, Math.Max(clientRect.width, size.x), Math.Max(clientRect.height, size.y));
 				ResetClip();
-				Rect visiblePart;
-				item.visible = ToScreen(clientRect, out item.rect, out visiblePart, out item.rotation);
-				item.visibleRect = visiblePart;
+				item.visible = ToScreen(clientRect, out item.rect, out item.visibleRect, out item.rotation);
 			}
 			finally
 			{

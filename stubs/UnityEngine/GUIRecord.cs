@@ -243,9 +243,7 @@ namespace UnityEngine
 		internal static GUIItem Record(GUIItemKind kind, Rect position, GUIContent content, GUIStyle style)
 		{
 			GUIItem item = new GUIItem { kind = kind };
-			Rect visiblePart;
-			item.visible = GUI.ToScreen(position, out item.rect, out visiblePart, out item.rotation);
-			item.visibleRect = visiblePart;
+			item.visible = GUI.ToScreen(position, out item.rect, out item.visibleRect, out item.rotation);
 			if(content != null)
 			{
 				item.text = content.text ?? string.Empty;
