@@ -9,14 +9,14 @@ using Xunit;
 /// <summary>The adventure levels (Docks and the scenes built like it): HUD, menu, saving, talks, goggles, mission.</summary>
 public class AdventureTests
 {
-	/// <summary>Picks up the goggles, closes their popup and the guide's answer to it.</summary>
 	/// <summary>The ground point under a screen point given as `clickat` takes it.</summary>
 	static Vector3 Ground(float x, float y)
 	{
-		Ray ray = Camera.main.ScreenPointToRay(new Vector3(x, 540 - y, 0));
+		Ray ray = Camera.main.ScreenPointToRay(new Vector3(x, Screen.height - y, 0));
 		return ray.origin + ray.direction * (-ray.origin.y / ray.direction.y);
 	}
 
+	/// <summary>Picks up the goggles, closes their popup and the guide's answer to it.</summary>
 	static void TakeGoggles()
 	{
 		Play.Do("clickon Goggles", "click OK", "frames 1", "click I will try them.", "wait 1");
@@ -134,7 +134,7 @@ public class AdventureTests
 		Play.Start("Docks");
 		Vector3 behind = new Vector3(3, 0, 8);
 		Vector3 point = Camera.main.WorldToScreenPoint(behind);
-		Play.Do("clickat " + Mathf.RoundToInt(point.x) + " " + Mathf.RoundToInt(540 - point.y));
+		Play.Do("clickat " + Mathf.RoundToInt(point.x) + " " + Mathf.RoundToInt(Screen.height - point.y));
 		for(int i = 0; i < 150; i++)
 		{
 			Play.Do("frames 1");

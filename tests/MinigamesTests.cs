@@ -207,14 +207,14 @@ public class MinigamesTests
 	static void Park()
 	{
 		Camera cam = Camera.main;
-		Vector3 best = corners.OrderByDescending(c => Nearest(cam.ScreenToWorldPoint(new Vector3(c.x, 540 - c.y, 3)))).First();
+		Vector3 best = corners.OrderByDescending(c => Nearest(cam.ScreenToWorldPoint(new Vector3(c.x, Screen.height - c.y, 3)))).First();
 		Play.Do("mouse " + best.x + " " + best.y);
 	}
 
 	static void MoveTo(Transform target)
 	{
 		Vector3 p = Camera.main.WorldToScreenPoint(target.position);
-		Play.Do("mouse " + p.x + " " + (540 - p.y), "frames 2");
+		Play.Do("mouse " + p.x + " " + (Screen.height - p.y), "frames 2");
 	}
 
 	[Fact]

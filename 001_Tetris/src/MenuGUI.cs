@@ -131,7 +131,7 @@ public class MenuGUI : IngameGUI {
 			}
 
 			GUILayout.BeginVertical();
-			GUILayout.Space(17);
+			GUILayout.Space(seperatorOffset);
 			GUILayout.Box(seperator, GUI.skin.label);
 			GUILayout.EndVertical();
 
@@ -152,7 +152,7 @@ public class MenuGUI : IngameGUI {
 			GUI.enabled = true;
 
 			GUILayout.BeginVertical();
-			GUILayout.Space(17);
+			GUILayout.Space(seperatorOffset);
 			GUILayout.Box(seperator, GUI.skin.label);
 			GUILayout.EndVertical();
 
@@ -167,7 +167,7 @@ public class MenuGUI : IngameGUI {
 				}
 			}
 			GUILayout.BeginVertical();
-			GUILayout.Space(17);
+			GUILayout.Space(seperatorOffset);
 			GUILayout.Box(seperator, GUI.skin.label);
 			GUILayout.EndVertical();
 
@@ -178,7 +178,7 @@ public class MenuGUI : IngameGUI {
 			}
 
 			GUILayout.BeginVertical();
-			GUILayout.Space(17);
+			GUILayout.Space(seperatorOffset);
 			GUILayout.Box(seperator, GUI.skin.label);
 			GUILayout.EndVertical();
 
