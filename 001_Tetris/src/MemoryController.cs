@@ -100,7 +100,7 @@ public class MemoryController : MonoBehaviour {
             HideAll();
         }
         else if (!showingQuestion && !showingAnswer && gameInitiated) {
-            // questionsLeft is never changed in the shown code, so this test always passes.
+            // questionsLeft is never changed, so this test always passes.
             if (questionsLeft>0){
             Show(zones[questions[currentQuestionNumber]]);
             showingQuestion=true;

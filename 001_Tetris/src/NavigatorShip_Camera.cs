@@ -5,7 +5,7 @@ using UnityEngine;
 #endregion
 
 /// <summary>
-/// Holds no members and is referenced nowhere in these files.
+/// Holds no members and is referenced nowhere.
 /// </summary>
 public class NavigatorShip_Camera
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// No members; this class has no storage role in the code shown.
+/// No members; this class has no storage role.
 /// </summary>
 public class PirateChaseAction_Storage 
 {

@@ -49,7 +49,7 @@ public class TetrisGUI : IngameGUI
 
     public float startBlockDropInterval = 1f;
     /// <summary>
-    /// Not read by any of the code here, so the drop interval stays at startBlockDropInterval for
+    /// Not read anywhere, so the drop interval stays at startBlockDropInterval for
     /// the whole round.
     /// </summary>
     public float blockDropSpeedIncrease = 0.04f;
