@@ -62,9 +62,9 @@ public class MayhemGUI : IngameGUI {
 
 		Rect scaledScoreRect = new Rect(scoreRect.x * shrunkScreenRect.width, scoreRect.y * shrunkScreenRect.height, scoreRect.width * shrunkScreenRect.width, scoreRect.height * shrunkScreenRect.height);
 		GUILayout.BeginArea(scaledScoreRect);
-		GUIStyle labelSkin = new GUIStyle(GUI.skin.label);
-		labelSkin.font = guiFont;
-		GUILayout.Label(Mathf.RoundToInt(controllerScript.score).ToString(), labelSkin);
+		GUIStyle labelStyle = new GUIStyle(GUI.skin.label);
+		labelStyle.font = guiFont;
+		GUILayout.Label(Mathf.RoundToInt(controllerScript.score).ToString(), labelStyle);
 		GUILayout.EndArea();
 
 		// finishedUp makes the reward signal, tracking and end dialog happen only once per round,

@@ -126,21 +126,21 @@ public class SpotTheDifferenceController : MonoBehaviour {
 		float numMinutes = Mathf.Floor(gameTimeLeft / 60f);
 		float numSeconds = gameTimeLeft % 60f;
 		
-		string converterMin = string.Empty;
-		string converterSec = string.Empty;
+		string minString = string.Empty;
+		string secondString = string.Empty;
 		if (numMinutes >= 10) {
-			converterMin = System.Convert.ToString(Mathf.RoundToInt(numMinutes));
+			minString = System.Convert.ToString(Mathf.RoundToInt(numMinutes));
 		} else {
-			converterMin = "0" + System.Convert.ToString(Mathf.RoundToInt(numMinutes%10));
+			minString = "0" + System.Convert.ToString(Mathf.RoundToInt(numMinutes%10));
 		}
 		
 		if (numSeconds < 10) {
-			converterSec = "0" + System.Convert.ToString(Mathf.RoundToInt(numSeconds));
+			secondString = "0" + System.Convert.ToString(Mathf.RoundToInt(numSeconds));
 		} else {
-			converterSec = System.Convert.ToString(Mathf.RoundToInt(numSeconds));
+			secondString = System.Convert.ToString(Mathf.RoundToInt(numSeconds));
 		}
 		
-		return (converterMin + ":" + converterSec);
+		return (minString + ":" + secondString);
 	}
 	
 	private void VerifyBlocks() {
