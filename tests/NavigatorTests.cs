@@ -136,6 +136,18 @@ public class NavigatorTests
 	}
 
 	[Fact]
+	public void Navigator3ShipCirclingNearTheChasingPirateIsSunkAndSailingStraightPastWins()
+	{
+		Play.Start("Navigator3");
+		Play.Do("click Start game", "wait 8");
+		Assert.Contains("Well done, captain", Play.Screen());
+		Play.Start("Navigator3");
+		Play.Do("click Start game", "wait 1", "hold RightArrow", "wait 8", "up RightArrow", "wait 6", "hold RightArrow", "wait 6", "up RightArrow", "wait 4");
+		Assert.Equal(0, Ship.hitPoints);
+		Assert.Contains("Your ship is too damaged to sail on.", Play.Screen());
+	}
+
+	[Fact]
 	public void PirateChasesShootsAndGivesUpThePatrolSailsItsRouteOnceTheGameStarts()
 	{
 		Play.Start("Navigator3");
@@ -154,7 +166,13 @@ public class NavigatorTests
 			string state = Regex.Match(Play.Screen(), "Label \"(IDLE|PURSUIT|SHOOTING)\"").Groups[1].Value;
 			if(states.Count == 0 || states[states.Count - 1] != state)
 				states.Add(state);
-			fired |= GameObject.Find("Cannonball(Clone)") != null;
+			// Once it has fired, the ship is stopped out of its chase radius, so it gives up.
+			if(!fired && GameObject.Find("Cannonball(Clone)") != null)
+			{
+				fired = true;
+				PutShip(-60, 0);
+				Ship.DeactivateShip();
+			}
 			patrolReach = Mathf.Max(patrolReach, patrol.position.z);
 		}
 		Assert.Equal(new[] { "IDLE", "PURSUIT", "SHOOTING", "PURSUIT" }, states.GetRange(0, 4).ToArray());

@@ -115,20 +115,28 @@ public static class NavigatorLevel
 			ball.AddComponent<Cannonball>();
 			Make.Prefab(ball);
 
-			PirateShip pirate = Pirate<PirateShip>("PirateShip", new Vector3(20, 0, 35));
+			// The chaser sails as fast as the ship on open water (about 12 units/s), takes up a ship
+			// that circles back to it again, holds on within 45 units, and fires from closer, more
+			// often and with faster, heavier balls, so a ship that circles near it is sunk.
+			PirateShip pirate = Pirate<PirateShip>("PirateShip", new Vector3(20, 0, 35), 12);
 			pirate.transform.eulerAngles = new Vector3(0, 270, 0);
+			pirate.repeatable = true;
 			pirate.activateRadius = 20;
-			pirate.chaseRadius = 25;
+			pirate.chaseRadius = 45;
 			pirate.territoryRadius = 30;
 			pirate.cannonBallObj = ball;
-			pirate.shootRadius = 6;
+			pirate.shootDistance = 6;
+			pirate.shootRadius = 8;
+			pirate.cannonBallMoveSpeed = 1600;
+			pirate.cannonReloadTime = 1.5f;
+			pirate.cannonBallDmgValue = 25;
 
 			WaypointSet route = Make.Object<WaypointSet>("PatrolRoute", Vector3.zero);
 			route.waypoints = new GameObject[4];
 			Vector3[] corners = { new Vector3(-15, 0, 50), new Vector3(-15, 0, 65), new Vector3(15, 0, 65), new Vector3(15, 0, 55) };
 			for(int i = 0; i < corners.Length; i++)
 				route.waypoints[i] = Make.Object("Waypoint" + (i + 1), corners[i], route.transform);
-			PatrolPirate patrol = Pirate<PatrolPirate>("PatrolPirate", corners[0]);
+			PatrolPirate patrol = Pirate<PatrolPirate>("PatrolPirate", corners[0], 4);
 			patrol.waypoints = route.waypoints;
 			patrol.shootRadius = 10;
 			patrol.cannonReloadTime = 3;
@@ -139,15 +147,15 @@ public static class NavigatorLevel
 		}
 	}
 
-	/// <summary>A pirate agent with its ship model as puppet, sailing at the template's normal speed.</summary>
-	static T Pirate<T>(string name, Vector3 position) where T : Agent
+	/// <summary>A pirate agent with its ship model as puppet, sailing at speed as the template's normal speed.</summary>
+	static T Pirate<T>(string name, Vector3 position, float speed) where T : Agent
 	{
 		T pirate = Make.Object<T>(name, position);
 		GameObject model = Make.Object(name + "Model", position, pirate.transform);
 		model.AddComponent<MeshRenderer>();
 		model.AddComponent<Animation>().clips = new[] { new AnimationClip("Ship_MoveNormal", 2), new AnimationClip("Idle", 2) };
 		pirate.puppet = model.transform;
-		pirate.template.movement.speed.normal = 4;
+		pirate.template.movement.speed.normal = speed;
 		pirate.template.movement.animation.normal = "Ship_MoveNormal";
 		return pirate;
 	}
